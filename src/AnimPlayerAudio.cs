@@ -1,0 +1,161 @@
+using UnityEngine;
+/// <summary>
+/// Animation event receiver; clips left empty or arrays left empty are skipped without error.
+/// </summary>
+[RequireComponent(typeof(AudioSource))]
+public class AnimPlayerAudio : MonoBehaviour
+{
+    public AudioClip still;
+    public AudioClip walk;
+    public AudioClip slide;
+    public AudioClip[] randomHurt;
+    public AudioClip dead;
+
+    public AudioClip attack1;
+    public AudioClip attack2;
+    public AudioClip skill1;
+    public AudioClip skill2;
+    public AudioClip skill3;
+    public AudioClip skill4;
+
+    public AudioClip[] randomAttack;
+    public AudioClip[] randomSkill;
+
+    private AudioSource audios;
+
+    /// <summary>
+    /// The two named sources let paired attack and skill clips overlap without cutting each other.
+    /// </summary>
+    public AudioSource source1;
+    public AudioSource source2;
+    void Start()
+    {
+        audios = GetComponent<AudioSource>();
+    }
+
+    //------------Attack
+    void PlayAttack1()
+    {
+        if (attack1)
+        {
+            // Attack clips play 0.2 quieter and walk 0.4 quieter than the sound-effect volume.
+            source1.PlayOneShot(attack1, StaticClass.volume_sound_effect_current - 0.2f);
+        }
+    }
+
+    void PlayAttack2()
+    {
+        if (attack2)
+        {
+            source2.PlayOneShot(attack2, StaticClass.volume_sound_effect_current - 0.2f);
+        }
+    }
+
+    void PlaySkill1()
+    {
+        if (skill1)
+        {
+            source1.PlayOneShot(skill1, StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    void PlaySkill2()
+    {
+        if (skill2)
+        {
+            source2.PlayOneShot(skill2, StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    void PlaySkill3()
+    {
+        if (skill3)
+        {
+            source1.PlayOneShot(skill3, StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    void PlaySkill4()
+    {
+        if (skill4)
+        {
+            source2.PlayOneShot(skill4, StaticClass.volume_sound_effect_current);
+        }
+    }
+
+
+    void PlayStill()
+    {
+        if (still)
+        {
+            audios.PlayOneShot(still, StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    void PlayWalk()
+    {
+        if (walk)
+        {
+            audios.PlayOneShot(walk, StaticClass.volume_sound_effect_current - 0.4f);
+        }
+    }
+
+    void PlaySlide()
+    {
+        if (slide)
+        {
+            audios.PlayOneShot(slide, StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    /// <summary>
+    /// Empty, so an animation event calling it does nothing on this object.
+    /// </summary>
+    void StopAudio()
+    {
+    }
+
+    void PlayRandomHurt()
+    {
+        if (randomHurt.Length > 0)
+        {
+            if (randomHurt.Length == 1)
+            {
+                audios.PlayOneShot(randomHurt[0], StaticClass.volume_sound_effect_current);
+            }
+            else
+            {
+                // Random.Range with int bounds excludes the upper bound, so every index 0 to
+                // Length-1 can be chosen.
+                int index = Random.Range(0, randomHurt.Length);
+                audios.PlayOneShot(randomHurt[index], StaticClass.volume_sound_effect_current);
+            }
+        }
+    }
+
+    void PlayRandomAttack()
+    {
+        if (randomAttack.Length > 0)
+        {
+            int index = Random.Range(0, randomAttack.Length);
+            audios.PlayOneShot(randomAttack[index], StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    void PlayRandomSkill()
+    {
+        if (randomSkill.Length > 0)
+        {
+            int index = Random.Range(0, randomSkill.Length);
+            audios.PlayOneShot(randomSkill[index], StaticClass.volume_sound_effect_current);
+        }
+    }
+
+    void PlayDead()
+    {
+        if (dead)
+        {
+            audios.PlayOneShot(dead, StaticClass.volume_sound_effect_current);
+        }
+    }
+}

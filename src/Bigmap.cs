@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Moves the player marker on the map child and flips the map's own visibility with Tab. Once the
+/// map is hidden this component stops updating, so Tab cannot reopen it from here.
+/// </summary>
+public class Bigmap : MonoBehaviour
+{
+    private RectTransform player_map;
+    private Transform player;
+    private Vector2 position_player_map = new Vector2();
+    private bool isopen = false;
+
+    void Awake()
+    {
+        player_map = gameObject.transform.GetChild(1).GetComponent<RectTransform>();
+    }
+
+    void Start()
+    {
+        player = GameObject.FindGameObjectWithTag("Player").transform;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(Input.GetKey(KeyCode.Tab))
+        {
+            isopen = !isopen;
+            gameObject.SetActive(isopen);
+        }
+        PlayerPosition();
+    }
+    void PlayerPosition()
+    {
+        if(player != null)
+        {
+            // World X/Z map onto the marker's anchored X/Y. For example, player at x=65.04, z=66
+            // gives a marker at (41, 41).
+            position_player_map.x = player.position.x/3.252f + 21;
+            position_player_map.y = player.position.z/3.3f + 21;
+            player_map.anchoredPosition = position_player_map;
+        }
+        else
+        {
+            // Retries the lookup while the player is missing. If no object has the "Player" tag,
+            // this throws.
+            player = GameObject.FindGameObjectWithTag("Player").transform;
+        }
+    }
+}

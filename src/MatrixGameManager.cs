@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MatrixGameManager : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PlayerBuildbridge : MonoBehaviour
+{
+    public GameObject build;
+    float t;
+    GameObject obj;
+    /// <summary>
+    /// GetKeyDown is read in FixedUpdate, so a press that lands in a frame with no physics step can
+    /// be missed.
+    /// </summary>
+    void FixedUpdate()
+    {
+        if (Input.GetKeyDown(KeyCode.B))
+        {
+            // Pressing B again replaces the bridge that was being built.
+            Destroy(obj);
+            t = 0;
+            obj = Instantiate(build, transform.position, Quaternion.identity) as GameObject;
+        }
+        if (Input.GetKey(KeyCode.B) && obj != null)
+        {
+
+            t += Time.deltaTime;
+            // Both length and forward offset grow with hold time, for example 2 s gives scale z 20
+            // and offset 10.
+            obj.transform.localScale = new Vector3(1, 1, 10 * t);
+            obj.transform.position = new Vector3(transform.position.x, 0, transform.position.z + t * 5);
+        }
+    }
+}

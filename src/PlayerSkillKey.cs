@@ -1,0 +1,95 @@
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Fires the three skill slots of one player from keys and starts the slot's cooldown text;
+/// isPlayer2 picks which row of the panel and which saved keys are used.
+/// </summary>
+public class PlayerSkillKey : MonoBehaviour {
+	public GameObject pnSkillPlayer;
+	public GameObject skill1,skill2,skill3,skill4,skill5,skill6;
+	public bool isPlayer2=false;
+	public string player1Name="Player0";
+	public string player2Name="Player1";
+
+	void Start () 
+	{
+	}
+
+	void FixedUpdate()
+	{
+		if (!isPlayer2) {
+			// KeypadEnter is tested in every slot, so one press of it can fire all three slots in
+			// the same frame.
+			if (Input.GetKeyDown (KeyCode.J) || Input.GetKeyDown (KeyCode.KeypadEnter))
+			{
+				// The slot's text holds the remaining cooldown as a number; it must parse as a
+				// float or this throws, and at or below 0.1 the slot counts as ready.
+				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (0).GetChild (1).GetComponent<Text>().text) <= 0.1) {
+					// Reads the key "P_I_Skill1_" + player1Name + "_P0", e.g.
+					// "P_I_Skill1_Player0_P0"; SkillManager saves under the same name without the
+					// "_P0" ending.
+					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player1Name+"_P0".ToString ());
+					Debug.Log (id);
+					// GetSkillID returns null for an unknown id, and the cooldown read below would
+					// then throw.
+					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
+					Instantiate (skill1, transform.position, Quaternion.identity);
+					// Writes the cooldown back with two decimals, e.g. 1.5 becomes "1.50", which
+					// the ready test parses on the next press.
+					pnSkillPlayer.transform.GetChild (0).GetChild (0).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
+				}
+			}
+			if (Input.GetKeyDown (KeyCode.K) || Input.GetKeyDown (KeyCode.KeypadEnter))
+			{
+				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (1).GetChild (1).GetComponent<Text>().text) <= 0.1) {
+					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player1Name+"_P0".ToString ());
+					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
+					Instantiate (skill1, transform.position, Quaternion.identity);
+					pnSkillPlayer.transform.GetChild (0).GetChild (1).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
+
+				}
+			}
+			if (Input.GetKeyDown (KeyCode.L) || Input.GetKeyDown (KeyCode.KeypadEnter)) 
+			{
+				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (2).GetChild (1).GetComponent<Text>().text) <= 0.1) {
+					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player1Name+"_P0".ToString ());
+					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
+					Instantiate (skill1, transform.position, Quaternion.identity);
+					pnSkillPlayer.transform.GetChild (0).GetChild (2).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
+				}
+			}
+		} else if(isPlayer2 == true) 
+		{
+		// Player 2 uses row 1 of the panel and keys ending in "_P1".
+		if (Input.GetKeyDown (KeyCode.U) || Input.GetKeyDown (KeyCode.KeypadEnter)) {
+				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (0).GetChild (1).GetComponent<Text>().text) <= 0.1) {
+					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player2Name+"_P1".ToString ());
+					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
+					Instantiate (skill1, transform.position, Quaternion.identity); 
+					pnSkillPlayer.transform.GetChild (1).GetChild (0).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
+				}
+			}
+			// Named inputs go through cInput rather than Input; these names must exist in its
+			// setup.
+			if (cInput.GetKeyDown("物品栏") || Input.GetKeyDown (KeyCode.KeypadEnter)) 
+			{
+				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (1).GetChild (1).GetComponent<Text>().text) <= 0.1) {
+					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player2Name+"_P1".ToString ());
+					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
+					Instantiate (skill1, transform.position, Quaternion.identity);
+					pnSkillPlayer.transform.GetChild (1).GetChild (1).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
+				}
+			}
+			if (cInput.GetKeyDown("技能") || Input.GetKeyDown (KeyCode.KeypadEnter))
+			{
+				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (2).GetChild (1).GetComponent<Text>().text) <= 0.1) {
+					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player2Name+"_P1".ToString ());
+					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
+					Instantiate (skill1, transform.position, Quaternion.identity);
+					pnSkillPlayer.transform.GetChild (1).GetChild (2).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
+				}
+			}
+		}
+	}
+
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps this child facing consistent by mirroring its own x scale every time the parent's x scale
+/// changes sign.
+/// </summary>
+public class SuicidalEnergyEnemy : MonoBehaviour
+{
+    private float change_direction;
+
+    private GameObject player;
+
+    void Start()
+    {
+        // The parent must exist; its x scale is the one being watched.
+        player = transform.gameObject.transform.parent.gameObject;
+        change_direction = player.transform.localScale.x;
+    }
+
+    void Update()
+    {
+        if (change_direction != player.transform.localScale.x)
+        {
+            change_direction = player.transform.localScale.x;
+            gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x * -1, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
+        }
+    }
+}

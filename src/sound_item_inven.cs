@@ -1,0 +1,28 @@
+using UnityEngine;
+
+[RequireComponent(typeof(AudioSource))]
+public class sound_item_inven : MonoBehaviour {
+
+    public AudioClip audio_clip;
+    public AudioClip gold_pick_clip;
+    AudioSource audios;
+    CreateItem pa;
+	// Use this for initialization
+	void Awake () {
+        audios = GetComponent<AudioSource>();
+        pa = gameObject.transform.parent.GetComponent<CreateItem>();
+        if (pa.id == 1)
+        {
+            PlayAudio(gold_pick_clip);
+        }
+        else
+        {
+            PlayAudio(audio_clip);
+        }
+	}
+
+    public void PlayAudio(AudioClip clip)
+    {
+        audios.PlayOneShot(clip, StaticClass.volume_sound_effect_current);
+    }
+}
