@@ -140,9 +140,10 @@ public class MainMenu : MonoBehaviour
     public void btn_reset_ok_click()
     {
         PlayAudio(click_audio);
-        // Wipes all saved data, writes MuaGame back so it outlives the reset, then quits.
+        // Wipes all saved data, writes MuaGame back as it was so it outlives the reset, then quits.
+        int muaGame = PlayerPrefs.GetInt("MuaGame");
         PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt("MuaGame", 1);
+        PlayerPrefs.SetInt("MuaGame", muaGame);
         Application.Quit();
     }
     public void btn_dlc()
