@@ -422,8 +422,7 @@ public class Building : MonoBehaviour {
 	void ActiveSpawn()
 	{
 		enemyTurn ++;
-		// Runs level waves of level+1 enemies each, e.g. level 2 gives 2 waves of 3; enemyTurn is
-		// never reset, so later claims cancel on the first tick.
+		// Runs level waves of level+1 enemies each, e.g. level 2 gives 2 waves of 3.
 		if(enemyTurn <level+1)
 		{
 		for(int i =0; i<level+1;i++)
@@ -433,6 +432,7 @@ public class Building : MonoBehaviour {
 		}
 		else
 		{
+			enemyTurn = 0;
 			CancelInvoke("ActiveSpawn");
 		}
 	}

@@ -15,7 +15,7 @@ public class CameraFollow : MonoBehaviour
 	}
 	void FindPlayer()
 	{
-		playerTransform = GameObject.FindGameObjectWithTag ("Player").gameObject;
+		playerTransform = GameObject.FindGameObjectWithTag ("Player");
 	}
     void FixedUpdate ()
     {
@@ -29,8 +29,7 @@ public class CameraFollow : MonoBehaviour
         }
         else
         {
-            // Searches again each physics step while there is no player; FindGameObjectWithTag
-            // returns null when none exists, so the .gameObject access would throw.
+            // Searches again each physics step while there is no player.
             FindPlayer();
         }
     }

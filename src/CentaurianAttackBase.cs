@@ -146,7 +146,7 @@ public class CentaurianAttackBase : MonoBehaviour
         }
         else
         {
-            changeState(STATE_IDLE);
+            changeState(STATE_DIE);
         }
 
         // Stunned holds only while the "stunned" clip plays; when it ends the enemy resumes even

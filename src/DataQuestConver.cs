@@ -49,19 +49,19 @@ public class DataQuestConver : MonoBehaviour {
 				{
 					if (!listQuest.transform.GetChild (pos).gameObject.activeSelf) {
 						listQuest.transform.GetChild (pos).gameObject.SetActive (true);
-						listQuest.transform.GetChild (pos).GetChild (0).GetComponent<Text> ().text = GetQuest (i).name;
+						listQuest.transform.GetChild (pos).GetChild (0).GetComponent<Text> ().text = lQuest [i].name;
 					
 						// Quest 5 shows fixed text instead of a progress counter.
 						if(lQuest[i].id == 5)
 						{
 							listQuest.transform.GetChild (pos).GetChild (1).GetComponent<Text> ().text = "让你的敌人沐浴枪林弹雨";
 						} else{
-							listQuest.transform.GetChild (pos).GetChild (1).GetComponent<Text> ().text = string.Format ("{0} {1}/{2}", GetQuest (i).description, GetQuest (i).currentProcess, GetQuest (i).requierNumber);
+							listQuest.transform.GetChild (pos).GetChild (1).GetComponent<Text> ().text = string.Format ("{0} {1}/{2}", lQuest [i].description, lQuest [i].currentProcess, lQuest [i].requierNumber);
 						}
 
 					} else {
-						listQuest.transform.GetChild (pos).GetChild (0).GetComponent<Text> ().text = GetQuest (i).name;
-						listQuest.transform.GetChild (pos).GetChild (1).GetComponent<Text> ().text = string.Format ("{0} {1}/{2}", GetQuest (i).description, GetQuest (i).currentProcess, GetQuest (i).requierNumber);
+						listQuest.transform.GetChild (pos).GetChild (0).GetComponent<Text> ().text = lQuest [i].name;
+						listQuest.transform.GetChild (pos).GetChild (1).GetComponent<Text> ().text = string.Format ("{0} {1}/{2}", lQuest [i].description, lQuest [i].currentProcess, lQuest [i].requierNumber);
 					}
 
 					for (int j = 0; j < lQuest [i].positionPing.Length; j++) {
@@ -122,7 +122,8 @@ public class DataQuestConver : MonoBehaviour {
 		
     /// <summary>
     /// Runs in Awake, before instance is set in Start, and rebuilds quest state from saved keys.
-    /// Keys use the list index while other lookups use quest id, so list order must match ids.
+    /// Keys use the quest id, as they are saved; the arena (14), defence (5) and convoy (2)
+    /// entries are still addressed by list index, so those must sit at their id.
     /// </summary>
     void ReadQuestInformation()
     {
@@ -132,7 +133,7 @@ public class DataQuestConver : MonoBehaviour {
             
             lQuest[i].isActive = false;
             
-            if (PlayerPrefs.GetInt("P_I_Quest" + i) == 1)
+            if (PlayerPrefs.GetInt("P_I_Quest" + lQuest[i].id) == 1)
             {
                 lQuest[i].finish = true;
                 // A finished arena quest (index 14) resets after 5 seconds, and a finished defend
@@ -153,7 +154,7 @@ public class DataQuestConver : MonoBehaviour {
                 lQuest[i].isActive = false;
             }
 
-            lQuest[i].step = PlayerPrefs.GetInt("P_I_Quest_Step" + i, 0);
+            lQuest[i].step = PlayerPrefs.GetInt("P_I_Quest_Step" + lQuest[i].id, 0);
 
             // Convoy (2) and defend (5), if saved as in progress, are forced to finished on load.
             // The active quest count is lowered and their reset timers are restarted.
@@ -177,7 +178,7 @@ public class DataQuestConver : MonoBehaviour {
                 lQuest[i].isActive = true;              
             }
                        
-            lQuest[i].currentProcess = PlayerPrefs.GetInt("P_I_Quest_CurrentProcess" + i, 0);
+            lQuest[i].currentProcess = PlayerPrefs.GetInt("P_I_Quest_CurrentProcess" + lQuest[i].id, 0);
 
         }
     }

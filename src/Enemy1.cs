@@ -48,8 +48,12 @@ public class Enemy1 : MonoBehaviour {
         // Starts at once and repeats every delaySkill seconds; each firing turns the skill on for
         // 1.5 seconds.
         InvokeRepeating("TurnSkill" , 0 , delaySkill);
-        // Counted once per Start; nothing shown here decrements it.
+        // Counted once per Start and taken back in OnDestroy, so the spawners' cap frees up again.
         StaticClass.currentEnemy++;
+    }
+    void OnDestroy()
+    {
+        StaticClass.currentEnemy--;
     }
     void TurnSkill()
     {

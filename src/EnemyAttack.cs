@@ -40,7 +40,7 @@ public class EnemyAttack : MonoBehaviour {
 			if(hit_particle){
 				Instantiate(hit_particle, transform.position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
 			}
-			hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+			hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
 
 			if(destroy_this) {
 				Destroy (gameObject);
@@ -54,7 +54,7 @@ public class EnemyAttack : MonoBehaviour {
 			if(hit_particle){
 				Instantiate(hit_particle, transform.position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
 			}
-			hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+			hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// Environment hits only show the effect and may consume the attack, with no damage sent.

@@ -15,7 +15,8 @@ public class EnemyDamage : MonoBehaviour {
     {
         if(other.CompareTag("Player") || other.CompareTag("友军")   || other.CompareTag("BuildingSystem"))
         {
-            other.gameObject.SendMessage("TakeDamage", damage , SendMessageOptions.DontRequireReceiver);
+            // The player's TakeDamage takes an int; the allies' and buildings' take a float.
+            other.gameObject.SendMessage("TakeDamage", other.CompareTag("Player") ? (object)damage : (float)damage , SendMessageOptions.DontRequireReceiver);
             if(isAddForce)
             {
             

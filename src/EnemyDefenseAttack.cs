@@ -42,7 +42,7 @@ public class EnemyDefenseAttack : MonoBehaviour {
 			if(hit_particle){
 				Instantiate(hit_particle, transform.position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
 			}
-			hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+			hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
 
 			if(destroy_this) {
 				Destroy (gameObject);
@@ -54,7 +54,7 @@ public class EnemyDefenseAttack : MonoBehaviour {
 			if(hit_particle){
 				Instantiate(hit_particle, transform.position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
 			}
-			hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+			hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
 		}
         // Like BuildingSystem, damages without consuming this object.
         if (hit.gameObject.CompareTag("DefenseSystem"))
@@ -64,7 +64,7 @@ public class EnemyDefenseAttack : MonoBehaviour {
             {
                 Instantiate(hit_particle, transform.position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
             }
-            hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+            hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
         }
 
 		if (hit.gameObject.CompareTag ("Environment")) {

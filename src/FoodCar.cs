@@ -102,6 +102,7 @@ public class FoodCar : MonoBehaviour
 	/// </summary>
 	public void PlayerDead()
 	{
+        is_dead = true;
         DataQuestConver.instance.lQuest[2].step = 3;
         DataQuestConver.instance.lQuest[2].finish = true;
         ShowLog.instance.AddLog("护卫失败");

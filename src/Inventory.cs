@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// The item inventory. Slot i keeps its item id in "P_I_Inven" + i and its count in
 /// "P_I_Inven_Amount" + i (id 0 is an empty slot). Each child of listSlot is one slot: child 0 a
 /// Text with the item id, child 1 the item Image, child 2 a Text with the count, as btnPosition
-/// reads them. Gold goes to the money total instead of a slot.
+/// reads them.
 /// </summary>
 public class Inventory : MonoBehaviour
 {
@@ -44,17 +44,10 @@ public class Inventory : MonoBehaviour
 
 	/// <summary>
 	/// Stacks onto the slot that holds the same id, or else takes the first empty slot; with no
-	/// room the item is lost and a log line says so.
+	/// room the item is lost.
 	/// </summary>
 	public void Pickup_Item(int id, int amount)
 	{
-		Item_Data.Item item = Item_Data.instance.Get_Item(id);
-		if (item.item_Type == Itemtype.Gold)
-		{
-			Utils.AddMoney(amount);
-			return;
-		}
-
 		Load();
 		int slot = -1;
 		for (int i = 0; i < idItems.Length; i++)
@@ -79,7 +72,6 @@ public class Inventory : MonoBehaviour
 		}
 		if (slot < 0)
 		{
-			ShowLog.instance.AddLog("物品栏已满");
 			return;
 		}
 

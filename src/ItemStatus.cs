@@ -33,7 +33,7 @@ public class Medicine : MonoBehaviour
     /// <summary>
     /// Destroyed after reporting, so one pickup advances the quest by exactly one.
     /// </summary>
-    public void OntriggerEnter(Collider col)
+    public void OnTriggerEnter(Collider col)
     {
         if (col.CompareTag("Player"))
         {

@@ -28,6 +28,7 @@ public class LevelCharacter : MonoBehaviour {
 
 		if (!is_player_2) {
 			pName = PlayerPrefs.GetString ("P_S_Player1");
+			StaticClass.currentCharacter = pName;
 		} else {
 			pName = PlayerPrefs.GetString ("P_S_Player2");
 		}

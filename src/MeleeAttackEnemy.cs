@@ -72,7 +72,7 @@ public class MeleeAttackEnemy : MonoBehaviour
                 Instantiate(hit_particle, transform.position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
             }
             time_damage[1] = damage + Random.Range(0, 6);
-            hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+            hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
         }
 
         if (hit.gameObject.CompareTag("Environment"))

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
-/// Shows for timeShow seconds the skills that a character unlocks at the level just reached.
+/// Shows the skills that a character unlocks at the level just reached.
 /// </summary>
 public class Notifications : MonoBehaviour {
 
@@ -11,7 +11,6 @@ public class Notifications : MonoBehaviour {
 	public GameObject pnNotification;
 	public Image imgSkill;
 	public Text txtSkill;
-	public float timeShow = 5f;
 
 	void Awake () {
 		instance = this;
@@ -36,14 +35,6 @@ public class Notifications : MonoBehaviour {
 			pnNotification.SetActive(true);
 			// Points the player to the skill panel; OpenListBuilding.OpenSkill hides the arrow.
 			GuildArrowSkill.instance.ShowArrowGuildSkill();
-			// A newer notification gets its full time.
-			CancelInvoke("Hide");
-			Invoke("Hide", timeShow);
 		}
-	}
-
-	void Hide()
-	{
-		pnNotification.SetActive(false);
 	}
 }

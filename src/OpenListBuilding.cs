@@ -202,6 +202,7 @@ public class OpenListBuilding : MonoBehaviour
         {
             Shop.SetActive(false);
             Craft.SetActive(false);
+            isOpenCraft = isOpenShop = false;
             HideShopBuy();
         }
     }

@@ -1624,9 +1624,7 @@ public class PlayerControlller : MonoBehaviour {
 
         health_start = (level_cua_page*6) + baseHealth + healthEffect;
 
-        // startArmor adds amorEffect onto its own value, so each call stacks the gear armour
-        // again. Nothing here writes startArmor into armor.
-        startArmor = startArmor + amorEffect;
+        armor = startArmor + amorEffect;
 
         if (armor_character == 1)
         {

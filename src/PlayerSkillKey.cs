@@ -13,6 +13,8 @@ public class PlayerSkillKey : MonoBehaviour {
 
 	void Start () 
 	{
+		player1Name = "Player" + PlayerPrefs.GetString ("P_S_Player1");
+		player2Name = "Player" + PlayerPrefs.GetString ("P_S_Player2");
 	}
 
 	void FixedUpdate()
@@ -25,10 +27,8 @@ public class PlayerSkillKey : MonoBehaviour {
 				// The slot's text holds the remaining cooldown as a number; it must parse as a
 				// float or this throws, and at or below 0.1 the slot counts as ready.
 				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (0).GetChild (1).GetComponent<Text>().text) <= 0.1) {
-					// Reads the key "P_I_Skill1_" + player1Name + "_P0", e.g.
-					// "P_I_Skill1_Player0_P0"; SkillManager saves under the same name without the
-					// "_P0" ending.
-					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player1Name+"_P0".ToString ());
+					// Reads the key SkillManager saves, e.g. "P_I_Skill1_Player0".
+					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player1Name);
 					Debug.Log (id);
 					// GetSkillID returns null for an unknown id, and the cooldown read below would
 					// then throw.
@@ -42,7 +42,7 @@ public class PlayerSkillKey : MonoBehaviour {
 			if (Input.GetKeyDown (KeyCode.K) || Input.GetKeyDown (KeyCode.KeypadEnter))
 			{
 				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (1).GetChild (1).GetComponent<Text>().text) <= 0.1) {
-					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player1Name+"_P0".ToString ());
+					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player1Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
 					Instantiate (skill1, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (0).GetChild (1).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
@@ -52,7 +52,7 @@ public class PlayerSkillKey : MonoBehaviour {
 			if (Input.GetKeyDown (KeyCode.L) || Input.GetKeyDown (KeyCode.KeypadEnter)) 
 			{
 				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (2).GetChild (1).GetComponent<Text>().text) <= 0.1) {
-					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player1Name+"_P0".ToString ());
+					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player1Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
 					Instantiate (skill1, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (0).GetChild (2).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
@@ -60,10 +60,10 @@ public class PlayerSkillKey : MonoBehaviour {
 			}
 		} else if(isPlayer2 == true) 
 		{
-		// Player 2 uses row 1 of the panel and keys ending in "_P1".
+		// Player 2 uses row 1 of the panel and its own keys.
 		if (Input.GetKeyDown (KeyCode.U) || Input.GetKeyDown (KeyCode.KeypadEnter)) {
 				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (0).GetChild (1).GetComponent<Text>().text) <= 0.1) {
-					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player2Name+"_P1".ToString ());
+					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player2Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
 					Instantiate (skill1, transform.position, Quaternion.identity); 
 					pnSkillPlayer.transform.GetChild (1).GetChild (0).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
@@ -74,7 +74,7 @@ public class PlayerSkillKey : MonoBehaviour {
 			if (cInput.GetKeyDown("物品栏") || Input.GetKeyDown (KeyCode.KeypadEnter)) 
 			{
 				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (1).GetChild (1).GetComponent<Text>().text) <= 0.1) {
-					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player2Name+"_P1".ToString ());
+					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player2Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
 					Instantiate (skill1, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (1).GetChild (1).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
@@ -83,7 +83,7 @@ public class PlayerSkillKey : MonoBehaviour {
 			if (cInput.GetKeyDown("技能") || Input.GetKeyDown (KeyCode.KeypadEnter))
 			{
 				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (2).GetChild (1).GetComponent<Text>().text) <= 0.1) {
-					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player2Name+"_P1".ToString ());
+					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player2Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
 					Instantiate (skill1, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (1).GetChild (2).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");

@@ -135,6 +135,8 @@ public class SkillManager : MonoBehaviour
       // Overwritten by the ID on the next line, so the entry shows the ID.
       skillListWindow.transform.GetChild(j).GetChild(2).GetComponent<Text>().text = listSkill[j].skillName;
       skillListWindow.transform.GetChild(j).GetChild(2).GetComponent<Text>().text = listSkill[j].ID.ToString();
+      int id = listSkill[j].ID;
+      skillListWindow.transform.GetChild(j).GetComponent<Button>().onClick.AddListener(delegate { idSkillIdchoose = id; });
     }
     if (listSkill.Count < skillListWindow.transform.childCount)
     {

@@ -41,6 +41,7 @@ public class SpawnEnemyDefense : MonoBehaviour {
 
     public void Spawn()
     {
+        turnCount = 0;
         // Checks every 2 seconds with no delay before the first check.
         InvokeRepeating("SpawnArena", 0, 2f);
     }

@@ -81,10 +81,11 @@ public class TriggerQuestID : MonoBehaviour
                 questConverScript.istalkOnly = true;
                 GetDataQuestID();
                 questConverScript.converimage = quest.questConversation.talkingOnly;
-
+                questConverScript.isTalking = true;
             }
             else
             {
+                questConverScript.istalkOnly = false;
                 GetDataQuestID();
                 //Truyen thong tin hoi thoai ra ConverImageManager
                 if (isQuestHelp && StaticClass.supplyState != 4)

@@ -56,8 +56,8 @@ public class Utils {
     }
 
     /// <summary>
-    /// Requires a non-empty array. When there are two or more entries, the search starts from the
-    /// distance to entry 1, and entry 0 is only returned if nothing closer is found.
+    /// Requires a non-empty array. Returns the nearest entry, passing over those at zero distance
+    /// (this object itself).
     /// </summary>
     public static GameObject NearestEnemy(Transform transform, GameObject[] listPlayers)
     {
@@ -67,7 +67,7 @@ public class Utils {
             if (Vector3.Distance(listPlayers[0].transform.position, transform.position) == 0)
                 nearest = listPlayers[1];
 
-            float distance = Vector3.Distance(listPlayers[1].transform.position, transform.position);
+            float distance = Vector3.Distance(nearest.transform.position, transform.position);
            
             for (int i = 1; i < listPlayers.Length; i++)
             {

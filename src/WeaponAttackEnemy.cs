@@ -78,7 +78,7 @@ public class WeaponAttackEnemy : MonoBehaviour
             }
             // Random.Range with ints excludes the upper bound, so damage 5 gives 5 to 10.
             time_damage[1] = damage + Random.Range(0, 6);
-            hit.gameObject.SendMessage("伤害", time_damage, SendMessageOptions.DontRequireReceiver);
+            hit.gameObject.SendMessage("Hurt", time_damage, SendMessageOptions.DontRequireReceiver);
             if (destroy_this)
             {
                 Destroy(this.gameObject);

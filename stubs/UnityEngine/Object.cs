@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         internal bool destroyed;
         internal bool keepOnLoad;
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public Object() { name = ""; }
 
@@ -149,6 +149,7 @@ namespace UnityEngine
     {
         GameObject go;
         public GameObject gameObject { get { return go; } internal set { go = value; name = value.name; } }
+        public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
         public Transform transform { get { return go.transform; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string tag) { return go.tag == tag; }

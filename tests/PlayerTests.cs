@@ -1,0 +1,369 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J8-J10: the player's spawn, its controller and its hits, on a level scene as the game scene wires it.</summary>
+public class PlayerTests : GameTest
+{
+    const string PrefabPath = "characters/character_prefab/player_prefab/";
+    readonly Sprite body = new Sprite { name = "body" }, armor2Body = new Sprite { name = "body" };
+    SkillManager skills;
+    StaminaCharacter stamina;
+    ShowLog log;
+
+    static GameObject Part(GameObject parent, string name, params Type[] types)
+    {
+        GameObject go = Make(name, types);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+    static GameObject Off(GameObject parent, string name) { GameObject go = Part(parent, name); go.SetActive(false); return go; }
+    static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+    static T Private<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
+    static int State(Component c) { return c.GetComponent<Animator>().GetInteger("state"); }
+    static void Hit(Component hitbox, Component other) { hitbox.gameObject.SendMessage("OnTriggerEnter", other.GetComponent<Collider>()); }
+    static void Key(KeyCode key) { Input.Press(key); Host.Frame(); Input.Release(key); }
+    static float[] Dmg(float time, float damage) { return new[] { time, damage }; }
+
+    /// <summary>The level scene around the players: key bindings, terrain, the HUD (health bars, stamina, log, skill
+    /// bar, inventory, level bar, quest list), the item table, the arena and its gate, the 2nd player's listener.</summary>
+    void Level()
+    {
+        if (!PlayerPrefs.HasKey("P_S_Player1")) PlayerPrefs.SetString("P_S_Player1", "1");
+        Host.BeginScene();
+        Make("cInput", typeof(cInputDemoSetup));
+        EventSystem.current = Make("EventSystem").AddComponent<EventSystem>();
+        Terrain.activeTerrain = Make("Terrain").AddComponent<Terrain>();
+        Make("hurt_canvas", typeof(Animator));
+        Make("Listener");
+        GameObject hud = Make("Canvas");
+        foreach (string p in new[] { "1", "2" })
+        {
+            Part(hud, "health_bar_player_" + p, typeof(Image));
+            Part(hud, "txt_health_current_player_" + p, typeof(Text));
+            Part(hud, "txt_health_start_player_" + p, typeof(Text));
+        }
+        stamina = Part(hud, "stamina", typeof(StaminaCharacter)).GetComponent<StaminaCharacter>();
+        stamina.staminaBar = Part(hud, "stamina_bar", typeof(Image)).GetComponent<Image>();
+        Part(hud, "stamina_p2", typeof(StaminaCharacterP2)).GetComponent<StaminaCharacterP2>().staminaBar = Part(hud, "stamina_bar_p2", typeof(Image)).GetComponent<Image>();
+        log = Part(hud, "log", typeof(ShowLog)).GetComponent<ShowLog>();
+        log.txtLog = Part(hud, "txt_log", typeof(Text)).GetComponent<Text>();
+
+        Item_Data items = Make("Item_Data", typeof(Item_Data)).GetComponent<Item_Data>();
+        items.item_ring_set.Add(new Item_Data.Item { item_ID = 101, damage = 2, health = 5, armor = 3 });
+        items.item_gold[0] = new Item_Data.Item { item_Type = Itemtype.Gold }; // the engine fills the array's entry: id 0
+
+        skills = Part(hud, "SkillCanvas", typeof(SkillManager)).GetComponent<SkillManager>();
+        skills.pnskillPlayer1 = Part(skills.gameObject, "pnSkillPlayer");
+        for (int r = 0; r < 2; r++)
+        {
+            GameObject row = Part(skills.pnskillPlayer1, "row");
+            for (int i = 0; i < 3; i++) { GameObject s = Part(row, "slot"); Part(s, "bg"); Part(s, "fill", typeof(Image)); }
+        }
+        skills.skillListWindow = Part(skills.gameObject, "skill_list");
+        for (int i = 0; i < 3; i++) { GameObject e = Part(skills.skillListWindow, "entry", typeof(Button)); Part(e, "icon", typeof(Image)); Part(e, "frame"); Part(e, "id", typeof(Text)); }
+        skills.pnPlayerID = Part(skills.gameObject, "pnPlayerID");
+        skills.t1 = new float[3];
+        skills.st1 = new float[3];
+        skills.listSkillInit.Add(new SkillCharactors { ID = 7, playerID = 1, cooldown = 4, levelUnlock = 1 });
+        skills.listSkillInit.Add(new SkillCharactors { ID = 8, playerID = 1, cooldown = 2, levelUnlock = 1 });
+
+        Inventory inv = Part(hud, "Inventory", typeof(Inventory)).GetComponent<Inventory>();
+        inv.listSlot = Part(hud, "slots").transform;
+        inv.bag = Part(hud, "bag").transform;
+        inv.txtHealth = Part(hud, "txt_hp", typeof(Text)).GetComponent<Text>();
+        inv.txtDamage = Part(hud, "txt_damage", typeof(Text)).GetComponent<Text>();
+        inv.txtArmor = Part(hud, "txt_armor", typeof(Text)).GetComponent<Text>();
+        Part(hud, "HUD", typeof(AudioSource), typeof(OpenListBuilding)).GetComponent<OpenListBuilding>().OpenCraft = false;
+        LevelCharacter level = Part(hud, "level", typeof(Image), typeof(LevelCharacter)).GetComponent<LevelCharacter>();
+        level.arrayExp = Enumerable.Repeat(1000, 39).ToArray();
+        level.txt_level_player = Part(hud, "txt_level", typeof(Text)).GetComponent<Text>();
+        level.level_up_canvas_p1 = Off(hud, "level_up");
+
+        DataQuestConver quests = Make("quests", typeof(DataQuestConver)).GetComponent<DataQuestConver>();
+        quests.lQuest = Enumerable.Range(0, 3).Select(i => new Quest { id = i }).ToList();
+        quests.listQuest = Part(hud, "quest_list");
+        for (int i = 0; i < 3; i++) Part(quests.listQuest, "quest");
+        Make("arena", typeof(SpawnArenaSauNha));
+        Make("gate", typeof(Animator), typeof(MainGateBase));
+        Host.EndScene();
+    }
+
+    /// <summary>A character's prefab under player_prefab/id: child 0 the attack point, child 1 the effect anchor, then
+    /// the status icons, fire and blood effects and the sprite body; skills 1-3 as PlayerSkill lists them.</summary>
+    GameObject Prefab(string id, string hero, int character)
+    {
+        GameObject p = Host.Prefab(id, typeof(BoxCollider), typeof(Rigidbody), typeof(Animator), typeof(PlayerSkill), typeof(PlayerTele), typeof(PlayerControlller));
+        p.tag = "Player";
+        Part(p, "attack_point"); Part(p, "effect_point");
+        PlayerControlller pc = p.GetComponent<PlayerControlller>();
+        pc.name_character = hero; pc.character = character; pc.startDamage = 10; pc.health_start = 10; pc.startSpeed = 5;
+        pc.stunIcon = Off(p, "stun");
+        pc.confuseIcon = Part(p, "confuse", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        pc.slowIcon = Part(p, "slow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        foreach (Renderer r in new Renderer[] { pc.confuseIcon, pc.slowIcon }) { ((SpriteRenderer)r).sprite = new Sprite { name = "icon" }; r.enabled = false; }
+        pc.fire_hurt_GO = Off(p, "fire");
+        pc.blood_GO = new[] { Off(p, "blood"), Off(p, "blood"), Off(p, "blood"), Off(p, "blood") };
+        Part(p, "body", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = body;
+        pc.levelUpGO = Host.Prefab("fx_level_up");
+        pc.fx_change_armor = Host.Prefab("fx_change_armor");
+        PlayerSkill ps = p.GetComponent<PlayerSkill>();
+        ps.types_skill = new[] { PlayerSkill.types.position_player, PlayerSkill.types.distance_player, PlayerSkill.types.position_getchild_0_player };
+        ps.skill_character = new[] { Host.Prefab("quake", typeof(BoxCollider), typeof(PrefabSkillEffect)), Host.Prefab("charge"), null };
+        ps.buff_skill = new PlayerSkill.buff[3];
+        Resources.Register(PrefabPath + id, p);
+        return p;
+    }
+
+    /// <summary>The level's spawner, as the scene places it, run until its player has started.</summary>
+    static PlayerControlller[] Spawn(Type spawner = null)
+    {
+        Make("spawn", spawner ?? typeof(SpawnPlayer)).transform.position = new Vector3(50, 0, 20);
+        Host.Run(0.54f);
+        return GameObject.FindGameObjectsWithTag("Player").Select(g => g.GetComponent<PlayerControlller>()).ToArray();
+    }
+
+    [Theory]
+    [InlineData(typeof(SpawnPlayer), false, false, 1)]   // first level: the fixed start point
+    [InlineData(typeof(SpawnPlayer), false, true, 3)]    // two players, later level: the spawner's place
+    [InlineData(typeof(SpawnPlayer), true, false, 1)]    // DLC: always the spawner's place
+    [InlineData(typeof(DLCSpawnPlayer), true, false, 1)] // no saved character: "1"
+    [InlineData(typeof(DLCSpawnPlayer), true, true, 2)]
+    public void J8_PlayerSpawn(Type spawner, bool dlc, bool two, int level)
+    {
+        PlayerPrefs.SetInt("MuaGame", 1);
+        PlayerPrefs.SetString("P_S_Player2", "2");
+        StaticClass.dlc = dlc;
+        StaticClass.is2Player = two;
+        StaticClass.currentLevel = level;
+        Prefab("1", "knight", 1);
+        Prefab("2", "viking", 2);
+        Level();
+        Host.Frame();
+        if (spawner == typeof(DLCSpawnPlayer) && !two) PlayerPrefs.DeleteKey("P_S_Player1");
+
+        Make("spawn", spawner).transform.position = new Vector3(50, 0, 20);
+        Host.Run(0.48f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
+        Host.Run(0.06f);
+        PlayerControlller[] players = GameObject.FindGameObjectsWithTag("Player").Select(g => g.GetComponent<PlayerControlller>()).ToArray();
+        Assert.Equal(two ? new[] { "1(Clone)", "2(Clone)" } : new[] { "1(Clone)" }, players.Select(p => p.gameObject.name));
+        Vector3 at = level >= 2 || (dlc && spawner == typeof(SpawnPlayer)) ? new Vector3(50, 0, 20) : new Vector3(0, 0, -18);
+        foreach (PlayerControlller p in players)
+        {
+            Assert.Equal(at.x, p.transform.position.x);
+            Assert.Equal(at.z, p.transform.position.z);
+            Assert.Equal(35f, p.transform.rotation.eulerAngles.x, 3);
+            Assert.Equal(!dlc, p.GetComponent<PlayerTele>().enabled);
+        }
+        Assert.False(players[0].isPlayer2);
+        Assert.Equal("26", Get<Text>("txt_health_start_player_1").text); // level 1 (the level bar's default) of character 1
+        if (two)
+        {
+            Assert.True(players[1].isPlayer2);
+            Assert.Equal("_P2", players[1].subPlayerControl);
+            Assert.Equal("20", Get<Text>("txt_health_start_player_2").text); // character 2 has no level saved
+            Assert.Equal(1f, Get<Image>("stamina_bar_p2").fillAmount);
+        }
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+    }
+
+    [Fact]
+    public void J9_PurchaseCheck()
+    {
+        Prefab("1", "knight", 1);
+        Level();
+        Spawn();
+        Assert.Equal(new[] { "Out" }, Application.Loads);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
+    }
+
+    [Fact]
+    public void J9_PlayerController()
+    {
+        PlayerPrefs.SetInt("MuaGame", 1);
+        PlayerPrefs.SetInt("P_I_Level_1", 3);
+        PlayerPrefs.SetInt("P_I_Armor1", 2);          // the second armour skin
+        PlayerPrefs.SetInt("P_I_Item1_Player1", 101); // a ring: damage 2, health 5, armor 3
+        PlayerPrefs.SetInt("P_I_Skill1_Player1", 7);  // knight skills 1 and 2
+        PlayerPrefs.SetInt("P_I_Skill2_Player1", 8);
+        Resources.Register("characters/player/knight/knight_art/knight_art_2/body", armor2Body);
+        Prefab("1", "knight", 1);
+        Level();
+        PlayerControlller pc = Spawn()[0];
+        PlayerSkill ps = pc.GetComponent<PlayerSkill>();
+        Rigidbody rig = pc.GetComponent<Rigidbody>();
+        Host.Run(0.4f);
+        // level 3, skin 2 (+7, +40), the ring: damage 3 + 10 + 2 + 7, health 18 + 10 + 5 + 40, armor 1 + 3
+        Assert.Equal(22f, pc.damage);
+        Assert.Equal(73f, pc.health);
+        Assert.Equal(4, pc.armor);
+        Assert.Equal("73", Get<Text>("txt_health_current_player_1").text);
+        Assert.Equal("4", Get<Text>("txt_armor").text);
+        Assert.Equal("fx_change_armor(Clone)", pc.transform.GetChild(1).GetChild(0).gameObject.name);
+        Assert.Same(armor2Body, pc.transform.FindChild("body").GetComponent<SpriteRenderer>().sprite);
+
+        Input.SetAxis("Horizontal", -1);
+        Host.Frames(2);
+        Assert.Equal(1, State(pc));
+        Assert.Equal(-5f, rig.velocity.x, 3);
+        Assert.Equal(-1.2f, pc.transform.localScale.x);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", 1);
+        Host.Frames(2);
+        Assert.Equal(13, State(pc));
+        Assert.Equal(5f, rig.velocity.z, 3);
+        Key(KeyCode.Mouse0);
+        Assert.True(pc.GetComponent<Animator>().GetBool("attack2"));
+        Key(KeyCode.Space);
+        Assert.Equal(9, State(pc));
+
+        // dash: 1 stamina and 1 hunger, then 1.5 s before the next
+        Key(KeyCode.Mouse1);
+        Assert.True(pc.GetComponent<Animator>().GetBool("move_down"));
+        Assert.Equal(0.99f, stamina.staminaBar.fillAmount, 3);
+        Assert.Equal(99, pc.hungry);
+        Key(KeyCode.Mouse1);
+        Assert.Equal(0.99f, stamina.staminaBar.fillAmount, 3);
+        Input.SetAxis("Vertical", 0);
+
+        // skill 1 (id 7: position_player) and skill 2 (id 8: distance_player); the animation events spawn them and start the cooldown
+        Key(KeyCode.Alpha1);
+        Assert.Equal(7, State(pc));
+        ps.Action_Skill();
+        pc.CoolDownSkill();
+        Assert.Equal(pc.transform.position, GameObject.Find("quake(Clone)").transform.position);
+        Key(KeyCode.Alpha2);
+        Assert.Equal(8, State(pc));
+        ps.Action_Skill();
+        pc.CoolDownSkill();
+        Assert.Equal(pc.transform.position.x - 6, GameObject.Find("charge(Clone)").transform.position.x, 3);
+        Assert.Equal(2f, skills.t1[1], 1);
+        Host.Run(1f);
+        Key(KeyCode.Alpha2);                              // still cooling down
+        Assert.NotEqual(8, State(pc));
+        Assert.Equal(0.5f, skills.pnskillPlayer1.transform.GetChild(0).GetChild(1).GetChild(1).GetComponent<Image>().fillAmount, 1);
+        Host.Run(1f);
+        Key(KeyCode.Alpha2);
+        Assert.Equal(8, State(pc));
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+    }
+
+    [Fact]
+    public void J9_PlayerDamageStatusBuffsHunger()
+    {
+        PlayerPrefs.SetInt("MuaGame", 1);
+        Prefab("1", "knight", 1);
+        Level();
+        PlayerControlller pc = Spawn()[0];
+        GameObject p = pc.gameObject;
+        Rigidbody rig = p.GetComponent<Rigidbody>();
+        Host.Run(1.5f);                                   // level 1, skin 1: health 26, damage 13, armor 1, speed 5.01
+        p.SendMessage("Hurt", Dmg(0, 10));                // through armor 1: 10
+        Assert.Equal(16f, pc.health);
+        Assert.Equal(16f / 26, Get<Image>("health_bar_player_1").fillAmount, 3);
+        Assert.Equal("16", Get<Text>("txt_health_current_player_1").text);
+        Assert.True(Get<Animator>("hurt_canvas").GetBool("hurt_canvas"));
+        Assert.True(pc.blood_GO[0].activeSelf);
+        Host.Frame();
+        Assert.Equal(2, State(pc));
+        p.SendMessage("TakeDamage", 3);                   // as EnemyDamage sends it
+        p.SendMessage("Stun", Dmg(2, 0));                 // no damage still costs 1
+        Assert.Equal(12f, pc.health);
+        Assert.True(pc.stunIcon.activeSelf);
+        Host.Frame();
+        Assert.Equal(3, State(pc));
+        Host.Run(2f, 0.25f);
+        Assert.False(pc.stunIcon.activeSelf);
+        p.SendMessage("ChangeStun", 0.5f);                // EnemyDamage's stun
+        Assert.True(p.GetComponent<Animator>().GetBool("is_stun"));
+
+        p.SendMessage("Slow", Dmg(3, 0));
+        p.SendMessage("Confuse", Dmg(4, 0));
+        Assert.Equal(11f, pc.health);
+        Assert.True(pc.slowIcon.enabled && pc.confuseIcon.enabled);
+        Input.SetAxis("Horizontal", 1);
+        Host.Frames(2);
+        Assert.Equal(-5.01f / 3, rig.velocity.x, 3);     // a third of the speed, mirrored
+        Host.Run(4.5f, 0.25f);
+        Assert.Equal(5.01f, rig.velocity.x, 3);
+        Assert.False(pc.slowIcon.enabled || pc.confuseIcon.enabled);
+        Assert.Equal(95, pc.hungry);                      // the first hunger tick, 5 s after Start
+        Assert.Equal(0.95f, stamina.staminaBar.fillAmount, 3);
+        Assert.Equal(13f, pc.damage);
+
+        p.SendMessage("Fire", Dmg(0, 2));
+        p.SendMessage("Fire", Dmg(0, 2));                 // already burning: ignored
+        Assert.Equal(9f, pc.health);
+        Assert.True(pc.fire_hurt_GO.activeSelf);
+        Host.Run(5f, 0.5f);
+        Assert.Equal(3f, pc.health);                      // three more burns
+        Assert.False(pc.fire_hurt_GO.activeSelf);
+
+        pc.BuffArmor();
+        p.SendMessage("Hurt", Dmg(0, 10));
+        Assert.Equal(3f, pc.health);
+        pc.BuffHealth();
+        Assert.Equal(26f, pc.health);                     // +100, up to the full 26
+        pc.BuffDamage();
+        pc.BuffSpeed();
+        Assert.Equal(63f, pc.damage);
+        Assert.Equal(5.01f * 1.3f, pc.walkSpeed, 3);
+        Host.Run(10f, 0.5f);
+        Assert.Equal(13f, pc.damage);
+        Assert.Equal(5.01f, pc.walkSpeed, 3);
+        p.SendMessage("Hurt", Dmg(0, 10));
+        Assert.Equal(16f, pc.health);
+
+        pc.hungry = 50;
+        Host.Run(42f, 0.5f);                              // the next tick, 65 s after Start: below 50, a quarter off
+        Assert.Equal(45, pc.hungry);
+        Assert.Equal(10f, pc.damage);
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+    }
+
+    [Theory]
+    [InlineData(false, 1, 0f, -18f)]
+    [InlineData(false, 3, 130f, 109f)]
+    [InlineData(true, 1, 0f, 0f)]                         // DLC: the level is loaded again
+    public void J9_PlayerDeath(bool dlc, int level, float x, float z)
+    {
+        PlayerPrefs.SetInt("MuaGame", 1);
+        PlayerPrefs.SetInt("P_I_Money", 500);
+        PlayerPrefs.SetInt("P_I_Exp_Player_1", 50);
+        StaticClass.dlc = dlc;
+        StaticClass.currentLevel = level;
+        Application.SetLoadedLevel("dlcScene1");
+        Prefab("1", "knight", 1);
+        Level();
+        PlayerControlller pc = Spawn()[0];
+        Host.Run(1.5f);
+        pc.gameObject.SendMessage("Hurt", Dmg(0, 999));
+        Assert.Equal(4, State(pc));
+        Assert.False(pc.GetComponent<Collider>().enabled);
+        Assert.Equal(350, PlayerPrefs.GetInt("P_I_Money"));
+        Assert.Equal(20, PlayerPrefs.GetInt("P_I_Exp_Player_1"));
+        Assert.Equal("你失去了$150 30xp", log.txtLog.text);
+        Assert.True(StaticClass.game_over);
+        pc.gameObject.SendMessage("Hurt", Dmg(0, 999));   // dead already: no second loss
+        Assert.Equal(350, PlayerPrefs.GetInt("P_I_Money"));
+        Host.Run(2.04f);
+        Assert.True(pc == null);
+        if (dlc)
+        {
+            Assert.Equal(new[] { "dlcScene1" }, Application.Loads);
+        }
+        else
+        {
+            PlayerControlller next = GameObject.FindWithTag("Player").GetComponent<PlayerControlller>();
+            Assert.Equal(x, next.transform.position.x);
+            Assert.Equal(z, next.transform.position.z);
+            Assert.Equal(26f, next.health);
+        }
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+    }
+}
