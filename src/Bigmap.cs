@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Moves the player marker on the map child and flips the map's own visibility with Tab. Once the
-/// map is hidden this component stops updating, so Tab cannot reopen it from here.
+/// Moves the player marker on the map child and flips the map's own visibility with Tab. The map is
+/// hidden by scaling, so this component keeps updating and Tab can reopen it.
 /// </summary>
 public class Bigmap : MonoBehaviour
 {
@@ -25,10 +25,10 @@ public class Bigmap : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(Input.GetKey(KeyCode.Tab))
+        if(Input.GetKeyDown(KeyCode.Tab))
         {
             isopen = !isopen;
-            gameObject.SetActive(isopen);
+            transform.localScale = isopen ? Vector3.one : Vector3.zero;
         }
         PlayerPosition();
     }

@@ -154,11 +154,11 @@ public class MamaDragon : MonoBehaviour
 
 
     /// <summary>
-    /// damage[0] is the amount taken here.
+    /// damage[1] is the amount taken here.
     /// </summary>
     private void Hurt(float[] damage)
     {
-        TakeDamage(damage[0]);
+        TakeDamage(damage[1]);
     }
 
     private void TakeDamage(float damage)

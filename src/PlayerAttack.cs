@@ -21,11 +21,11 @@ public class PlayerAttack : MonoBehaviour
             if (stunEffect)
             {
                 // These are the same effect messages and values as PrefabSkillEffect.
-                other.gameObject.SendMessage("眩晕", 2, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("Stunned", 2f, SendMessageOptions.DontRequireReceiver);
             }
             if (confuseEffect)
             {
-                other.gameObject.SendMessage("迷惑", 4, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("Confuse", 4f, SendMessageOptions.DontRequireReceiver);
             }
             if (slowEffect)
             {

@@ -17,11 +17,11 @@ public class PrefabSkillEffect : MonoBehaviour
             {
                 // The stun lasts 2, confuse 4 and slow 40. Receivers that lack a method are
                 // ignored.
-                other.gameObject.SendMessage("眩晕", 2, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("Stunned", 2f, SendMessageOptions.DontRequireReceiver);
             }
             if (confuseEffect)
             {
-                other.gameObject.SendMessage("迷惑", 4, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("Confuse", 4f, SendMessageOptions.DontRequireReceiver);
             }
             if (slowEffect)
             {

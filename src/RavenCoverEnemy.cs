@@ -151,9 +151,8 @@ public class RavenCoverEnemy : MonoBehaviour
             {
                 animator.SetTrigger("damage");
             }
-            else
+            else if (!is_dead)
             {
-                // Nothing stops a later hit from running the death again.
                 Enemy_Dead();
             }
         }

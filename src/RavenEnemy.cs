@@ -348,7 +348,7 @@ public class RavenEnemy : MonoBehaviour
         is_dead = true;
         changeState(STATE_DIE);
 
-        // Experience is added here only within 50 units and added again unconditionally below.
+        // Experience is added only within 50 units.
         if (_distance < 50f)
         {
             LevelCharacter.instance.AddExp(exp);
@@ -363,7 +363,6 @@ public class RavenEnemy : MonoBehaviour
         } else {
             DropItem();
         }
-        LevelCharacter.instance.AddExp(exp);
 
         m_handle = FindObjectOfType<HandleArchievement>();
 

@@ -372,6 +372,7 @@ public class SorcererEnemy : MonoBehaviour
     private void OffStun()
     {
         stun_GO.SetActive(false);
+        is_stun = false;
         animator.SetTrigger("no_stun");
 
     }

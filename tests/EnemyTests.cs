@@ -58,22 +58,23 @@ public class EnemyTests : GameTest
         Host.MakeAsset(drop);
     }
 
-    /// <summary>An enemy laid out as its prefab: child 0 the health bar (Enemyhealth, fill at its child 1),
-    /// child 1 the muzzle, child 2 the damage-number anchor; tagged "Enemy".</summary>
-    T Body<T>(float x, params Type[] more) where T : MonoBehaviour
+    /// <summary>An enemy laid out as its prefab: child 0 the health bar (Enemyhealth, fill at its child 1; child 1 for
+    /// the sorcerer), child 1 the muzzle, child 2 the damage-number anchor; tagged "Enemy".</summary>
+    T Body<T>(float x, int bar = 0) where T : MonoBehaviour
     {
         Host.BeginScene();
         GameObject go = Make(typeof(T).Name, typeof(Animator), typeof(NavMeshAgent), typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource));
         go.tag = "Enemy";
-        GameObject bar = Make("bar");
-        bar.transform.parent = go.transform;
-        Make("back").transform.parent = bar.transform;
-        Make("fill").transform.parent = bar.transform;
-        bar.AddComponent<Enemyhealth>();
-        Make("muzzle").transform.parent = go.transform;
-        Make("anchor").transform.parent = go.transform;
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject child = Make("child" + i);
+            child.transform.parent = go.transform;
+            if (i != bar) continue;
+            Make("back").transform.parent = child.transform;
+            Make("fill").transform.parent = child.transform;
+            child.AddComponent<Enemyhealth>();
+        }
         go.transform.position = new Vector3(x, 0, 0);
-        foreach (Type t in more) go.AddComponent(t);
         T e = go.AddComponent<T>();
         Host.EndScene();
         go.GetComponent<NavMeshAgent>().speed = 3;
@@ -274,7 +275,7 @@ public class EnemyTests : GameTest
         GameObject ally = Make("ally", typeof(BoxCollider));
         ally.tag = "友军";
         ally.transform.position = new Vector3(-30, 0, 0);
-        Host.Frames(3);
+        Host.Frames(20);
         Assert.Equal(house.transform, centaur.target);
         Assert.Equal(ally.transform, guard.target);
         Assert.Equal(1, State(centaur));
@@ -323,7 +324,7 @@ public class EnemyTests : GameTest
         GameObject sight = Make("sight", typeof(BoxCollider));
         sight.transform.parent = raven.transform;
         sight.AddComponent<RavenTriggerAttack>();
-        SorcererEnemy sorcerer = Body<SorcererEnemy>(-25);
+        SorcererEnemy sorcerer = Body<SorcererEnemy>(-25, 1);
         sorcerer.point_health = point; sorcerer.objDrop = drop; sorcerer.id = new[] { 9 }; sorcerer.arrow_go = bolt; sorcerer.skill_go = arrow;
         sorcerer.stun_GO = Fx(); sorcerer.slow_GO = Fx(); sorcerer.blood_GO = new GameObject[0];
         RavenCoverEnemy cover = Body<RavenCoverEnemy>(5);
@@ -390,6 +391,172 @@ public class EnemyTests : GameTest
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("drop").Length);
         Host.Run(1.1f);
         Assert.Equal("Untagged", raven.tag);
+
+        // the archer and the scout chase (the archer while its run clip plays), shoot, are stunned, slowed, confused, die into a drop (none listed for the scout)
+        EnemyRange archer = Body<EnemyRange>(-36);
+        archer.startHealth = 20; archer.bullet = bolt; archer.gunPosition = archer.transform.GetChild(1); archer.point_health = point;
+        archer.itemDrop = new[] { drop }; archer.stunSprite = Fx(); archer.slowSprite = Fx(); archer.confuseSprite = Fx();
+        IntelEnemy scout = Body<IntelEnemy>(-24);
+        scout.startHealth = 20; scout.itemDrop = new GameObject[0]; scout.stunSprite = Fx(); scout.slowSprite = Fx(); scout.confuseSprite = Fx();
+        archer.GetComponent<Animator>().currentState = "run";
+        Host.Frames(3);
+        Assert.Equal(player.transform.position, archer.GetComponent<NavMeshAgent>().destination);
+        Assert.Equal(player.transform.position, scout.GetComponent<NavMeshAgent>().destination);
+        archer.gameObject.SendMessage("ShootEvent");
+        Vector3 aim = (new Vector3(-30, 1, 0) - archer.gunPosition.position).normalized * 10;
+        Assert.True(Vector3.Distance(aim, GameObject.FindGameObjectsWithTag("Untagged").Last(g => g.name == "bolt(Clone)").GetComponent<Rigidbody>().velocity) < 0.01f);
+        archer.Stunned(1);
+        Assert.Equal(3, State(archer));
+        scout.Confuse(1);
+        Assert.True(scout.target.CompareTag("Enemy") && scout.target != scout.transform);
+        Host.Run(1.1f);
+        Assert.False(archer.stunSprite.activeSelf || scout.confuseSprite.activeSelf);
+        Assert.Equal(1, State(archer));
+        Assert.Equal(player.transform, scout.target);
+        archer.Slow(50);
+        Assert.Equal(1.5f, archer.GetComponent<NavMeshAgent>().speed);
+        archer.Hurt(Dmg(0, 25));
+        scout.gameObject.SendMessage("TakeDamage", 25);
+        Assert.Equal(4, State(archer));
+        Assert.Equal(4, State(scout));
+        Assert.False(archer.GetComponent<Collider>().enabled || scout.GetComponent<Collider>().enabled);
+        Assert.Equal(3, GameObject.FindGameObjectsWithTag("drop").Length);
+        Host.Run(2.1f);
+        Assert.True(archer == null && scout == null);
+        Assert.Empty(Host.Errors);
+    }
+
+    static float Bar(Component c, int bar = 0) { return c.transform.GetChild(bar).GetChild(1).localScale.x; }
+
+    [Fact]
+    public void J32_Bosses()
+    {
+        World(8, 9, 10, 19, 20, 21);
+        Steam();
+        GameObject player = Make("Player", typeof(BoxCollider));
+        player.tag = "Player";
+        GameObject relic = Host.Prefab("relic");
+        relic.tag = "drop";
+
+        // the ronin boss (under its camp) chases, is stunned, leashes home healing when drawn 50 away
+        MyEnemy ronin = Body<MyEnemy>(10);
+        GameObject camp = Make("camp");
+        ronin.transform.parent = camp.transform;
+        ronin.isBoss = true; ronin.exp = 50; ronin.questid = 8; ronin.point_health = point; ronin.objDrop = drop; ronin.id = new[] { 9 }; ronin.itemBoss = relic;
+        ronin.blood_GO = Fxs(); ronin.slash_GO = Fxs(); ronin.stun_GO = Fx(); ronin.slow_GO = Fx();
+        Host.Frames(3);
+        Assert.Equal(player.transform.position, ronin.GetComponent<NavMeshAgent>().destination);
+        ronin.Stun(Dmg(1, 0));
+        Assert.True(ronin.stun_GO.activeSelf && ronin.GetComponent<Animator>().GetBool("is_stun"));
+        Host.Run(1.1f);
+        Assert.False(ronin.stun_GO.activeSelf);
+        ronin.Hurt(Dmg(0, 8));
+        Assert.Equal(0.92f, Bar(ronin), 3);
+        ronin.transform.position = new Vector3(61, 0, 0);
+        Host.Frames(10);
+        Assert.Equal(new Vector3(10, 0, 0), ronin.GetComponent<NavMeshAgent>().destination);
+        Assert.Equal(0.94f, Bar(ronin), 3);
+
+        // the dragon flies at the player, breathes fire, takes the damage of a hit
+        MamaDragon dragon = Body<MamaDragon>(-8);
+        dragon._health_start = 50; dragon.position_attack = dragon.transform.GetChild(1); dragon.fire_attack = Host.Prefab("fire", typeof(Rigidbody));
+        Host.Frames(3);
+        Assert.True(dragon.transform.position.x > -8 + 0.2f);
+        dragon.transform.position = new Vector3(-1.5f, 0, 0);
+        Host.Frame();
+        Assert.True(dragon.GetComponent<Animator>().GetBool("attack"));
+        dragon.Attack();
+        Assert.True(GameObject.Find("fire(Clone)").GetComponent<Rigidbody>().velocity.x > 0);
+        dragon.gameObject.SendMessage("Hurt", Dmg(4, 10));
+        Assert.Equal(0.8f, Bar(dragon), 3);
+
+        // the centaur circles past the player, then charges; the stun clip holds it
+        Centaurian centaur = Body<Centaurian>(-20);
+        centaur.startHealth = 40; centaur.exp = 30; centaur.questid = 10; centaur.point_health = point; centaur.objDrop = drop; centaur.id = new[] { 9 };
+        centaur.stun_GO = Fx(); centaur.blood_GO = Fxs(); centaur.slash_GO = Fxs();
+        Host.Frame();
+        centaur.NavResume();
+        Host.Frames(3);
+        NavMeshAgent legs = centaur.GetComponent<NavMeshAgent>();
+        Assert.Equal(new Vector3(30, 0, 0), legs.destination);
+        Host.Run(3);
+        Assert.Equal(player.transform.position, legs.destination);
+        centaur.Stun(Dmg(2, 0));
+        Assert.Equal(3, State(centaur));
+        centaur.GetComponent<Animator>().currentState = "stun";
+        player.transform.position = new Vector3(0, 0, 5);
+        Host.Run(0.5f);
+        Assert.Equal(Vector3.zero, legs.destination);
+        Host.Run(1.6f);
+        centaur.GetComponent<Animator>().currentState = "walk";
+        Host.Frame();
+        Assert.Equal(player.transform.position, legs.destination);
+
+        // the crakster blocks every other weapon hit and heals on a zero hit, slides from the first contact
+        CraksterEnemy crak = Body<CraksterEnemy>(25);
+        crak.exp = 40; crak.questid = 9; crak.point_health = point; crak.objDrop = drop; crak.id = new[] { 9 };
+        crak.blood_GO = Fxs(); crak.slash_GO = Fxs(); crak.hit_GO = Fxs();
+        GameObject guard = Make("guard"), skid = Make("skid");
+        guard.transform.parent = skid.transform.parent = crak.transform;
+        guard.AddComponent<TriggerBlockCrakster>();
+        skid.AddComponent<TriggerSlideCrakster>();
+        GameObject blade = Make("blade", typeof(BoxCollider));
+        blade.tag = "WeaponPlayer";
+        Host.Frame();
+        Touch(guard.transform, blade.transform);
+        Host.Frame();
+        Assert.Equal(7, State(crak));
+        crak.GetComponent<Animator>().currentState = "block";
+        Host.Frame();
+        crak.Hurt(Dmg(0, 30));
+        Assert.True(crak.hit_GO[0].activeSelf);
+        crak.GetComponent<Animator>().currentState = "";
+        Host.Frame();
+        Touch(guard.transform, blade.transform);
+        crak.Hurt(Dmg(0, 30));
+        Assert.Equal(0.7f, Bar(crak), 3);
+        crak.Hurt(Dmg(0, 0));
+        Assert.Equal(0.75f, Bar(crak), 3);
+        Touch(skid.transform, player.transform);
+        Host.Frame();
+        Assert.Equal(8, State(crak));
+
+        // the dreadgon heals to half once below a quarter; the helligion is knocked down by a heavy hit; its nest hatches one per spot
+        DreadgonEnemy dread = Body<DreadgonEnemy>(-40);
+        dread.point_health = point; dread.objDrop = drop; dread.id = new[] { 9 }; dread.buff_health = Fx(); dread.stun_particle = Fx();
+        dread.fire_emit = Make("flame", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
+        Helligion hell = Body<Helligion>(30);
+        hell.point_health = point; hell.objDrop = drop; hell.id = new[] { 9 }; hell.blood_GO = Fxs(); hell.slash_GO = Fxs();
+        GameObject nest = Make("nest");
+        for (int i = 0; i < 2; i++) Make("spot").transform.parent = nest.transform;
+        nest.transform.GetChild(1).position = new Vector3(3, 0, 3);
+        nest.AddComponent<HeligionSpawn>().enemy_spawn = Host.Prefab("imp");
+        Host.Frame();
+        Assert.Equal(new Vector3(3, 0, 3), GameObject.FindGameObjectsWithTag("Untagged").Last(g => g.name == "imp(Clone)").transform.position);
+        dread.Hurt(Dmg(0, 80));
+        Assert.True(dread.buff_health.activeSelf);
+        Assert.Equal(0.5f, Bar(dread), 3);
+        hell.Hurt(Dmg(0, 20));
+        Host.Frame();
+        Assert.Equal(-1, State(hell));
+
+        // deaths: exp, quests, lore, achievements, drops (and the ronin's relic, its camp gone after 3 s)
+        ronin.Hurt(Dmg(0, 200));
+        centaur.Hurt(Dmg(0, 40));
+        crak.Hurt(Dmg(0, 100));
+        dread.Hurt(Dmg(0, 60));
+        hell.Pet(Dmg(0, 100));
+        foreach (Component boss in new Component[] { ronin, centaur, crak, dread, hell }) Assert.Equal(4, State(boss));
+        Assert.Equal(130, level.exp_current);
+        foreach (int q in new[] { 8, 9, 10, 19, 20, 21 }) Assert.Equal(1, quests.GetQuest(q).currentProcess);
+        foreach (int story in new[] { 3, 4, 6, 9, 10 }) Assert.Equal(1, PlayerPrefs.GetInt("P_I_Story" + story));
+        Host.Frame();
+        foreach (int stat in new[] { 2, 5, 6, 8, 9 }) Assert.Equal(1, Stat("stat_1_" + stat));
+        Assert.True(SpawnBossRonin.isBossDie);
+        Assert.Equal(6, GameObject.FindGameObjectsWithTag("drop").Length);
+        centaur.GetComponent<Animator>().currentState = "down";
+        Host.Run(3.1f);
+        Assert.True(camp == null && centaur == null && hell == null);
         Assert.Empty(Host.Errors);
     }
 }

@@ -119,12 +119,15 @@ public class PlayerTests : GameTest
         return p;
     }
 
+    static PlayerControlller[] Players() { return GameObject.FindGameObjectsWithTag("Player").Select(g => g.GetComponent<PlayerControlller>()).ToArray(); }
+    static void NoErrors() { Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors)); }
+
     /// <summary>The level's spawner, as the scene places it, run until its player has started.</summary>
-    static PlayerControlller[] Spawn(Type spawner = null)
+    static PlayerControlller[] Spawn()
     {
-        Make("spawn", spawner ?? typeof(SpawnPlayer)).transform.position = new Vector3(50, 0, 20);
+        Make("spawn", typeof(SpawnPlayer)).transform.position = new Vector3(50, 0, 20);
         Host.Run(0.54f);
-        return GameObject.FindGameObjectsWithTag("Player").Select(g => g.GetComponent<PlayerControlller>()).ToArray();
+        return Players();
     }
 
     [Theory]
@@ -150,7 +153,7 @@ public class PlayerTests : GameTest
         Host.Run(0.48f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
         Host.Run(0.06f);
-        PlayerControlller[] players = GameObject.FindGameObjectsWithTag("Player").Select(g => g.GetComponent<PlayerControlller>()).ToArray();
+        PlayerControlller[] players = Players();
         Assert.Equal(two ? new[] { "1(Clone)", "2(Clone)" } : new[] { "1(Clone)" }, players.Select(p => p.gameObject.name));
         Vector3 at = level >= 2 || (dlc && spawner == typeof(SpawnPlayer)) ? new Vector3(50, 0, 20) : new Vector3(0, 0, -18);
         foreach (PlayerControlller p in players)
@@ -169,7 +172,7 @@ public class PlayerTests : GameTest
             Assert.Equal("20", Get<Text>("txt_health_start_player_2").text); // character 2 has no level saved
             Assert.Equal(1f, Get<Image>("stamina_bar_p2").fillAmount);
         }
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        NoErrors();
     }
 
     [Fact]
@@ -198,6 +201,7 @@ public class PlayerTests : GameTest
         PlayerSkill ps = pc.GetComponent<PlayerSkill>();
         Rigidbody rig = pc.GetComponent<Rigidbody>();
         Host.Run(0.4f);
+        Assert.Empty(Application.Loads);                  // behind the purchase check
         // level 3, skin 2 (+7, +40), the ring: damage 3 + 10 + 2 + 7, health 18 + 10 + 5 + 40, armor 1 + 3
         Assert.Equal(22f, pc.damage);
         Assert.Equal(73f, pc.health);
@@ -250,12 +254,15 @@ public class PlayerTests : GameTest
         Host.Run(1f);
         Key(KeyCode.Alpha2);
         Assert.Equal(8, State(pc));
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        NoErrors();
     }
 
     [Fact]
     public void J9_PlayerDamageStatusBuffsHunger()
     {
+        Make("menu", typeof(InitializePlayerPrefs));      // the first play's save (P_I_Armor 101: an item, not a skin)
+        Host.Frame();
+        PlayerPrefs.SetString("P_S_Player1", "1");         // as the character choice writes it
         PlayerPrefs.SetInt("MuaGame", 1);
         Prefab("1", "knight", 1);
         Level();
@@ -323,7 +330,7 @@ public class PlayerTests : GameTest
         Host.Run(42f, 0.5f);                              // the next tick, 65 s after Start: below 50, a quarter off
         Assert.Equal(45, pc.hungry);
         Assert.Equal(10f, pc.damage);
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        NoErrors();
     }
 
     [Theory]
@@ -364,6 +371,109 @@ public class PlayerTests : GameTest
             Assert.Equal(z, next.transform.position.z);
             Assert.Equal(26f, next.health);
         }
-        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+        NoErrors();
+    }
+
+    /// <summary>A melee enemy (float[] typed messages) laid out as its prefab: child 0 the health bar, 2 the damage-number anchor.</summary>
+    static Enemy Grunt(GameObject number)
+    {
+        Host.BeginScene();
+        GameObject go = Make("grunt", typeof(Animator), typeof(NavMeshAgent), typeof(Rigidbody), typeof(BoxCollider), typeof(AudioSource), typeof(Enemy));
+        go.tag = "Enemy";
+        go.transform.position = new Vector3(3, 0, -18);
+        GameObject bar = Part(go, "bar");
+        Part(bar, "back"); Part(bar, "fill");
+        bar.AddComponent<Enemyhealth>();
+        Part(go, "muzzle"); Part(go, "anchor");
+        Enemy e = go.GetComponent<Enemy>();
+        e.point_health = number;
+        e.stun_GO = Off(go, "stun"); e.slow_GO = Off(go, "slow"); e._confuse_GO = Off(go, "confuse"); e.trigger_damage_confuse = Off(go, "confuse_hit");
+        e.blood_GO = new GameObject[0]; e.slash_GO = new GameObject[0];
+        Host.EndScene();
+        return e;
+    }
+
+    /// <summary>A ranged enemy of the AIStateInterface kind (Stunned, Confuse, Slow(int), TakeDamage(int)).</summary>
+    static IntelEnemy Mage(float x)
+    {
+        Host.BeginScene();
+        GameObject go = Make("mage", typeof(Animator), typeof(NavMeshAgent), typeof(BoxCollider), typeof(IntelEnemy));
+        go.tag = "Enemy";
+        go.transform.position = new Vector3(x, 0, -18);
+        IntelEnemy e = go.GetComponent<IntelEnemy>();
+        e.startHealth = 50;
+        e.itemDrop = new GameObject[0];
+        e.stunSprite = Off(go, "stun"); e.confuseSprite = Off(go, "confuse"); e.slowSprite = Off(go, "slow");
+        Host.EndScene();
+        return e;
+    }
+
+    [Fact]
+    public void J10_PlayerHits()
+    {
+        PlayerPrefs.SetInt("MuaGame", 1);
+        PlayerPrefs.SetInt("P_I_Skill1_Player1", 7);
+        PlayerPrefs.SetInt("P_I_Skill3_Player1", 9);
+        GameObject prefab = Prefab("1", "knight", 1);
+        Part(prefab, "sword", typeof(BoxCollider), typeof(MeleeAttackEnemy));
+        PlayerAttack fist = Part(prefab, "fist", typeof(BoxCollider), typeof(PlayerAttack)).GetComponent<PlayerAttack>();
+        fist.stunEffect = fist.confuseEffect = fist.slowEffect = true;
+        Host.MakeAsset(prefab);
+        PlayerSkill skill = prefab.GetComponent<PlayerSkill>();
+        skill.attack_normal = Host.Prefab("bolt", typeof(BoxCollider), typeof(WeaponAttackEnemy));
+        skill.attack_normal.GetComponent<WeaponAttackEnemy>().type_action = WeaponAttackEnemy.types.Stun;
+        skill.attack_normal.GetComponent<WeaponAttackEnemy>().destroy_this = true;
+        PrefabSkillEffect quake = skill.skill_character[0].GetComponent<PrefabSkillEffect>();
+        quake.stunEffect = quake.destroyOnTouch = true;
+        Level();
+        PlayerControlller pc = Spawn()[0];
+        PlayerSkill ps = pc.GetComponent<PlayerSkill>();
+        Host.Run(1.5f);                                   // damage 13
+        Enemy grunt = Grunt(Host.Prefab("number"));
+        IntelEnemy mage = Mage(6), mage2 = Mage(9);
+        GameObject wall = Make("wall", typeof(BoxCollider), typeof(Animator), typeof(Construction));
+        wall.tag = "建造";
+        Host.Frame();
+
+        // the sword's typed message (Hurt): damage 13 plus 0-5
+        Hit(pc.transform.FindChild("sword"), grunt);
+        float dealt = 100 - Private<float>(grunt, "_health");
+        Assert.InRange(dealt, 13, 18);
+        Assert.Equal(dealt, GameObject.Find("number(Clone)").transform.localScale.z);
+        Hit(pc.transform.FindChild("sword"), Terrain.activeTerrain.gameObject.AddComponent<BoxCollider>()); // not an enemy: nothing
+
+        // the ranged normal attack (animation event): a bolt with the player's damage, typed Stun
+        ps.Attack_Normal();
+        WeaponAttackEnemy bolt = GameObject.Find("bolt(Clone)").GetComponent<WeaponAttackEnemy>();
+        Assert.Equal(13f, bolt.damage);
+        Hit(bolt, grunt);
+        Assert.InRange(100 - Private<float>(grunt, "_health") - dealt, 13, 18);
+        Assert.True(grunt.stun_GO.activeSelf);
+        Host.Frame();
+        Assert.True(bolt == null);
+        ps.Attack_Normal();
+        Hit(GameObject.Find("bolt(Clone)").GetComponent<WeaponAttackEnemy>(), wall.GetComponent<Construction>());
+        Assert.InRange(20 - Private<float>(wall.GetComponent<Construction>(), "health"), 13, 18);
+
+        // the fist: damage as an int, then stun, confuse and slow
+        Hit(pc.transform.FindChild("fist"), mage);
+        Assert.Equal(37f, Private<float>(mage, "currentHealth"));
+        Assert.True(mage.stunSprite.activeSelf);
+        Assert.True(mage.confuseSprite.activeSelf);
+        Assert.True(mage.slowSprite.activeSelf);
+        Assert.Equal(1.8f, mage.GetComponent<NavMeshAgent>().speed, 3);
+
+        // skill 1 spawns the quake (PrefabSkillEffect: stun); skill 3's slot is empty: nothing spawns
+        Key(KeyCode.Alpha1);
+        ps.Action_Skill();
+        GameObject spawned = GameObject.Find("quake(Clone)");
+        Hit(spawned.transform, mage2);
+        Assert.True(mage2.stunSprite.activeSelf);
+        Host.Frame();
+        Assert.True(spawned == null);
+        Key(KeyCode.Alpha3);
+        Assert.Equal(10, State(pc));
+        ps.Action_Skill();
+        NoErrors();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,7 +8,7 @@ using Xunit;
 /// <summary>J11-J16: the player's level, skills, items, HUD panels, teleport and maps, on the game scene's HUD as the scene wires it.</summary>
 public class PlayerUiTests : GameTest
 {
-    readonly Sprite icon7 = new Sprite { name = "cleave" }, icon8 = new Sprite { name = "charge" }, ruby = new Sprite { name = "ruby" };
+    readonly Sprite icon7 = new Sprite(), icon8 = new Sprite(), ruby = new Sprite();
     SkillManager skills;
     OpenListBuilding hud;
     Inventory inv;
@@ -26,6 +25,7 @@ public class PlayerUiTests : GameTest
     }
     static T Ui<T>(string name, Transform parent) where T : Component { return Ui(name, parent, typeof(T)).GetComponent<T>(); }
     static GameObject Off(string name, Transform parent, params Type[] types) { GameObject go = Ui(name, parent, types); go.SetActive(false); return go; }
+    static T Get<T>(string name, params Type[] types) { return Make(name, new[] { typeof(BoxCollider) }.Concat(types).ToArray()).GetComponent<T>(); }
     static GameObject Player(Vector3 at, params Type[] types)
     {
         GameObject p = Make("Player", new[] { typeof(BoxCollider) }.Concat(types).ToArray());
@@ -40,10 +40,13 @@ public class PlayerUiTests : GameTest
         return row;
     }
     static string Txt(Transform t, int child) { return t.GetChild(child).GetComponent<Text>().text; }
+    static bool On(params GameObject[] all) { return all.All(g => g.activeSelf); }
+    static bool AnyOn(params GameObject[] all) { return all.Any(g => g.activeSelf); }
     static void Enter(Component trigger, GameObject other, bool exit = false) { trigger.gameObject.SendMessage(exit ? "OnTriggerExit" : "OnTriggerEnter", other.GetComponent<Collider>()); }
     static void Key(KeyCode key) { Input.Press(key); Host.Frame(); Input.Release(key); }
+    static GameObject Selected() { return EventSystem.current.currentSelectedGameObject; }
 
-    /// <summary>The game scene's HUD: key bindings, skill panel, quick bar, inventory, level bars, panels. Player one is the knight (character 1).</summary>
+    /// <summary>The game scene's HUD: key bindings, skill panel, quick bar, inventory, level bar, panels. Player one is the knight (character 1).</summary>
     void Hud()
     {
         PlayerPrefs.SetString("P_S_Player1", "1");
@@ -53,6 +56,7 @@ public class PlayerUiTests : GameTest
         Terrain.activeTerrain = Make("Terrain").AddComponent<Terrain>();
         Make("hurt_canvas", typeof(Animator));
         Transform canvas = Make("Canvas").transform;
+        Func<string, GameObject> panel = n => Off(n, canvas), at = n => Ui(n, canvas);
         Ui<Image>("health_bar_player_1", canvas);
         Ui<Text>("txt_health_current_player_1", canvas);
         Ui<Text>("txt_health_start_player_1", canvas);
@@ -62,46 +66,44 @@ public class PlayerUiTests : GameTest
         Item_Data data = Make("Item_Data").AddComponent<Item_Data>();
         data.item_Necklege_set.Add(new Item_Data.Item { item_ID = 0 });
         data.item_gold[0] = new Item_Data.Item { item_ID = 1, item_Name = "Gold", item_Type = Itemtype.Gold };
-        data.item_gems_set.Add(new Item_Data.Item { item_ID = 5, item_Name = "Ruby", description = "A red gem", item_Img = ruby });
+        data.item_gems_set.Add(new Item_Data.Item { item_ID = 5, item_Name = "Ruby", item_Img = ruby });
 
         skills = Ui<SkillManager>("SkillCanvas", canvas);
-        skills.pnskillPlayer1 = Ui("pnSkillPlayer", skills.transform);
+        Transform sk = skills.transform;
+        skills.pnskillPlayer1 = Ui("pnSkillPlayer", sk);
         Row("row_p1", skills.pnskillPlayer1.transform, typeof(Image));
         Row("row_p2", skills.pnskillPlayer1.transform, typeof(Image));
-        skills.pnSkillBody = Off("pnSkillBody", skills.transform);
+        skills.pnSkillBody = Off("pnSkillBody", sk);
         skills.skillListWindow = Ui("skill_list", skills.pnSkillBody.transform);
         for (int i = 0; i < 3; i++)
         {
             Transform entry = Ui("entry" + i, skills.skillListWindow.transform, typeof(Button)).transform;
             Ui("icon", entry, typeof(Image)); Ui("frame", entry); Ui("id", entry, typeof(Text));
         }
-        skills.pnPlayerID = Ui("pnPlayerID", skills.transform);
-        skills.forcusSkill = Ui("btn_skill_first", skills.transform);
-        skills.disCription = Off("skill_description", skills.transform);
-        skills.btn_PanenUsing = Off("skill_use", skills.transform);
+        skills.pnPlayerID = Ui("pnPlayerID", sk); skills.forcusSkill = Ui("btn_skill_first", sk);
+        skills.disCription = Off("skill_description", sk); skills.btn_PanenUsing = Off("skill_use", sk);
         skills.t1 = new float[3];
         skills.st1 = new float[3];
         skills.listSkillInit.Add(new SkillCharactors { ID = 7, playerID = 1, skillName = "Cleave", cooldown = 4, levelUnlock = 1, icon = icon7 });
         skills.listSkillInit.Add(new SkillCharactors { ID = 8, playerID = 1, skillName = "Charge", cooldown = 2, levelUnlock = 2, icon = icon8 });
-        skills.listSkillInit.Add(new SkillCharactors { ID = 9, playerID = 1, skillName = "Roar", levelUnlock = 5 });
+        skills.listSkillInit.Add(new SkillCharactors { ID = 9, playerID = 1, levelUnlock = 5 });
         skills.listSkillInit.Add(new SkillCharactors { ID = 1, playerID = 0, skillName = "Slash", levelUnlock = 2 });
 
-        bag = Ui("Bag", canvas).transform;
-        int[] values = { 10, 1, 10, 1 };
+        bag = at("Bag").transform;
         for (int i = 0; i < 10; i++)
         {
             GameObject cell = Ui("cell" + i, bag);
             Ui("highlight", cell.transform);
             if (i >= 4) continue;
             ItemBag item = cell.AddComponent<ItemBag>();
-            item.id = i + 1; item.cooldown = 5; item.itemValue = values[i];
+            item.id = i + 1; item.cooldown = 5; item.itemValue = i % 2 == 0 ? 10 : 1;
             item.itemQuantity = Ui<Text>("count", cell.transform);
             item.icon = Ui<Image>("icon", cell.transform);
         }
 
         inv = Ui<Inventory>("Inventory", canvas);
         inv.bag = bag;
-        inv.listSlot = Ui("slots", canvas).transform;
+        inv.listSlot = at("slots").transform;
         inv.txtHealth = Ui<Text>("txt_health", canvas); inv.txtDamage = Ui<Text>("txt_damage", canvas); inv.txtArmor = Ui<Text>("txt_armor", canvas);
         GameObject tip = Off("item_description", canvas, typeof(RectTransform)), use = Off("item_use", canvas, typeof(RectTransform));
         Ui("btn_use", use.transform);
@@ -118,18 +120,15 @@ public class PlayerUiTests : GameTest
 
         hud = Ui("HUD", canvas, typeof(AudioSource), typeof(OpenListBuilding)).GetComponent<OpenListBuilding>();
         hud.OpenCraft = false; // as the scene sets it: no NPC is near at the start
-        hud.listclipsound = new[] { new AudioClip { name = "click" } };
+        hud.listclipsound = new[] { new AudioClip() };
         hud.bag = bag.gameObject;
-        hud.btnBuild = Off("btn_build", canvas); hud.listBuilding = Off("list_building", canvas);
-        hud.Inven = Off("pnInventory", canvas); hud.Shop = Off("pnShop", canvas); hud.Craft = Off("pnCraft", canvas);
-        hud.Skill = skills.pnSkillBody; hud.Build = hud.listBuilding; hud.Story = Off("pnStory", canvas); hud.Map = Off("pnMap", canvas);
-        hud.Amor = Off("pnArmor", canvas); hud.Guild = Off("pnGuild", canvas); hud.pnShopBuy = Off("pnShopBuy", canvas);
+        hud.btnBuild = panel("btn_build"); hud.listBuilding = hud.Build = panel("list_building");
+        hud.Inven = panel("pnInventory"); hud.Shop = panel("pnShop"); hud.Craft = panel("pnCraft"); hud.Skill = skills.pnSkillBody;
+        hud.Story = panel("pnStory"); hud.Map = panel("pnMap"); hud.Amor = panel("pnArmor"); hud.Guild = panel("pnGuild"); hud.pnShopBuy = panel("pnShopBuy");
         hud.description = new[] { tip, use, skills.disCription, skills.btn_PanenUsing };
-        hud.forcusInven = Ui("focus_inven", canvas); hud.forcusShop = Ui("focus_shop", canvas); hud.forcusSkill = skills.forcusSkill;
-        hud.forcusCraft = Ui("focus_craft", canvas); hud.forcusStory = Ui("focus_story", canvas); hud.forcusMap = Ui("focus_map", canvas);
-        hud.focusGuild = Ui("focus_guild", canvas);
-        arrow = Off("arrow_skill", canvas);
-        Ui<GuildArrowSkill>("guild_arrow", canvas).arrow_guild = arrow;
+        hud.forcusInven = at("focus_inven"); hud.forcusShop = at("focus_shop"); hud.forcusSkill = skills.forcusSkill; hud.forcusCraft = at("focus_craft");
+        hud.forcusStory = at("focus_story"); hud.forcusMap = at("focus_map"); hud.focusGuild = at("focus_guild");
+        Ui<GuildArrowSkill>("guild_arrow", canvas).arrow_guild = arrow = panel("arrow_skill");
 
         level = Ui("level_p1", canvas, typeof(Image), typeof(LevelCharacter)).GetComponent<LevelCharacter>();
         level.arrayExp = Enumerable.Range(1, 40).Select(n => n * 100).ToArray();
@@ -176,21 +175,19 @@ public class PlayerUiTests : GameTest
         p2.level_up_canvas_p2 = Off("level_up_p2", p2.transform);
         Host.EndScene();
         Host.Frame();
+        Func<string, int> pref = PlayerPrefs.GetInt;
         Assert.Equal("1", level.txt_level_player.text);
-        Assert.Equal(1, PlayerPrefs.GetInt("P_I_Level_1"));
-        Assert.Equal(40, PlayerPrefs.GetInt("P_I_Level_2"));
+        Assert.Equal(new[] { 1, 40 }, new[] { pref("P_I_Level_1"), pref("P_I_Level_2") });
 
         level.AddExp(30);
         Assert.Equal(0.8f, level.GetComponent<Image>().fillAmount, 3);
-        Assert.Equal(80, PlayerPrefs.GetInt("P_I_Exp_Player_1"));
-        Assert.Equal(30, PlayerPrefs.GetInt("P_I_Exp_Player_2"));
+        Assert.Equal(new[] { 80, 30 }, new[] { pref("P_I_Exp_Player_1"), pref("P_I_Exp_Player_2") });
         level.AddExp(-200);
-        Assert.Equal(0, PlayerPrefs.GetInt("P_I_Exp_Player_1"));
+        Assert.Equal(0, pref("P_I_Exp_Player_1"));
         Assert.False(level.level_up_canvas_p1.activeSelf);
 
         level.AddExp(130);
-        Assert.Equal(2, PlayerPrefs.GetInt("P_I_Level_1"));
-        Assert.Equal(30, PlayerPrefs.GetInt("P_I_Exp_Player_1"));
+        Assert.Equal(new[] { 2, 30, 40 }, new[] { pref("P_I_Level_1"), pref("P_I_Exp_Player_1"), pref("P_I_Level_2") });
         Assert.Equal("2", level.txt_level_player.text);
         Assert.Equal("Level 2", level.level_up_canvas_p1.GetComponent<LevelUpCanvas>().txt_level.text);
         Assert.True(StaticParameterUI.is_level_up_p1);
@@ -198,7 +195,6 @@ public class PlayerUiTests : GameTest
         Assert.True(note.pnNotification.activeSelf);
         Assert.Equal("技能已解锁：Charge", note.txtSkill.text);
         Assert.Same(icon8, note.imgSkill.sprite);
-        Assert.Equal(40, PlayerPrefs.GetInt("P_I_Level_2"));
         Assert.False(p2.level_up_canvas_p2.activeSelf);
         Host.Run(2.1f);
         Assert.True(arrow.activeSelf);
@@ -206,8 +202,7 @@ public class PlayerUiTests : GameTest
         Assert.False(note.pnNotification.activeSelf);
 
         level.AddExp(1000); // one level a call, the rest carried
-        Assert.Equal(3, PlayerPrefs.GetInt("P_I_Level_1"));
-        Assert.Equal(830, PlayerPrefs.GetInt("P_I_Exp_Player_1"));
+        Assert.Equal(new[] { 3, 830 }, new[] { pref("P_I_Level_1"), pref("P_I_Exp_Player_1") });
         Assert.False(note.pnNotification.activeSelf); // nothing unlocks at 3
         Assert.Empty(Host.Errors);
     }
@@ -220,7 +215,7 @@ public class PlayerUiTests : GameTest
         PlayerControlller pc = Knight();
         Host.BeginScene();
         PlayerSkillKey keys = pc.gameObject.AddComponent<PlayerSkillKey>();
-        keys.pnSkillPlayer = Ui("pnSkillKeys", skills.transform);
+        keys.pnSkillPlayer = Ui("pnSkillKeys", null);
         Row("row_p1", keys.pnSkillPlayer.transform, typeof(Text));
         foreach (Text t in keys.pnSkillPlayer.transform.GetComponentsInChildren<Text>()) t.text = "0";
         keys.skill1 = Host.Prefab("cleave");
@@ -228,22 +223,21 @@ public class PlayerUiTests : GameTest
         Host.Frame();
         Transform list = skills.skillListWindow.transform, slots = skills.pnskillPlayer1.transform.GetChild(0);
         Assert.Equal(new[] { "7", "8" }, new[] { Txt(list.GetChild(0), 2), Txt(list.GetChild(1), 2) });
-        Assert.False(list.GetChild(2).gameObject.activeSelf);
-        Assert.False(skills.pnskillPlayer1.transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(AnyOn(list.GetChild(2).gameObject, skills.pnskillPlayer1.transform.GetChild(1).gameObject));
+        Func<int, int> slot = n => PlayerPrefs.GetInt("P_I_Skill" + n + "_Player1");
 
         skills.ChooseSkill(0); // no skill picked yet: nothing saved
         Assert.False(PlayerPrefs.HasKey("P_I_Skill1_Player1"));
         list.GetChild(1).GetComponent<Button>().onClick.Invoke();
         skills.ButtonSkillClickChooseSkill(0);
-        Assert.Equal(8, PlayerPrefs.GetInt("P_I_Skill1_Player1"));
+        Assert.Equal(8, slot(1));
         skills.ChooseSkill(1); // the same skill in another slot leaves the first
-        Assert.Equal(8, PlayerPrefs.GetInt("P_I_Skill2_Player1"));
-        Assert.Equal(0, PlayerPrefs.GetInt("P_I_Skill1_Player1"));
+        Assert.Equal(new[] { 0, 8 }, new[] { slot(1), slot(2) });
         list.GetChild(0).GetComponent<Button>().onClick.Invoke();
         skills.ChooseSkill(0);
-        Assert.Equal(7, PlayerPrefs.GetInt("P_I_Skill1_Player1"));
+        Assert.Equal(7, slot(1));
         Assert.Same(icon7, slots.GetChild(0).GetChild(1).GetComponent<Image>().sprite);
-        Assert.Equal("btn_skill_first", EventSystem.current.currentSelectedGameObject.name);
+        Assert.Same(skills.forcusSkill, Selected());
 
         Animator anim = pc.GetComponent<Animator>();
         Key(KeyCode.Alpha1);
@@ -260,7 +254,7 @@ public class PlayerUiTests : GameTest
         Key(KeyCode.Alpha2);
         Assert.Equal(8, anim.GetInteger("state"));
         Host.Run(3.1f);
-        skills.ButtonSkillClick(0);
+        skills.ButtonSkillClick(0); // the on-screen button
         Host.Frame();
         Assert.Equal(7, anim.GetInteger("state"));
         Assert.False(skills.isButtonSkill[0]);
@@ -288,11 +282,12 @@ public class PlayerUiTests : GameTest
         {
             GameObject prefab = id > 0 ? loot : Host.Prefab(name, typeof(SphereCollider), typeof(Animator));
             prefab.tag = "PlayerItem";
-            if (id > 0) { loot.GetComponent<CreateItem>().id = id; loot.GetComponent<CreateItem>().amount = amount; }
+            loot.GetComponent<CreateItem>().id = id; loot.GetComponent<CreateItem>().amount = amount;
             return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(3, 0, 0), Quaternion.identity);
         };
+        Func<int, int, string> txt = (i, child) => Txt(i < 10 ? bag.GetChild(i) : inv.listSlot.GetChild(i - 10), child);
         Host.Frame();
-        Assert.Equal(new[] { "0", "1", "0", "1" }, Enumerable.Range(0, 4).Select(i => Txt(bag.GetChild(i), 1)));
+        Assert.Equal(new[] { "0", "1", "0", "1" }, new[] { txt(0, 1), txt(1, 1), txt(2, 1), txt(3, 1) });
 
         GameObject[] picked = { drop("health_item1", 0, 0), drop("food_item1", 0, 0), drop("stone", 0, 0), drop(null, 5, 2), drop(null, 1, 10), drop(null, 5, 3) };
         Host.Frame();
@@ -300,18 +295,16 @@ public class PlayerUiTests : GameTest
         Assert.Equal("pick", picked[3].GetComponentInChildren<AudioSource>().oneShots[0].name);
         Assert.Equal("gold", picked[4].GetComponentInChildren<AudioSource>().oneShots[0].name);
         foreach (GameObject item in picked) Enter(pc, item);
-        System.IO.File.WriteAllText("/tmp/c-errors.txt", string.Join("\n", Host.Errors));
         Assert.Equal(1, PlayerPrefs.GetInt("P_I_ItemBag1"));
-        Assert.Equal(new[] { "1", "2" }, new[] { Txt(bag.GetChild(0), 1), Txt(bag.GetChild(1), 1) });
+        Assert.Equal(new[] { "1", "2" }, new[] { txt(0, 1), txt(1, 1) });
         Assert.True(picked[0].GetComponent<Animator>().GetBool("get"));
         Assert.False(picked[0].GetComponent<SphereCollider>().enabled);
-        Transform slots = inv.listSlot;
-        Assert.Equal(new[] { "5", "5", "1", "10", "0", "0" }, new[] { Txt(slots.GetChild(0), 0), Txt(slots.GetChild(0), 2), Txt(slots.GetChild(1), 0), Txt(slots.GetChild(1), 2), Txt(slots.GetChild(2), 0), Txt(slots.GetChild(2), 2) });
-        Assert.Same(ruby, slots.GetChild(0).GetChild(1).GetComponent<Image>().sprite);
+        Assert.Equal(new[] { "5", "5", "1", "10", "0", "0" }, new[] { txt(10, 0), txt(10, 2), txt(11, 0), txt(11, 2), txt(12, 0), txt(12, 2) });
+        Assert.Same(ruby, inv.listSlot.GetChild(0).GetChild(1).GetComponent<Image>().sprite);
         Host.Run(1.1f);
         Assert.True(picked.All(p => p == null));
 
-        btnPosition[] buttons = slots.GetComponentsInChildren<btnPosition>();
+        btnPosition[] buttons = inv.listSlot.GetComponentsInChildren<btnPosition>();
         GameObject tip = buttons[0].disCription;
         EventSystem.current.SetSelectedGameObject(buttons[0].gameObject);
         Assert.True(tip.activeSelf);
@@ -322,15 +315,14 @@ public class PlayerUiTests : GameTest
         buttons[2].OnSelect(null); // an empty slot
         Assert.False(tip.activeSelf);
         buttons[0].OnPointerDown(null);
-        Assert.Equal(5, inv.idItem);
-        Assert.Equal(5, inv.amount);
+        Assert.Equal(new[] { 5, 5 }, new[] { inv.idItem, inv.amount });
         Assert.True(buttons[0].btn_PanenUsing.activeSelf);
-        Assert.Equal("btn_use", EventSystem.current.currentSelectedGameObject.name);
+        Assert.Equal("btn_use", Selected().name);
 
         Host.Run(4f); // hunger ticks at 5 s: 95 hunger, 95 stamina
         pc.health = 60;
         Key(KeyCode.Q);
-        Assert.Equal("0", Txt(bag.GetChild(0), 1));
+        Assert.Equal("0", txt(0, 1));
         Host.Run(4.5f);
         Assert.Equal(110, pc.health); // 5 x 10 over five ticks
         Assert.Equal(0.9f, bag.GetChild(0).GetComponent<ItemBag>().icon.fillAmount, 2); // cooling down
@@ -356,18 +348,17 @@ public class PlayerUiTests : GameTest
         Hud();
         Host.BeginScene();
         GameObject player = Player(Vector3.zero), goblin = Make("goblin", typeof(BoxCollider));
-        NcpNavigate smith = Make("smith", typeof(BoxCollider), typeof(Animator), typeof(NcpNavigate)).GetComponent<NcpNavigate>();
-        NcpNavigate trader = Make("trader", typeof(BoxCollider), typeof(Animator), typeof(NcpNavigate)).GetComponent<NcpNavigate>();
-        smith.Craft = trader.Craft = hud.Craft; smith.Shop = trader.Shop = hud.Shop;
-        smith.imgHelp = Off("help_smith", smith.transform); trader.imgHelp = Off("help_trader", trader.transform);
-        trader.i = 1;
-        InteractAvailable sign = Make("sign", typeof(BoxCollider), typeof(InteractAvailable)).GetComponent<InteractAvailable>();
-        sign.spriteHelp = Off("help_sign", sign.transform);
+        NcpNavigate smith = Get<NcpNavigate>("smith", typeof(Animator), typeof(NcpNavigate)), trader = Get<NcpNavigate>("trader", typeof(Animator), typeof(NcpNavigate));
+        smith.Craft = trader.Craft = hud.Craft; smith.Shop = trader.Shop = hud.Shop; trader.i = 1;
+        smith.imgHelp = Off("help_smith", null); trader.imgHelp = Off("help_trader", null);
+        InteractAvailable sign = Get<InteractAvailable>("sign", typeof(InteractAvailable));
+        sign.spriteHelp = Off("help_sign", null);
         HoverShowText hover = Make("btn_hover", typeof(HoverShowText)).GetComponent<HoverShowText>();
-        Off("hover_text", hover.transform);
+        GameObject hoverText = Off("hover_text", hover.transform);
+        OpenCloseUI opener = Make("btn_open", typeof(OpenCloseUI)).GetComponent<OpenCloseUI>();
+        opener.objectOpen = hud.Amor;
         Host.EndScene();
         Host.Frame();
-        GameObject selected() { return EventSystem.current.currentSelectedGameObject; }
 
         Key(KeyCode.B); // building not available yet
         Assert.False(hud.listBuilding.activeSelf);
@@ -378,56 +369,58 @@ public class PlayerUiTests : GameTest
         Assert.False(hud.listBuilding.activeSelf);
         Key(KeyCode.I);
         Assert.True(hud.Inven.activeSelf);
-        Assert.Same(hud.forcusInven, selected());
+        Assert.Same(hud.forcusInven, Selected());
         hud.description[0].SetActive(true);
         Key(KeyCode.I);
-        Assert.False(hud.Inven.activeSelf || hud.description[0].activeSelf);
+        Assert.False(AnyOn(hud.Inven, hud.description[0]));
 
         skills.listSkillInit[0].levelUnlock = 2; // the list is rebuilt from the level when the panel opens
         arrow.SetActive(true);
         Key(KeyCode.O);
         Assert.True(hud.Skill.activeSelf);
-        Assert.False(skills.skillListWindow.transform.GetChild(0).gameObject.activeSelf);
-        Assert.False(arrow.activeSelf);
+        Assert.False(AnyOn(skills.skillListWindow.transform.GetChild(0).gameObject, arrow));
         Key(KeyCode.M); Key(KeyCode.P); Key(KeyCode.F1);
-        Assert.True(hud.Map.activeSelf && hud.Story.activeSelf && hud.Guild.activeSelf);
-        Assert.Same(hud.focusGuild, selected());
+        opener.OpenPanel();
+        Assert.True(On(hud.Map, hud.Story, hud.Guild, hud.Amor));
+        Assert.Same(hud.focusGuild, Selected());
         Assert.Equal(0, Time.timeScale);
         inv.isCraft = true;
         Key(KeyCode.Escape); // a craft in progress keeps the panels
         Assert.True(hud.Guild.activeSelf);
         inv.isCraft = false;
         Key(KeyCode.Escape);
-        Assert.False(hud.Skill.activeSelf || hud.Map.activeSelf || hud.Story.activeSelf || hud.Guild.activeSelf);
+        Assert.False(AnyOn(hud.Skill, hud.Map, hud.Story, hud.Guild, hud.Amor));
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(10, hud.GetComponent<AudioSource>().oneShots.Count);
+        opener.OpenPanel(); opener.ClosePanel();
+        Assert.False(hud.Amor.activeSelf);
 
         Key(KeyCode.E); // no NPC near
-        Assert.False(hud.Inven.activeSelf || hud.Craft.activeSelf || hud.Shop.activeSelf);
+        Assert.False(AnyOn(hud.Inven, hud.Craft, hud.Shop));
         Enter(smith, goblin);
         Assert.False(smith.imgHelp.activeSelf);
         Enter(smith, player);
         Assert.True(hud.OpenCraft && smith.imgHelp.activeSelf && smith.GetComponent<Animator>().GetBool("state2"));
         Key(KeyCode.E);
-        Assert.True(hud.Inven.activeSelf && hud.Craft.activeSelf);
-        Assert.Same(hud.forcusCraft, selected());
-        Enter(smith, player, true);
-        Assert.False(hud.OpenCraft || hud.Craft.activeSelf || smith.imgHelp.activeSelf);
+        Assert.True(On(hud.Inven, hud.Craft));
+        Assert.Same(hud.forcusCraft, Selected());
+        Enter(smith, player, true); // leaving with the craft panel open closes it
+        Assert.False(hud.OpenCraft || AnyOn(hud.Craft, smith.imgHelp));
         Enter(smith, player);
         Key(KeyCode.E);
         Assert.True(hud.Craft.activeSelf);
         Key(KeyCode.E);
-        Assert.False(hud.Inven.activeSelf || hud.Craft.activeSelf);
+        Assert.False(AnyOn(hud.Inven, hud.Craft));
         Enter(smith, player, true);
         Enter(trader, player);
         hud.pnShopBuy.SetActive(true);
         Key(KeyCode.E);
-        Assert.True(hud.Inven.activeSelf && hud.Shop.activeSelf);
+        Assert.True(On(hud.Inven, hud.Shop));
         Assert.False(hud.pnShopBuy.activeSelf);
 
         Host.Run(9f);
         Assert.True(Cursor.visible);
-        Host.Run(1.1f);
+        Host.Run(1.1f); // 10 s without the mouse
         Assert.False(Cursor.visible);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Input.SetAxis("Mouse X", 0.5f);
@@ -440,9 +433,9 @@ public class PlayerUiTests : GameTest
         Enter(sign, player, true);
         Assert.False(sign.spriteHelp.activeSelf);
         hover.Show();
-        Assert.True(hover.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(hoverText.activeSelf);
         hover.Hide();
-        Assert.False(hover.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(hoverText.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
@@ -459,49 +452,49 @@ public class PlayerUiTests : GameTest
         GameObject confirm = Make("TelePanel");
         confirm.transform.localScale = Vector3.zero;
         TeleUI menu = Make("TeleMenu", typeof(TeleUI)).GetComponent<TeleUI>();
-        menu.transform.localScale = Vector3.zero;
-        menu.listButton = Enumerable.Range(1, 5).Select(n => Off("btn_tele" + n, menu.transform)).ToArray();
+        Transform shown = menu.transform;
+        shown.localScale = Vector3.zero;
+        menu.listButton = Enumerable.Range(1, 5).Select(n => Off("btn_tele" + n, shown)).ToArray();
         UnlockTelePort[] pads = new UnlockTelePort[2];
         for (int i = 0; i < 2; i++)
         {
-            pads[i] = Make("pad" + (i + 2), typeof(BoxCollider), typeof(UnlockTelePort)).GetComponent<UnlockTelePort>();
+            pads[i] = Get<UnlockTelePort>("pad" + (i + 2), typeof(UnlockTelePort));
             pads[i].teleId = i + 2; pads[i].dropdownTele = menu.gameObject;
-            pads[i].pointLight = Off("light", pads[i].transform); pads[i].btnTele = Ui("btn_tele", pads[i].transform);
+            pads[i].pointLight = Off("light", null); pads[i].btnTele = Ui("btn_tele", null);
         }
-        SelectPosition home = Make("main_base", typeof(BoxCollider), typeof(SelectPosition)).GetComponent<SelectPosition>();
+        SelectPosition home = Get<SelectPosition>("main_base", typeof(SelectPosition));
         home.dropdownTele = menu.gameObject;
-        UnlockTutorial tutorial = Make("tutorial", typeof(BoxCollider), typeof(UnlockTutorial)).GetComponent<UnlockTutorial>();
+        UnlockTutorial tutorial = Get<UnlockTutorial>("tutorial", typeof(UnlockTutorial));
         tutorial.btnTele = Off("btn_tele_bar", null);
         ItemBarUI bar = Make("item_bar", typeof(ItemBarUI), typeof(UIScale)).GetComponent<ItemBarUI>();
         bar.listItem = new[] { hud.Inven, hud.Skill, Off("pnTele", null) };
         bar.GetComponent<UIScale>().panel = menu.gameObject;
         Host.EndScene();
         Host.Frame();
-        Assert.False(pads[0].pointLight.activeSelf);
         Assert.True(pads[1].pointLight.activeSelf);
-        Assert.False(pads[0].btnTele.activeSelf || pads[1].btnTele.activeSelf); // below level 2
+        Assert.False(AnyOn(pads[0].pointLight, pads[0].btnTele, pads[1].btnTele)); // the buttons wait for level 2
         Assert.Equal(new[] { false, false, true, false, false }, menu.listButton.Select(b => b.activeSelf));
 
         Enter(pads[0], goblin);
         Assert.Equal(0, PlayerPrefs.GetInt("P_I_Tele2"));
         Enter(pads[0], player);
         Assert.Equal(1, PlayerPrefs.GetInt("P_I_Tele2"));
-        Assert.True(pads[0].pointLight.activeSelf && menu.listButton[1].activeSelf);
+        Assert.True(On(pads[0].pointLight, menu.listButton[1]));
         Assert.Equal(" 传送已解锁", GameObject.Find("txt_log").GetComponent<Text>().text);
         Key(KeyCode.E);
-        Assert.Equal(Vector3.one, menu.transform.localScale);
+        Assert.Equal(Vector3.one, shown.localScale);
         Key(KeyCode.E);
-        Assert.Equal(Vector3.zero, menu.transform.localScale);
+        Assert.Equal(Vector3.zero, shown.localScale);
         Key(KeyCode.E);
         Enter(pads[0], player, true);
-        Assert.Equal(Vector3.zero, menu.transform.localScale);
+        Assert.Equal(Vector3.zero, shown.localScale);
 
-        menu.transform.localScale = Vector3.one;
+        shown.localScale = Vector3.one;
         menu.SelectPositon(3);
-        Assert.Equal(Vector3.zero, menu.transform.localScale);
+        Assert.Equal(Vector3.zero, shown.localScale);
         Host.Frame();
         Assert.Equal(new Vector3(300, 0, 10), player.transform.position);
-        hud.OpenTele();
+        hud.OpenTele(); // back to the main base
         Host.Frame();
         Assert.Equal(new Vector3(0, 0, 10), player.transform.position);
         menu.TeleToMainBase();
@@ -509,14 +502,14 @@ public class PlayerUiTests : GameTest
 
         Enter(home, player);
         Key(KeyCode.E);
-        Assert.Equal(Vector3.one, menu.transform.localScale);
+        Assert.Equal(Vector3.one, shown.localScale);
         Enter(home, player, true);
-        Assert.Equal(Vector3.zero, menu.transform.localScale);
+        Assert.Equal(Vector3.zero, shown.localScale);
         Enter(home, player);
         Key(KeyCode.E); // leaving reset it: the next press opens
-        Assert.Equal(Vector3.one, menu.transform.localScale);
+        Assert.Equal(Vector3.one, shown.localScale);
         bar.GetComponent<UIScale>().Close();
-        Assert.Equal(Vector3.zero, menu.transform.localScale);
+        Assert.Equal(Vector3.zero, shown.localScale);
         bar.OpenTeleUI();
         Assert.True(bar.listItem[2].activeSelf);
         bar.CloseTeleUI();
@@ -564,13 +557,13 @@ public class PlayerUiTests : GameTest
 
         Key(KeyCode.Tab); // the first press opens the map, already shown
         Input.Press(KeyCode.Tab);
-        Host.Frames(5); // held: one toggle
+        Host.Frames(4); // held: one toggle
         Input.Release(KeyCode.Tab);
         Assert.Equal(Vector3.zero, big.transform.localScale);
-        player.transform.position = new Vector3(0, 0, 0);
+        player.transform.position = Vector3.zero;
         Host.Frame();
         Assert.Equal(21f, marker.anchoredPosition.x, 3);
-        Key(KeyCode.Tab);
+        Key(KeyCode.Tab); // reopens
         Assert.Equal(Vector3.one, big.transform.localScale);
 
         mini.sld.value = 0.4f;

@@ -25,7 +25,7 @@ public class QuestTests : GameTest
         Quest q = new Quest { id = id, name = "Q" + id, description = "d", requierNumber = 3, questLogReceive = "got " + id, questComplete = "done " + id };
         q.questReward.rw = new Reward[0];
         q.questConversation = new QuestConver { start = Pages("s1", "s2"), receive = Pages("r"), reward = Pages("w"), finish = Pages("f"),
-            fullQuest = Pages("full"), talkingOnly = Pages("talk"), questHelp = new[] { new QuestHelp { qhs = Pages("help") } } };
+            fullQuest = Pages("full"), talkingOnly = Pages("talk") };
         return q;
     }
 
@@ -67,16 +67,14 @@ public class QuestTests : GameTest
         GameObject manager = Make("QuestConverManager", typeof(AudioSource), typeof(QuestConverManager));
         talk = manager.GetComponent<QuestConverManager>();
         GameObject panel = Child(manager, "Panel");
-        for (int c = 0; c < 8; c++) Child(panel, "c" + c).SetActive(c < 4);
+        for (int c = 0; c < 10; c++) Child(panel, "c" + c).SetActive(c < 4);
         panel.SetActive(false);
         talk.txtTextShow = Make("TalkText", typeof(Text)).GetComponent<Text>();
         talk.imgPlayer = Make("TalkImage", typeof(Image)).GetComponent<Image>();
         talk.audioClips = new[] { new AudioClip() };
-        talk.img_fogive = Make("Forgive");
-        talk.img_Upset = Make("Upset");
+        talk.img_fogive = Panel(8);
+        talk.img_Upset = Panel(9);
         talk.npcQ15 = Make("Npc15");
-        talk.img_fogive.SetActive(false);
-        talk.img_Upset.SetActive(false);
         Host.EndScene();
         Host.Frame();
     }
@@ -94,7 +92,8 @@ public class QuestTests : GameTest
     void Enter(Component c) { c.gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>()); }
     void Exit(Component c) { c.gameObject.SendMessage("OnTriggerExit", player.GetComponent<Collider>()); }
     /// <summary>E pages through the talk until it closes or asks a question.</summary>
-    void Talk() { do { Input.Press(KeyCode.E); Host.Frame(); } while (talk.isTalking); }
+    void Talk() { do Page(); while (talk.isTalking); }
+    static void Page() { Input.Press(KeyCode.E); Host.Frame(); }
     GameObject Panel(int c) { return talk.transform.GetChild(0).GetChild(c).gameObject; }
     string Slot(int j, int c) { return data.listQuest.transform.GetChild(j).GetChild(c).GetComponent<Text>().text; }
     /// <summary>A long wait, fast-forwarded at timeScale 100 (invokes count scaled time).</summary>
@@ -128,8 +127,7 @@ public class QuestTests : GameTest
 
         // a talk-only NPC first: its pages, no question
         Enter(teller);
-        Input.Press(KeyCode.E);
-        Host.Frame();
+        Page();
         Assert.Equal("talk", talk.txtTextShow.text);
         Talk();
         Assert.Equal(1f, Time.timeScale);
@@ -138,8 +136,7 @@ public class QuestTests : GameTest
 
         // the quest giver: two pages with the game paused, then the question; a wrong key (Q) does nothing
         Enter(giver);
-        Input.Press(KeyCode.E);
-        Host.Frame();
+        Page();
         Assert.Equal("s1", talk.txtTextShow.text);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(talk.transform.GetChild(0).gameObject.activeSelf);
@@ -185,8 +182,7 @@ public class QuestTests : GameTest
         // three quests running: the full-list pages, no question, and Yes is refused
         PlayerPrefs.SetInt("P_I_NumberQuest", 3);
         Enter(giver);
-        Input.Press(KeyCode.E);
-        Host.Frame();
+        Page();
         Assert.Equal("full", talk.txtTextShow.text);
         Talk();
         Assert.False(Panel(4).activeSelf);
@@ -197,8 +193,7 @@ public class QuestTests : GameTest
         // Escape during the talk closes it, nothing accepted, the game runs again
         PlayerPrefs.SetInt("P_I_NumberQuest", 0);
         Enter(giver);
-        Input.Press(KeyCode.E);
-        Host.Frame();
+        Page();
         Input.Press(KeyCode.Escape);
         Host.Frame();
         Assert.False(talk.transform.GetChild(0).gameObject.activeSelf);
@@ -208,6 +203,7 @@ public class QuestTests : GameTest
 
         // quest 15 ready: forgive (Advice) pays, chide pays nothing and hides its NPC
         PlayerPrefs.SetInt("P_I_NumberQuest", 1);
+        data.GetQuest(15).questReward.money = 10;
         TriggerQuestID npc15 = Npc(15, 15);
         Enter(npc15);
         Talk();
@@ -215,9 +211,10 @@ public class QuestTests : GameTest
         talk.Advice();
         Assert.True(talk.img_fogive.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("P_I_Quest15"));
-        Assert.Equal(0, PlayerPrefs.GetInt("P_I_NumberQuest"));
+        Assert.Equal(160, PlayerPrefs.GetInt("P_I_Money"));
         Exit(npc15);
         talk.Closeq15();
+        Assert.False(talk.img_fogive.activeSelf);
         Quest q15 = data.GetQuest(15);
         q15.step = 2;
         q15.finish = false;
@@ -228,7 +225,7 @@ public class QuestTests : GameTest
         Assert.True(talk.img_Upset.activeSelf);
         Assert.False(talk.npcQ15.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("P_I_NumberQuest"));
-        Assert.Equal(150, PlayerPrefs.GetInt("P_I_Money"));
+        Assert.Equal(160, PlayerPrefs.GetInt("P_I_Money"));
         Assert.Empty(Host.Errors);
     }
 

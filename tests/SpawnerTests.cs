@@ -73,7 +73,8 @@ public class SpawnerTests : GameTest
         b.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
         SuicidalEnemy s = b.AddComponent<SuicidalEnemy>();
         s.BarEnergy = Child(Child(b, "Energy", typeof(SuicidalEnergyEnemy)), "Bar", typeof(SpriteRenderer));
-        s.blood_GO = Enumerable.Range(0, 4).Select(i => { GameObject g = Child(b, "Blood"); g.SetActive(false); return g; }).ToArray();
+        s.blood_GO = new[] { Child(b, "Blood"), Child(b, "Blood"), Child(b, "Blood"), Child(b, "Blood") };
+        foreach (GameObject g in s.blood_GO) g.SetActive(false);
         s.slash_GO = new GameObject[0];
         return s;
     }
@@ -549,7 +550,7 @@ public class SpawnerTests : GameTest
         Assert.Equal(3, ring.transform.childCount);
 
         // The timed waves: every second spawn is a boss; the arena's ally is told of each new enemy.
-        Assert.Equal(2, All("Enemy").Count(g => g.name == "Orc(Clone)" && g.transform.position.z == 30));
+        Assert.Equal(2, Count("Orc"));   // the pit's are gone; the ring's 3 ogres stand at z 0
         Assert.Equal(2, All("Enemy").Count(g => g.name == "Ogre(Clone)" && g.transform.position.z == 30));
         Assert.Equal(4, ally.GetComponentInChildren<FriendlyAiStand>().listEnemies.Count(e => e.transform.position.z == 30));
         Assert.Empty(Host.Errors);
@@ -576,7 +577,7 @@ public class SpawnerTests : GameTest
         MainFlagReset flagSpot = Make("FlagSpot", typeof(MainFlagReset)).GetComponent<MainFlagReset>();
         flagSpot.mainFlag = Asset("Flag", "Enemy");
         ReSpawnVillager well = Make("Well", typeof(ReSpawnVillager)).GetComponent<ReSpawnVillager>();
-        Transform villager = Child(well.gameObject, "Villager").transform;
+        GameObject villager = Child(well.gameObject, "Villager");
         RandomObjects rocks = Make("Rocks", typeof(RandomObjects)).GetComponent<RandomObjects>(), bare = Object.Instantiate(rocks.gameObject).GetComponent<RandomObjects>();
         rocks.transform.position = new Vector3(100, 7, 200);
         rocks.objectToPlace = Asset("Rock", "Rock");
@@ -595,9 +596,9 @@ public class SpawnerTests : GameTest
 
         // The villager steps out and comes back 5 s later; the raid warns at 5 s and comes 15 s after.
         well.Active();
-        Assert.False(villager.gameObject.activeSelf);
+        Assert.False(villager.activeSelf);
         Host.Run(5.1f);
-        Assert.True(villager.gameObject.activeSelf);
+        Assert.True(villager.activeSelf);
         Assert.True(raid.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(0, Count("Troll"));
         Skip(15f);

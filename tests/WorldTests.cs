@@ -458,6 +458,7 @@ public class WorldTests : GameTest
         Assert.Equal(Flip, crystal.transform.localScale);
         Faces(look.transform, 0, 0, 0);
         Assert.Equal(Flip, scale.transform.localScale);
+        Assert.True(Quaternion.Angle(lookFlip.transform.localRotation, Quaternion.Euler(-35, 180, 0)) < 0.01f);
         Assert.Equal(Flip, rock.transform.localScale);
         Assert.Equal(Vector3.one, rock2.transform.localScale);
         Assert.Equal(-2, t.par.startRotation);

@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static bool buildingAsset;
         static List<Component> deferred;
         static float fixedAccumulator;
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Every error and exception the scripts logged (Debug.LogError, a failed SendMessage, an exception in a message).</summary>
         public static readonly List<string> Errors = new List<string>();
@@ -102,9 +102,10 @@ namespace UnityEngine
             }
             foreach (Coroutine c in coroutines.ToList())
                 if (!(c.wait is WaitForEndOfFrame) && c.resumeAt <= Time.time) Step(c);
-            foreach (GameObject g in SceneObjects())
-                if (g.activeInHierarchy)
-                    foreach (NavMeshAgent a in g.components.OfType<NavMeshAgent>().ToList()) a.Move(Time.deltaTime);
+            foreach (GameObject g in all.ToArray())
+                if (!g.isAsset && g.activeInHierarchy)
+                    foreach (Component c in g.components.ToArray())
+                        if (c is NavMeshAgent a) a.Move(Time.deltaTime);
             Application.TickAsync();
             foreach (MonoBehaviour b in Live()) Call(b, "LateUpdate");
             foreach (Coroutine c in coroutines.ToList())
@@ -124,16 +125,23 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Live()
         {
-            return SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => b.enabled && b.started && !b.destroyed).ToList();
+            List<MonoBehaviour> live = new List<MonoBehaviour>();
+            foreach (GameObject g in all.ToArray())
+                if (!g.isAsset && g.activeInHierarchy)
+                    foreach (Component c in g.components)
+                        if (c is MonoBehaviour b && b.enabled && b.started && !b.destroyed) live.Add(b);
+            return live;
         }
 
         static void RunStarts()
         {
             while (true)
             {
-                List<MonoBehaviour> todo = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-                    .Where(b => b.enabled && b.awoken && !b.started).ToList();
+                List<MonoBehaviour> todo = new List<MonoBehaviour>();
+                foreach (GameObject g in all.ToArray())
+                    if (!g.isAsset && g.activeInHierarchy)
+                        foreach (Component c in g.components)
+                            if (c is MonoBehaviour b && b.enabled && b.awoken && !b.started && !b.destroyed) todo.Add(b);
                 if (todo.Count == 0) return;
                 foreach (MonoBehaviour b in todo)
                 {
@@ -234,7 +242,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
-            string key = type.FullName + "." + name + "/" + parameters;
+            var key = (type, name, parameters);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)

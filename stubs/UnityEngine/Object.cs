@@ -148,7 +148,7 @@ namespace UnityEngine
     public class Component : Object
     {
         GameObject go;
-        public GameObject gameObject { get { return go; } internal set { go = value; name = value.name; } }
+        public GameObject gameObject { get { return go; } internal set { go = value; } }
         public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
         public Transform transform { get { return go.transform; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
