@@ -342,7 +342,7 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
 
     }
 
-    void FixUpdate()
+    void FixedUpdate()
     {
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("stun"))
         {

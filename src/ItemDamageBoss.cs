@@ -6,7 +6,7 @@ public class ItemDamageBoss : MonoBehaviour {
 		if(other.CompareTag("Player"))
 		{
 			// The same touch hurts the player and the final boss by 30 each.
-			other.gameObject.SendMessage("TakeDamage", 30f, SendMessageOptions.DontRequireReceiver);
+			other.gameObject.SendMessage("TakeDamage", 30, SendMessageOptions.DontRequireReceiver);
 			FinalBoss.Instance.TakeDamage(30f);
 		}
 	}

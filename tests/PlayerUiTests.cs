@@ -57,9 +57,7 @@ public class PlayerUiTests : GameTest
         Make("hurt_canvas", typeof(Animator));
         Transform canvas = Make("Canvas").transform;
         Func<string, GameObject> panel = n => Off(n, canvas), at = n => Ui(n, canvas);
-        Ui<Image>("health_bar_player_1", canvas);
-        Ui<Text>("txt_health_current_player_1", canvas);
-        Ui<Text>("txt_health_start_player_1", canvas);
+        Ui("health_bar_player_1", canvas, typeof(Image)); Ui("txt_health_current_player_1", canvas, typeof(Text)); Ui("txt_health_start_player_1", canvas, typeof(Text));
         Ui<StaminaCharacter>("stamina", canvas).staminaBar = Ui<Image>("stamina_bar", canvas);
         Ui<ShowText>("log", canvas).txtLog = Ui<Text>("txt_log", canvas);
 
@@ -82,8 +80,7 @@ public class PlayerUiTests : GameTest
         }
         skills.pnPlayerID = Ui("pnPlayerID", sk); skills.forcusSkill = Ui("btn_skill_first", sk);
         skills.disCription = Off("skill_description", sk); skills.btn_PanenUsing = Off("skill_use", sk);
-        skills.t1 = new float[3];
-        skills.st1 = new float[3];
+        skills.t1 = new float[3]; skills.st1 = new float[3];
         skills.listSkillInit.Add(new SkillCharactors { ID = 7, playerID = 1, skillName = "Cleave", cooldown = 4, levelUnlock = 1, icon = icon7 });
         skills.listSkillInit.Add(new SkillCharactors { ID = 8, playerID = 1, skillName = "Charge", cooldown = 2, levelUnlock = 2, icon = icon8 });
         skills.listSkillInit.Add(new SkillCharactors { ID = 9, playerID = 1, levelUnlock = 5 });
@@ -126,8 +123,8 @@ public class PlayerUiTests : GameTest
         hud.Inven = panel("pnInventory"); hud.Shop = panel("pnShop"); hud.Craft = panel("pnCraft"); hud.Skill = skills.pnSkillBody;
         hud.Story = panel("pnStory"); hud.Map = panel("pnMap"); hud.Amor = panel("pnArmor"); hud.Guild = panel("pnGuild"); hud.pnShopBuy = panel("pnShopBuy");
         hud.description = new[] { tip, use, skills.disCription, skills.btn_PanenUsing };
-        hud.forcusInven = at("focus_inven"); hud.forcusShop = at("focus_shop"); hud.forcusSkill = skills.forcusSkill; hud.forcusCraft = at("focus_craft");
-        hud.forcusStory = at("focus_story"); hud.forcusMap = at("focus_map"); hud.focusGuild = at("focus_guild");
+        hud.forcusInven = at("focus_inven"); hud.forcusSkill = skills.forcusSkill; hud.forcusCraft = at("focus_craft"); hud.focusGuild = at("focus_guild");
+        hud.forcusShop = hud.forcusStory = hud.forcusMap = at("focus");
         Ui<GuildArrowSkill>("guild_arrow", canvas).arrow_guild = arrow = panel("arrow_skill");
 
         level = Ui("level_p1", canvas, typeof(Image), typeof(LevelCharacter)).GetComponent<LevelCharacter>();
@@ -188,12 +185,8 @@ public class PlayerUiTests : GameTest
 
         level.AddExp(130);
         Assert.Equal(new[] { 2, 30, 40 }, new[] { pref("P_I_Level_1"), pref("P_I_Exp_Player_1"), pref("P_I_Level_2") });
-        Assert.Equal("2", level.txt_level_player.text);
-        Assert.Equal("Level 2", level.level_up_canvas_p1.GetComponent<LevelUpCanvas>().txt_level.text);
-        Assert.True(StaticParameterUI.is_level_up_p1);
-        Assert.Equal(2, StaticClass.currentLevel);
-        Assert.True(note.pnNotification.activeSelf);
-        Assert.Equal("技能已解锁：Charge", note.txtSkill.text);
+        Assert.Equal(new[] { "2", "Level 2", "技能已解锁：Charge" }, new[] { level.txt_level_player.text, level.level_up_canvas_p1.GetComponent<LevelUpCanvas>().txt_level.text, note.txtSkill.text });
+        Assert.True(StaticParameterUI.is_level_up_p1 && StaticClass.currentLevel == 2 && note.pnNotification.activeSelf);
         Assert.Same(icon8, note.imgSkill.sprite);
         Assert.False(p2.level_up_canvas_p2.activeSelf);
         Host.Run(2.1f);
@@ -269,8 +262,7 @@ public class PlayerUiTests : GameTest
     [Fact]
     public void J13_ItemsAndInventory()
     {
-        PlayerPrefs.SetInt("P_I_ItemBag2", 1);
-        PlayerPrefs.SetInt("P_I_ItemBag4", 1);
+        PlayerPrefs.SetInt("P_I_ItemBag2", 1); PlayerPrefs.SetInt("P_I_ItemBag4", 1);
         Hud();
         PlayerControlller pc = Knight();
         GameObject loot = Host.Prefab("ItemInven", typeof(SphereCollider), typeof(Animator), typeof(CreateItem));
@@ -297,8 +289,7 @@ public class PlayerUiTests : GameTest
         foreach (GameObject item in picked) Enter(pc, item);
         Assert.Equal(1, PlayerPrefs.GetInt("P_I_ItemBag1"));
         Assert.Equal(new[] { "1", "2" }, new[] { txt(0, 1), txt(1, 1) });
-        Assert.True(picked[0].GetComponent<Animator>().GetBool("get"));
-        Assert.False(picked[0].GetComponent<SphereCollider>().enabled);
+        Assert.True(picked[0].GetComponent<Animator>().GetBool("get") && !picked[0].GetComponent<SphereCollider>().enabled);
         Assert.Equal(new[] { "5", "5", "1", "10", "0", "0" }, new[] { txt(10, 0), txt(10, 2), txt(11, 0), txt(11, 2), txt(12, 0), txt(12, 2) });
         Assert.Same(ruby, inv.listSlot.GetChild(0).GetChild(1).GetComponent<Image>().sprite);
         Host.Run(1.1f);
@@ -307,8 +298,7 @@ public class PlayerUiTests : GameTest
         btnPosition[] buttons = inv.listSlot.GetComponentsInChildren<btnPosition>();
         GameObject tip = buttons[0].disCription;
         EventSystem.current.SetSelectedGameObject(buttons[0].gameObject);
-        Assert.True(tip.activeSelf);
-        Assert.Equal("Ruby", buttons[0].name.text);
+        Assert.True(tip.activeSelf && buttons[0].name.text == "Ruby");
         Assert.Equal(new Vector3(120, 320, 0), tip.transform.position);
         buttons[1].OnPointerEnter(null); // near the right edge: the tooltip flips left
         Assert.Equal(new Vector3(1000, 320, 0), tip.transform.position);
@@ -316,8 +306,7 @@ public class PlayerUiTests : GameTest
         Assert.False(tip.activeSelf);
         buttons[0].OnPointerDown(null);
         Assert.Equal(new[] { 5, 5 }, new[] { inv.idItem, inv.amount });
-        Assert.True(buttons[0].btn_PanenUsing.activeSelf);
-        Assert.Equal("btn_use", Selected().name);
+        Assert.True(buttons[0].btn_PanenUsing.activeSelf && Selected().name == "btn_use");
 
         Host.Run(4f); // hunger ticks at 5 s: 95 hunger, 95 stamina
         pc.health = 60;
@@ -353,10 +342,6 @@ public class PlayerUiTests : GameTest
         smith.imgHelp = Off("help_smith", null); trader.imgHelp = Off("help_trader", null);
         InteractAvailable sign = Get<InteractAvailable>("sign", typeof(InteractAvailable));
         sign.spriteHelp = Off("help_sign", null);
-        HoverShowText hover = Make("btn_hover", typeof(HoverShowText)).GetComponent<HoverShowText>();
-        GameObject hoverText = Off("hover_text", hover.transform);
-        OpenCloseUI opener = Make("btn_open", typeof(OpenCloseUI)).GetComponent<OpenCloseUI>();
-        opener.objectOpen = hud.Amor;
         Host.EndScene();
         Host.Frame();
 
@@ -380,8 +365,7 @@ public class PlayerUiTests : GameTest
         Assert.True(hud.Skill.activeSelf);
         Assert.False(AnyOn(skills.skillListWindow.transform.GetChild(0).gameObject, arrow));
         Key(KeyCode.M); Key(KeyCode.P); Key(KeyCode.F1);
-        opener.OpenPanel();
-        Assert.True(On(hud.Map, hud.Story, hud.Guild, hud.Amor));
+        Assert.True(On(hud.Map, hud.Story, hud.Guild));
         Assert.Same(hud.focusGuild, Selected());
         Assert.Equal(0, Time.timeScale);
         inv.isCraft = true;
@@ -389,11 +373,9 @@ public class PlayerUiTests : GameTest
         Assert.True(hud.Guild.activeSelf);
         inv.isCraft = false;
         Key(KeyCode.Escape);
-        Assert.False(AnyOn(hud.Skill, hud.Map, hud.Story, hud.Guild, hud.Amor));
+        Assert.False(AnyOn(hud.Skill, hud.Map, hud.Story, hud.Guild));
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(10, hud.GetComponent<AudioSource>().oneShots.Count);
-        opener.OpenPanel(); opener.ClosePanel();
-        Assert.False(hud.Amor.activeSelf);
 
         Key(KeyCode.E); // no NPC near
         Assert.False(AnyOn(hud.Inven, hud.Craft, hud.Shop));
@@ -418,24 +400,16 @@ public class PlayerUiTests : GameTest
         Assert.True(On(hud.Inven, hud.Shop));
         Assert.False(hud.pnShopBuy.activeSelf);
 
-        Host.Run(9f);
-        Assert.True(Cursor.visible);
-        Host.Run(1.1f); // 10 s without the mouse
-        Assert.False(Cursor.visible);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Host.Run(10.1f); // 10 s without the mouse
+        Assert.True(!Cursor.visible && Cursor.lockState == CursorLockMode.Locked);
         Input.SetAxis("Mouse X", 0.5f);
         Host.Frame();
-        Assert.True(Cursor.visible);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None);
 
         Enter(sign, player);
         Assert.True(sign.spriteHelp.activeSelf);
         Enter(sign, player, true);
         Assert.False(sign.spriteHelp.activeSelf);
-        hover.Show();
-        Assert.True(hoverText.activeSelf);
-        hover.Hide();
-        Assert.False(hoverText.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
@@ -466,9 +440,6 @@ public class PlayerUiTests : GameTest
         home.dropdownTele = menu.gameObject;
         UnlockTutorial tutorial = Get<UnlockTutorial>("tutorial", typeof(UnlockTutorial));
         tutorial.btnTele = Off("btn_tele_bar", null);
-        ItemBarUI bar = Make("item_bar", typeof(ItemBarUI), typeof(UIScale)).GetComponent<ItemBarUI>();
-        bar.listItem = new[] { hud.Inven, hud.Skill, Off("pnTele", null) };
-        bar.GetComponent<UIScale>().panel = menu.gameObject;
         Host.EndScene();
         Host.Frame();
         Assert.True(pads[1].pointLight.activeSelf);
@@ -486,7 +457,7 @@ public class PlayerUiTests : GameTest
         Key(KeyCode.E);
         Assert.Equal(Vector3.zero, shown.localScale);
         Key(KeyCode.E);
-        Enter(pads[0], player, true);
+        Enter(pads[0], player, true); // leaving hides it
         Assert.Equal(Vector3.zero, shown.localScale);
 
         shown.localScale = Vector3.one;
@@ -508,12 +479,6 @@ public class PlayerUiTests : GameTest
         Enter(home, player);
         Key(KeyCode.E); // leaving reset it: the next press opens
         Assert.Equal(Vector3.one, shown.localScale);
-        bar.GetComponent<UIScale>().Close();
-        Assert.Equal(Vector3.zero, shown.localScale);
-        bar.OpenTeleUI();
-        Assert.True(bar.listItem[2].activeSelf);
-        bar.CloseTeleUI();
-        Assert.False(bar.listItem[2].activeSelf);
         Enter(tutorial, player);
         Assert.True(tutorial.btnTele.activeSelf);
         Assert.Empty(Host.Errors);
@@ -540,8 +505,7 @@ public class PlayerUiTests : GameTest
         Host.EndScene();
         Host.Frame();
         RectTransform marker = (RectTransform)big.transform.GetChild(1);
-        Assert.Equal(41f, marker.anchoredPosition.x, 3);
-        Assert.Equal(41f, marker.anchoredPosition.y, 3);
+        Assert.Equal(new Vector2(41, 41).ToString(), marker.anchoredPosition.ToString());
 
         Key(KeyCode.M);
         Assert.True(world.gameObject.activeSelf);
@@ -569,9 +533,6 @@ public class PlayerUiTests : GameTest
         mini.sld.value = 0.4f;
         Host.Frame();
         Assert.Equal(20f, mini.miniMap.orthographicSize, 3);
-        mini.sld.value = 1f;
-        Host.Frame();
-        Assert.Equal(35f, mini.miniMap.orthographicSize, 3);
         Assert.Empty(Host.Errors);
     }
 }

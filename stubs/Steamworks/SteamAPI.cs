@@ -74,6 +74,7 @@ namespace Steamworks
 		private static readonly List<WeakReference> s_registered = new List<WeakReference>();
 
 		private readonly DispatchDelegate m_Func;
+		private readonly long m_Session = SteamAPI.Session;
 
 		private Callback(DispatchDelegate func)
 		{
@@ -98,7 +99,7 @@ namespace Steamworks
 			for (int i = s_registered.Count - 1; i >= 0; i--)
 			{
 				Callback<T> callback = s_registered[i].Target as Callback<T>;
-				if (callback == null)
+				if (callback == null || callback.m_Session != SteamAPI.Session)
 				{
 					s_registered.RemoveAt(i);
 				}
@@ -131,6 +132,10 @@ namespace Steamworks
 		private static bool s_running;
 		private static readonly List<Action> s_pending = new List<Action>();
 
+		// Each start of the API is a new session (stamped with the clock): registrations made in an
+		// earlier one are dropped.
+		internal static long Session;
+
 		internal static bool IsRunning
 		{
 			get { return s_running; }
@@ -141,6 +146,7 @@ namespace Steamworks
 		{
 			s_pending.Clear();
 			SteamUserStats.Forget();
+			Session = System.Diagnostics.Stopwatch.GetTimestamp();
 			s_running = true;
 			return true;
 		}
