@@ -410,6 +410,26 @@ public class PlayerUiTests : GameTest
         Assert.True(sign.spriteHelp.activeSelf);
         Enter(sign, player, true);
         Assert.False(sign.spriteHelp.activeSelf);
+
+        // The small panel buttons: hover text, open/close, the item bar's teleport panel, scale-to-close.
+        GameObject hover = Make("btn_hover", typeof(HoverShowText)), tip = Off("tip", hover.transform);
+        OpenCloseUI openClose = Get<OpenCloseUI>("btn_open", typeof(OpenCloseUI));
+        ItemBarUI bar = Get<ItemBarUI>("item_bar", typeof(ItemBarUI));
+        UIScale scale = Get<UIScale>("btn_close", typeof(UIScale));
+        openClose.objectOpen = Off("panel_open", null);
+        bar.listItem = new[] { null, null, Off("tele_panel", null) };
+        scale.panel = Make("panel_scaled");
+        Host.Frame();
+        hover.GetComponent<HoverShowText>().Show();
+        openClose.OpenPanel();
+        bar.OpenTeleUI();
+        scale.Close();
+        Assert.True(tip.activeSelf && openClose.objectOpen.activeSelf && bar.listItem[2].activeSelf);
+        Assert.Equal(Vector3.zero, scale.panel.transform.localScale);
+        hover.GetComponent<HoverShowText>().Hide();
+        openClose.ClosePanel();
+        bar.CloseTeleUI();
+        Assert.False(tip.activeSelf || openClose.objectOpen.activeSelf || bar.listItem[2].activeSelf);
         Assert.Empty(Host.Errors);
     }
 
