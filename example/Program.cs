@@ -97,6 +97,7 @@ public static class Program
         Console.WriteLine("prefs: " + PlayerPrefs.File + (PlayerPrefs.HasKey("P_I_FirstPlay") ? " (saved defaults read back: P_I_FirstPlay=" + PlayerPrefs.GetInt("P_I_FirstPlay") + ")" : " (none saved yet: first play)"));
         MainMenu menu = MainMenuScene.Build();
         Host.Frame();
+        Console.WriteLine("after start-up: P_S_Player1=" + PlayerPrefs.GetString("P_S_Player1") + " (first-play defaults write Player_01)");
         Console.WriteLine(MainMenuScene.Describe(menu));
         string line;
         while (Application.Loads.Count == 0 && !Host.QuitRequested && (line = Console.ReadLine()) != null)
