@@ -72,7 +72,7 @@ public static class MainMenuScene
         GameObject selected = EventSystem.current.currentSelectedGameObject;
         return "state=" + menu.GetComponent<Animator>().GetInteger("state")
             + " selected=" + (selected == null ? "-" : selected.name)
-            + " continue=" + (menu.btn_continue.activeSelf ? "shown" : "hidden")
+            + " continue=" + (menu.btn_continue == null ? "- (scene unloaded)" : menu.btn_continue.activeSelf ? "shown" : "hidden")
             + " load=" + (Application.Loads.Count == 0 ? "-" : Application.Loads[Application.Loads.Count - 1])
             + " quit=" + (Host.QuitRequested ? "yes" : "no");
     }

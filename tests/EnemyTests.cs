@@ -555,7 +555,7 @@ public class EnemyTests : GameTest
         Assert.True(boss.health == 130 && heals[0] == null);
         float health = player.health -= 40;
         Touch(heals[1], player);
-        for (int i = 0; i < 110; i++) { Touch(heals[1], player, "OnTriggerStay"); Host.Frame(); }
+        for (int i = 0; i < 110 && heals[1] != null; i++) { Touch(heals[1], player, "OnTriggerStay"); Host.Frame(); }
         Assert.Equal(health + 10, player.health);
         Touch(GameObject.FindObjectOfType<ItemDamageBoss>(), player);
         Assert.True(player.health == health - 20 && boss.health == 100);

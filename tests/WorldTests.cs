@@ -337,6 +337,11 @@ public class WorldTests : GameTest
         p2.SetActive(false);
         Host.Run(3f);
         Assert.True(Vector3.Distance(rig.transform.position, V(10, 0)) < 0.5f);
+        // A destroyed player throws when read, so the rig looks the players up again and follows the one left.
+        p2.SetActive(true);
+        UnityEngine.Object.Destroy(p1);
+        Host.Run(3f);
+        Assert.True(Vector3.Distance(rig.transform.position, V(20, 10)) < 0.5f);
 
         // Wheel zoom eases out and stops at maxFOV.
         GameObject main = Make("Main", typeof(Camera), typeof(CameraZoom), typeof(ChangeFieldCamera));

@@ -167,16 +167,16 @@ namespace UnityEngine
             if (o.destroyed) return;
             if (o is GameObject go)
             {
-                foreach (Transform t in go.transform.SelfAndDescendants().Reverse().ToList())
+                foreach (GameObject g in go.transform.SelfAndDescendants().Reverse().Select(t => t.gameObject).ToList())
                 {
-                    foreach (Component c in t.gameObject.components.ToList()) RemoveComponent(c);
-                    t.gameObject.destroyed = true;
-                    all.Remove(t.gameObject);
+                    foreach (Component c in g.components.ToList()) RemoveComponent(c);
+                    g.destroyed = true;
+                    all.Remove(g);
                 }
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             }
             else if (o is Transform tr) DestroyNow(tr.gameObject);
-            else if (o is Component c) { RemoveComponent(c); c.gameObject.components.Remove(c); }
+            else if (o is Component c) { c.gameObject.components.Remove(c); RemoveComponent(c); }
             else o.destroyed = true;
         }
 

@@ -18,6 +18,12 @@ namespace UnityEngine
         public Object() { name = ""; }
 
         static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+        // Reading a destroyed object's members through a stale reference throws, as in the engine.
+        internal T Live<T>(T value)
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            return value;
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -91,7 +97,7 @@ namespace UnityEngine
             Host.all.Add(this);
         }
 
-        public bool activeSelf { get { return active; } }
+        public bool activeSelf { get { return Live(active); } }
         public bool activeInHierarchy
         {
             get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -148,7 +154,7 @@ namespace UnityEngine
     public class Component : Object
     {
         GameObject go;
-        public GameObject gameObject { get { return go; } internal set { go = value; } }
+        public GameObject gameObject { get { return Live(go); } internal set { go = value; } }
         public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
         public Transform transform { get { return go.transform; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
@@ -186,4 +192,9 @@ namespace UnityEngine
     }
 
     public class ScriptableObject : Object { }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }
