@@ -119,6 +119,7 @@ public class CanvasEsc : MonoBehaviour {
     {
         option_menu_go.SetActive(false);
         Time.timeScale = 1;
+        is_custom = false;
     }
     public void btn_setting_click()
     {

@@ -40,7 +40,8 @@ public class MusicBackgroundSwitch : MonoBehaviour {
             float sound_music = StaticClass.volume_sound_music_current;
             audios.volume = sound_music;
             audioVolumeMax = sound_music;
-            audio1Volume = sound_music;
+            // The playing track's volume is reset, so its fade does not run again.
+            if (track2Playing) audio2Volume = sound_music; else audio1Volume = sound_music;
             StaticClass.isChangeVolumeMusic = false;
         }
         if (StaticClass.isChangeMusic)

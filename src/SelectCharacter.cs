@@ -49,6 +49,7 @@ public class SelectCharacter : MonoBehaviour {
     {
         character_select_player_1 = 1;
         character_select_player_2 = 2;
+        is_select_player_1 = true;
         arrow_1.SetActive(true);
         arrow_2.SetActive(false);
 

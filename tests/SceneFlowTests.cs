@@ -163,6 +163,14 @@ public class SceneFlowTests : GameTest
         Assert.Equal(4, StaticClass.currentLevel);
         Assert.True(!StaticClass.useJoystick1 && StaticClass.useJoystick2 && !StaticClass.is2JoystickConnect);
         Assert.Equal(new[] { "Loading" }, Application.Loads);
+        // Back, then shown again for one player: player 1 chooses, whoever chose last.
+        select.btn_back_click();
+        StaticClass.is2Player = false;
+        select.gameObject.SetActive(true);
+        select.btn_to_bottom_click(); // player 1: 1 -> 2
+        select.btn_play_click();
+        Assert.Equal("2", PlayerPrefs.GetString("P_S_Player1"));
+        Assert.Equal("-1", PlayerPrefs.GetString("P_S_Player2"));
         Host.Frame();
 
         // The DLC scene: one player, no duplicate check, its own loading scene.
@@ -174,7 +182,7 @@ public class SceneFlowTests : GameTest
         select.btn_play_click();
         Assert.Equal("1", PlayerPrefs.GetString("P_S_Player1"));
         Assert.Equal("-1", PlayerPrefs.GetString("P_S_Player2"));
-        Assert.Equal(new[] { "Loading", "LoadingScene" }, Application.Loads);
+        Assert.Equal(new[] { "Loading", "Loading", "LoadingScene" }, Application.Loads);
         Assert.Empty(Host.Errors);
     }
 
@@ -279,6 +287,12 @@ public class SceneFlowTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(cGUI.showInputCustom);
         Assert.True(StaticClass.isChangeVolumeMusic);
+        Input.Press(KeyCode.Escape); // resume left no sub-page open: Esc opens, the next Esc closes
+        Host.Frame();
+        Input.Press(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(menu.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
 
         Input.Press(KeyCode.Escape);
         Host.Frame();

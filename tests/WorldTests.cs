@@ -407,14 +407,19 @@ public class WorldTests : GameTest
         Host.Run(3f);
         Assert.Equal("Fight", audio.clip.name);
         Assert.Equal(0.8, audio.volume, 0.02);
+        // The pause menu closes with a new music volume: the fight music plays on at it.
+        StaticClass.volume_sound_music_current = 0.6f;
+        StaticClass.isChangeVolumeMusic = true;
+        Host.Run(3f);
+        Assert.Equal(0.6, audio.volume, 0.02);
 
         Enter(zone, player, "OnTriggerExit");
-        Host.Run(1f);
+        Host.Run(0.5f);
         Assert.Equal("Fight", audio.clip.name);
         Assert.InRange(audio.volume, 0.3f, 0.5f);
         Host.Run(3f);
         Assert.Equal("Peace", audio.clip.name);
-        Assert.Equal(0.8, audio.volume, 0.02);
+        Assert.Equal(0.6, audio.volume, 0.02);
         Clean();
     }
 
