@@ -412,10 +412,9 @@ public class PlayerControlller : MonoBehaviour {
         }
         else if (hungry < 75)
         {
-            // This band never assigns HungerState, so preHungerState keeps its previous value and
-            // the penalty is set again on every tick while hunger stays in this band.
             if (preHungerState != 3)
             {
+                HungerState = 3;
                 damage = startDamage - (int)(startDamage * 0.1f);
             }
 

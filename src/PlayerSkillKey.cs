@@ -19,6 +19,12 @@ public class PlayerSkillKey : MonoBehaviour {
 
 	void FixedUpdate()
 	{
+		// Counts this player's slot texts down to 0, so a slot is ready again once its cooldown is over.
+		for (int i = 0; i < 3; i++) {
+			Text t = pnSkillPlayer.transform.GetChild (isPlayer2 ? 1 : 0).GetChild (i).GetChild (1).GetComponent<Text> ();
+			if (float.Parse (t.text) > 0)
+				t.text = Mathf.Max (0f, float.Parse (t.text) - Time.deltaTime).ToString ("0.00");
+		}
 		if (!isPlayer2) {
 			// KeypadEnter is tested in every slot, so one press of it can fire all three slots in
 			// the same frame.
@@ -44,7 +50,7 @@ public class PlayerSkillKey : MonoBehaviour {
 				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (1).GetChild (1).GetComponent<Text>().text) <= 0.1) {
 					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player1Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
-					Instantiate (skill1, transform.position, Quaternion.identity);
+					Instantiate (skill2, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (0).GetChild (1).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
 
 				}
@@ -54,7 +60,7 @@ public class PlayerSkillKey : MonoBehaviour {
 				if (float.Parse (pnSkillPlayer.transform.GetChild (0).GetChild (2).GetChild (1).GetComponent<Text>().text) <= 0.1) {
 					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player1Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
-					Instantiate (skill1, transform.position, Quaternion.identity);
+					Instantiate (skill3, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (0).GetChild (2).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
 				}
 			}
@@ -65,7 +71,7 @@ public class PlayerSkillKey : MonoBehaviour {
 				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (0).GetChild (1).GetComponent<Text>().text) <= 0.1) {
 					int id = PlayerPrefs.GetInt ("P_I_Skill1_" + player2Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
-					Instantiate (skill1, transform.position, Quaternion.identity); 
+					Instantiate (skill4, transform.position, Quaternion.identity); 
 					pnSkillPlayer.transform.GetChild (1).GetChild (0).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
 				}
 			}
@@ -76,7 +82,7 @@ public class PlayerSkillKey : MonoBehaviour {
 				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (1).GetChild (1).GetComponent<Text>().text) <= 0.1) {
 					int id = PlayerPrefs.GetInt ("P_I_Skill2_" + player2Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
-					Instantiate (skill1, transform.position, Quaternion.identity);
+					Instantiate (skill5, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (1).GetChild (1).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
 				}
 			}
@@ -85,7 +91,7 @@ public class PlayerSkillKey : MonoBehaviour {
 				if (float.Parse (pnSkillPlayer.transform.GetChild (1).GetChild (2).GetChild (1).GetComponent<Text>().text) <= 0.1) {
 					int id = PlayerPrefs.GetInt ("P_I_Skill3_" + player2Name);
 					SkillCharactors sk=	SkillManager.intance.GetSkillID (id);
-					Instantiate (skill1, transform.position, Quaternion.identity);
+					Instantiate (skill6, transform.position, Quaternion.identity);
 					pnSkillPlayer.transform.GetChild (1).GetChild (2).GetChild (1).GetComponent<Text> ().text = sk.cooldown.ToString ("0.00");
 				}
 			}

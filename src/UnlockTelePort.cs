@@ -73,8 +73,7 @@ public class UnlockTelePort : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             isStay = false;
-            // isOpen is not cleared on exit, so the next key press after re-entering may only
-            // close the menu.
+            isOpen = false;
             dropdownTele.transform.localScale = Vector3.zero;
         }
     }

@@ -326,8 +326,14 @@ public class PlayerTests : GameTest
         p.SendMessage("Hurt", Dmg(0, 10));
         Assert.Equal(16f, pc.health);
 
+        pc.hungry = 78;
+        Host.Run(42f, 0.5f);                              // the next tick, 65 s after Start: 73, a tenth off
+        Assert.Equal(12f, pc.damage);
+        pc.hungry = 95;                                   // food: 90 at the next tick, full damage again
+        Host.Run(60f, 0.5f);
+        Assert.Equal(13f, pc.damage);
         pc.hungry = 50;
-        Host.Run(42f, 0.5f);                              // the next tick, 65 s after Start: below 50, a quarter off
+        Host.Run(60f, 0.5f);                              // below 50, a quarter off
         Assert.Equal(45, pc.hungry);
         Assert.Equal(10f, pc.damage);
         NoErrors();

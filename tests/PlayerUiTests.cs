@@ -212,6 +212,7 @@ public class PlayerUiTests : GameTest
         Row("row_p1", keys.pnSkillPlayer.transform, typeof(Text));
         foreach (Text t in keys.pnSkillPlayer.transform.GetComponentsInChildren<Text>()) t.text = "0";
         keys.skill1 = Host.Prefab("cleave");
+        keys.skill2 = Host.Prefab("whirl");
         Host.EndScene();
         Host.Frame();
         Transform list = skills.skillListWindow.transform, slots = skills.pnskillPlayer1.transform.GetChild(0);
@@ -256,6 +257,11 @@ public class PlayerUiTests : GameTest
         Assert.Equal("4.00", Txt(keys.pnSkillPlayer.transform.GetChild(0).GetChild(0), 1));
         Key(KeyCode.J);
         Assert.Equal(1, Host.Logs.Count(l => l == "7")); // the second press waits for the cooldown
+        Host.Run(4f); // the slot's text counts down
+        Key(KeyCode.J);
+        Assert.Equal(2, Host.Logs.Count(l => l == "7"));
+        Key(KeyCode.K); // slot 2 spawns skill2
+        Assert.NotNull(GameObject.Find("whirl(Clone)"));
         Assert.Empty(Host.Errors);
     }
 
@@ -479,6 +485,10 @@ public class PlayerUiTests : GameTest
         Key(KeyCode.E);
         Enter(pads[0], player, true); // leaving hides it
         Assert.Equal(Vector3.zero, shown.localScale);
+        Enter(pads[0], player);
+        Key(KeyCode.E); // leaving reset it: the next press opens
+        Assert.Equal(Vector3.one, shown.localScale);
+        Enter(pads[0], player, true);
 
         shown.localScale = Vector3.one;
         menu.SelectPositon(3);
