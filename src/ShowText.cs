@@ -13,9 +13,9 @@ public class ShowText : MonoBehaviour {
 
 	public void AddText(string text)
 	{
-		// Each message restarts an 8-second hide. Earlier pending hides can clear a newer message
-		// early.
+		// Each message restarts an 8-second hide; an earlier pending hide is cancelled.
 		txtLog.text = " " + text;
+		CancelInvoke ("HideText");
 		Invoke ("HideText", 8f);
 	}
 

@@ -9,8 +9,8 @@ public class ShowTutorial : MonoBehaviour
     public void AddText(string text)
     {
         txtLog.text = " " + text;
-        // Each message clears 10 seconds after it is shown; earlier pending clears are not
-        // cancelled.
+        // Each message clears 10 seconds after it is shown; an earlier pending clear is cancelled.
+        CancelInvoke("HideText");
         Invoke("HideText", 10);
     }
 

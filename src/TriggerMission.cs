@@ -26,6 +26,7 @@ public class TriggerMission : MonoBehaviour
             if(CheckRequire.instance.CheckFinish(CheckRequireID,amount,out abx))
             {
             }
+            ShowText.instance.AddText(abx);
         }
     }
 }

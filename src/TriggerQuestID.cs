@@ -37,6 +37,7 @@ public class TriggerQuestID : MonoBehaviour
     void Start()
     {
         cu = PlayerPrefs.GetInt("P_I_Cu_" + questPlayerId.ToString(), 0);
+        count = cu;
         playerFinish = PlayerPrefs.GetInt("P_I_IsPlayerFinish_" + questPlayerId.ToString(),0);
         if (playerFinish > 0 && Info != null)
         {
@@ -191,7 +192,7 @@ public class TriggerQuestID : MonoBehaviour
             questConverScript.isTalking = false;
            
             // The chain moves on only after the player leaves, so the finish pages play first.
-            // This assumes cu stays inside listQuestId.
+            // count starts at the saved cu and never falls behind it, so cu stays inside listQuestId.
             if (iscount)
             {
                 iscount = false;

@@ -106,6 +106,8 @@ public class QuestTests : GameTest
         PlayerPrefs.SetString("P_S_Player1", "0");
         PlayerPrefs.SetInt("P_I_Money", 100);
         PlayerPrefs.SetInt("P_I_Quest_Step15", 2);
+        PlayerPrefs.SetInt("P_I_Quest7", 1);
+        PlayerPrefs.SetInt("P_I_Cu_8", 1);
         Scene();
         LevelCharacter level = Make("Level", typeof(Image), typeof(LevelCharacter)).GetComponent<LevelCharacter>();
         level.txt_level_player = Make("LevelText", typeof(Text)).GetComponent<Text>();
@@ -226,6 +228,14 @@ public class QuestTests : GameTest
         Assert.False(talk.npcQ15.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("P_I_NumberQuest"));
         Assert.Equal(160, PlayerPrefs.GetInt("P_I_Money"));
+
+        // a saved chain {3, 7} at quest 7, turned in: walking in and out marks the NPC finished
+        TriggerQuestID saved = Npc(8, 3, 7);
+        saved.Info = Make("Mark");
+        Enter(saved);
+        Exit(saved);
+        Assert.Equal(1, PlayerPrefs.GetInt("P_I_IsPlayerFinish_8"));
+        Assert.False(saved.Info.activeSelf);
         Assert.Empty(Host.Errors);
     }
 
@@ -487,8 +497,15 @@ public class QuestTests : GameTest
         GameObject enemy = Make("Enemy", typeof(BoxCollider));
         enemy.tag = "Enemy";
         gate.gameObject.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+        shown = Make("ShowText", typeof(Text), typeof(ShowText)).GetComponent<Text>();
+        shown.GetComponent<ShowText>().txtLog = shown;
+        Host.Frame();
+        gate.CheckRequireID = 0;
+        Enter(gate);
+        Assert.Equal(" done", shown.text);
         gate.CheckRequireID = 1;
         Enter(gate);
+        Assert.Equal(" more", shown.text);
         Assert.Empty(Host.Errors);
     }
 
@@ -583,6 +600,17 @@ public class QuestTests : GameTest
         Assert.Equal(" Press F", tip.text);
         Host.Run(2f, 0.1f);
         Assert.Equal("", tip.text);
+
+        // a second message (tip) 5 s (6 s) after the first stays its full 8 s (10 s)
+        ShowText.instance.AddText("one");
+        ShowTutorial.instance.AddText("tip one");
+        Host.Run(5f, 0.1f);
+        ShowText.instance.AddText("two");
+        Host.Run(1f, 0.1f);
+        ShowTutorial.instance.AddText("tip two");
+        Host.Run(6.9f, 0.1f);
+        Assert.Equal(" two", shown.text);
+        Assert.Equal(" tip two", tip.text);
 
         // the log keeps the last five lines: the gate's refusal (level below 10) drops out after five more
         Enter(gate);
