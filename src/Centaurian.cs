@@ -485,6 +485,7 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
         isStunned = false;
         isSlow = false;
         isConfuse = false;
+        agent.speed = speed;
         // Every timed effect shares this reset, so the first timer to expire clears stun, slow and
         // confusion together and re-selects a target.
         agent.Resume();

@@ -283,6 +283,7 @@ public class CentaurianAttackBase : MonoBehaviour
         isStunned = false;
         isSlow = false;
         isConfuse = false;
+        agent.speed = speed;
         agent.Resume();
         confuseSprite.SetActive(false);
         stunSprite.SetActive(false);

@@ -19,11 +19,10 @@ public class CheckSpawnNPC : MonoBehaviour {
 
     void Spawn()
     {
-        // This checks children of this object, but the spawned NPC is not parented here, so repeat
-        // entries can spawn more.
+        // The NPC is parented here, so repeat entries spawn no more while it lives.
         if (transform.childCount == 0)
         {
-            Instantiate(npc, transform.position, Quaternion.identity);
+            (Instantiate(npc, transform.position, Quaternion.identity) as GameObject).transform.parent = transform;
         }
     }
 }

@@ -210,7 +210,7 @@ public class ChickenEnemy : MonoBehaviour {
 
 			if (_health > 0) {
 				animator.SetTrigger ("damage");
-			} else {
+			} else if (!is_dead) {
 				
 				// Stops wandering before the body lingers for 5 seconds.
 				CancelInvoke ("RandomPosition");

@@ -231,7 +231,14 @@ public class EnemyRange : MonoBehaviour ,InterfaceAI.AIStateInterface {
     }
     public void Confuse(float timer)
     {
-       
+        if(!isConfuse)
+        {
+        confuseSprite.SetActive(true);
+        isConfuse = true;
+        targetTagType = "Enemy";
+        SelectTarget();
+        Invoke("ResetState", timer);
+        }
     }
     public void ResetState()
     {
@@ -240,6 +247,7 @@ public class EnemyRange : MonoBehaviour ,InterfaceAI.AIStateInterface {
           isStunned = false;
         isSlow = false;
         isConfuse = false;
+        agent.speed = speed;
         changeState(STATE_WALK);
         agent.Resume();
         confuseSprite.SetActive(false);

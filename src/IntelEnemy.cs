@@ -333,6 +333,7 @@ public class IntelEnemy : MonoBehaviour, AIStateInterface
         isStunned = false;
         isSlow = false;
         isConfuse = false;
+        agent.speed = speed;
         agent.Resume();
         confuseSprite.SetActive(false);
         stunSprite.SetActive(false);

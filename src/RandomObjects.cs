@@ -48,11 +48,10 @@ public class RandomObjects : MonoBehaviour {
         {
             for (int i = posZ; i < sizeZ; i += zDistance)
             {
-                // Int Range excludes ratio, so each grid cell has a 1 in ratio chance; a ratio of
-                // 10 or less never places anything.
+                // Int Range excludes ratio, so each grid cell has a 1 in ratio chance.
                 int ran = Random.Range(0, ratio);
 
-                if (ran == 10)
+                if (ran == 0)
                 {
                     // Objects are placed at height 0 whatever this object's y is.
                     newObject = Instantiate(objectToPlace, new Vector3(j, 0, i), Quaternion.identity) as GameObject;                   

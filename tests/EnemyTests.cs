@@ -268,7 +268,9 @@ public class EnemyTests : GameTest
         Assert.Equal(house.transform, centaur.target);
         Assert.Equal(ally.transform, guard.target);
         Assert.Equal(house.transform.position, Agent(centaur).destination);
+        guard.Slow(25);
         Assert.True(Saw(centaur, 8, 5));
+        Assert.Equal(3f, Agent(guard).speed);   // the slow ended at 4 s
         centaur.Stunned(1);
         Assert.True(centaur.stunSprite.activeSelf && State(centaur) == 3);
         Host.Run(1.1f);
@@ -369,12 +371,17 @@ public class EnemyTests : GameTest
         archer.Stunned(1);
         Assert.Equal(3, State(archer));
         scout.Confuse(1);
+        archer.Confuse(1);
         Assert.True(scout.target.CompareTag("Enemy") && scout.target != scout.transform);
+        Assert.True(archer.confuseSprite.activeSelf && archer.target.CompareTag("Enemy") && archer.target != archer.transform);
         Host.Run(1.1f);
-        Assert.False(archer.stunSprite.activeSelf || scout.confuseSprite.activeSelf);
+        Assert.False(archer.stunSprite.activeSelf || scout.confuseSprite.activeSelf || archer.confuseSprite.activeSelf);
         Assert.True(State(archer) == 1 && scout.target == player.transform);
         archer.Slow(50);
+        scout.Slow(50);
         Assert.Equal(1.5f, Agent(archer).speed);
+        Host.Run(4.1f);
+        Assert.True(Agent(archer).speed == 3 && Agent(scout).speed == 3);
         archer.Hurt(Dmg(0, 25));
         scout.gameObject.SendMessage("TakeDamage", 25);
         Assert.True(State(archer) == 4 && State(scout) == 4);
@@ -423,6 +430,7 @@ public class EnemyTests : GameTest
         centaur.NavResume();
         Host.Frames(3);
         Assert.Equal(new Vector3(30, 0, 0), Agent(centaur).destination);
+        centaur.Slow(50);
         Host.Run(3);
         centaur.Stun(Dmg(2, 0));
         Assert.True(State(centaur) == 3 && Agent(centaur).destination == player.transform.position);
@@ -434,6 +442,7 @@ public class EnemyTests : GameTest
         Anim(centaur).currentState = "walk";
         Host.Frame();
         Assert.Equal(player.transform.position, Agent(centaur).destination);
+        Assert.Equal(3f, Agent(centaur).speed);   // the slow ended at 4 s
 
         // the crakster blocks every other weapon hit and heals on a zero hit, slides from the first contact
         CraksterEnemy crak = Body<CraksterEnemy>(25);

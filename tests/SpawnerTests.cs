@@ -189,6 +189,7 @@ public class SpawnerTests : GameTest
 
         // The second hit kills it: exp, quest progress, a drop; the body goes 5 s later.
         chicken.SendMessage("Stun", new float[] { 2, 8 });
+        chicken.SendMessage("Hurt", new float[] { 0, 8 });   // the lingering body pays nothing more
         Assert.Equal(4, State(c));
         Assert.Equal(10, level.exp_current);
         Assert.Equal(1, quest.currentProcess);
@@ -439,6 +440,7 @@ public class SpawnerTests : GameTest
         Assert.Equal(0, Count("Trader"));
         StaticClass.currentLevel = 5;
         Enter(hut, player);
+        Enter(hut, player);
         Assert.Equal(1, Count("Trader"));
 
         // One ronin at a time; after a boss death (isBossDie) the dojo rests timeToRest seconds.
@@ -583,8 +585,9 @@ public class SpawnerTests : GameTest
         rocks.objectToPlace = Asset("Rock", "Rock");
         rocks.ratio = 11;
         rocks.radius = 30;
-        bare.objectToPlace = rocks.objectToPlace;
-        bare.ratio = 10;   // Range(0, 10) never gives 10: nothing placed
+        bare.objectToPlace = Asset("Stone", "Stone");
+        bare.ratio = 8;
+        bare.radius = 40;
         Host.EndScene();
         Host.Frame();
 
@@ -592,7 +595,8 @@ public class SpawnerTests : GameTest
         GameObject[] placed = All("Rock");
         Assert.InRange(placed.Length, 50, 120);
         Assert.All(placed, r => { Vector3 q = r.transform.position; Assert.True(q.y == 0 && q.x >= 100 && q.x < 130 && q.z >= 200 && q.z < 230); });
-        foreach (GameObject r in placed) Object.Destroy(r);
+        Assert.InRange(All("Stone").Length, 140, 260);   // about one cell in 8 of 40 x 40
+        foreach (GameObject r in placed.Concat(All("Stone"))) Object.Destroy(r);
 
         // The villager steps out and comes back 5 s later; the raid warns at 5 s and comes 15 s after.
         well.Active();
