@@ -69,14 +69,12 @@ public class Building : MonoBehaviour {
 			metal = PlayerPrefs.GetInt("P_I_Skin2");
 			silver = PlayerPrefs.GetInt("P_I_Metal2");
 			gold = PlayerPrefs.GetInt("P_I_Gold2");
-			if(type==1 || type==2)
-			{
-				// Types 1 and 2 bump the count before affordability is checked, so a failed
-				// placement still counts here.
-				PlayerPrefs.SetInt("P_I_BuildingItem",PlayerPrefs.GetInt("P_I_BuildingItem")+1);
-			}
 			if(money>= moneyCost && metal>= metalCost && silver>= silverCost && gold>= goldCost)
 			{
+				if(type==1 || type==2)
+				{
+					PlayerPrefs.SetInt("P_I_BuildingItem",PlayerPrefs.GetInt("P_I_BuildingItem")+1);
+				}
 				money = money - moneyCost;
 				metal = metal - metalCost;
 				silver = silver - silverCost;
@@ -103,6 +101,11 @@ public class Building : MonoBehaviour {
 		}
 		if(level >1)
 		{
+			// A restored building gets its level's max health, doubled per level as UpGrade does.
+			for(int i=1;i<level;i++)
+			{
+				maxHealth *= 2;
+			}
 			// Mesh resource name is type followed by level, e.g. type 2 level 3 loads
 			// "Building/Model/23".
 			mFilter.mesh= Resources.Load("Building/Model/"+type+""+level,typeof(Mesh)) as Mesh;
@@ -195,10 +198,9 @@ public class Building : MonoBehaviour {
 		metal = PlayerPrefs.GetInt("P_I_Skin2");
 		silver = PlayerPrefs.GetInt("P_I_Metal2");
 		gold = PlayerPrefs.GetInt("P_I_Gold2");
-		// Upgrade cost scales with the current level, e.g. level 2 with moneyCost 100 needs more
-		// than 200 money and charges 200; gold is checked against goldCost alone but charged
-		// goldCost times level.
-		if(level <3 && money>level*moneyCost && metal>level*metalCost && silver>level*silverCost && gold>goldCost)
+		// Upgrade cost scales with the current level, e.g. level 2 with moneyCost 100 needs at
+		// least 200 money and charges 200.
+		if(level <3 && money>=level*moneyCost && metal>=level*metalCost && silver>=level*silverCost && gold>=level*goldCost)
 		{			
 			AddResource(-moneyCost*level,-metalCost*level,-silverCost*level,-goldCost*level);
 			// Each upgrade doubles max health and refills it: 100, then 200, then 400.

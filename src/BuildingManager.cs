@@ -9,8 +9,7 @@ public class BuildingManager : MonoBehaviour {
 	LitJson.JsonData itemJSon;
 	
 	/// <summary>
-	/// Health is set to 50 no matter what was saved; the id being nonzero makes Building skip
-	/// charging costs.
+	/// The saved health is restored; the id being nonzero makes Building skip charging costs.
 	/// </summary>
 	void LoadBuilding(int id,int type,int level,Vector3 pos,int health, int yRot)
 	{
@@ -20,7 +19,7 @@ public class BuildingManager : MonoBehaviour {
 		go.GetComponent<Building>().id = id;
 		go.GetComponent<Building>().type = type;
 		go.GetComponent<Building>().level = level;
-		go.GetComponent<Building>().health =50;
+		go.GetComponent<Building>().health =health;
 	}
 	
 	void Start () 

@@ -130,6 +130,11 @@ public class BuildingTests : GameTest
         Assert.Equal(1, (int)json["type"]);
         Assert.Equal(15, (int)json["rotationY"]);
         Assert.Equal(100, (int)json["health"]);
+        // A refused placement (50 money, cost 100) leaves the building count as it was.
+        Place();
+        Host.Frame();
+        Assert.Equal("材料不足", ShowLog.instance.txtLog.text);
+        Assert.Equal(5, PlayerPrefs.GetInt("P_I_BuildingItem"));
 
         // At the limit, ids from 3 up still pass; right click cancels the preview.
         menu.gameObject.SetActive(true);
@@ -151,13 +156,16 @@ public class BuildingTests : GameTest
         Host.Reset();
         PlayerPrefs.File = save;
         BaseScene();
+        // Saved at level 2 with health 150: restored with both, its bar at 150 of the level's 200.
+        PlayerPrefs.SetString("P_S_Building1", JsonMapper.ToJson(new Building.BuildingItem(1, 1, 2, 12, -0.5, 20, 150, 15)));
         Make("BuildingManager", typeof(BuildingManager));
         Host.Run(1.1f);
         Building restored = Find("Building1(Clone)").GetComponent<Building>();
         Assert.Equal(new Vector3(12, -0.5f, 20), restored.transform.position);
         Assert.Equal(15f, restored.transform.eulerAngles.y, 3);
         Assert.Equal(1, restored.id);
-        Assert.Equal(50, restored.health);
+        Assert.Equal(150, restored.health);
+        Assert.Equal(0.75f, restored.transform.GetChild(1).GetChild(1).localScale.x);
         Assert.Equal(50, Money());
         Assert.Empty(Host.Errors);
         System.IO.File.Delete(save);
@@ -179,6 +187,7 @@ public class BuildingTests : GameTest
         Assert.Equal(1, mine.level);
         mine.gameObject.SendMessage("OnTriggerEnter", player);
         Assert.True(mine.iconUpgrade.activeSelf);
+        PlayerPrefs.SetInt("P_I_Skin2", 0);  // no metal cost: no metal needed
         Input.Press(KeyCode.E);
         Host.Frame();
         mine.gameObject.SendMessage("OnGUI");
@@ -192,10 +201,16 @@ public class BuildingTests : GameTest
 
         GUI.pressed = "认领";
         mine.gameObject.SendMessage("OnGUI");
-        Assert.Equal(41, PlayerPrefs.GetInt("P_I_Skin2"));
+        Assert.Equal(40, PlayerPrefs.GetInt("P_I_Skin2"));
         Assert.Equal(21, PlayerPrefs.GetInt("P_I_Metal2"));
         Assert.Equal(3, PlayerPrefs.GetInt("P_I_Gold2"));
         Assert.False(mine.ClaimAlert.activeSelf);
+        // At level 2 gold is compared with the 2 x 2 charged: 3 is short, nothing is taken.
+        mine.moneyCost = 0; mine.goldCost = 2;
+        GUI.pressed = "升级";
+        mine.gameObject.SendMessage("OnGUI");
+        Assert.Equal(3, PlayerPrefs.GetInt("P_I_Gold2"));
+        GUI.pressed = "认领";
         Host.Run(20, 1f);
         Assert.Equal(2 + 6, mine.transform.childCount);
         Time.time += 1800;  // half an hour on; nothing else here runs on the clock
