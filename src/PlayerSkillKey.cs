@@ -22,8 +22,9 @@ public class PlayerSkillKey : MonoBehaviour {
 		// Counts this player's slot texts down to 0, so a slot is ready again once its cooldown is over.
 		for (int i = 0; i < 3; i++) {
 			Text t = pnSkillPlayer.transform.GetChild (isPlayer2 ? 1 : 0).GetChild (i).GetChild (1).GetComponent<Text> ();
-			if (float.Parse (t.text) > 0)
-				t.text = Mathf.Max (0f, float.Parse (t.text) - Time.deltaTime).ToString ("0.00");
+			float left = float.Parse (t.text);
+			if (left > 0)
+				t.text = Mathf.Max (0f, left - Time.deltaTime).ToString ("0.00");
 		}
 		if (!isPlayer2) {
 			// KeypadEnter is tested in every slot, so one press of it can fire all three slots in
