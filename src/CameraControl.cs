@@ -26,11 +26,13 @@ public class CameraControl : MonoBehaviour
         m_Targets = GameObject.FindGameObjectsWithTag("Player");
     }
     /// <summary>
-    /// FixedUpdate can run before FindPlayer does, while m_Targets is still null.
+    /// FixedUpdate can run before FindPlayer does, while m_Targets is still null: the camera
+    /// holds still until then.
     /// </summary>
     void FixedUpdate()
     {
-        Move();
+        if (m_Targets != null)
+            Move();
     }
     void Move()
     {
@@ -43,8 +45,8 @@ public class CameraControl : MonoBehaviour
         int numTargets = 0;
         for (int i = 0; i < m_Targets.Length; i++)
         {
-            // A destroyed target throws here and causes the tags to be searched again; the loop
-            // then continues with the current array.
+            // A destroyed target throws here and causes the tags to be searched again; the average
+            // is then taken over the new array.
             try {
                 if (!m_Targets[i].gameObject.activeSelf)
                 {
@@ -54,6 +56,8 @@ public class CameraControl : MonoBehaviour
             catch
             {
                 FindPlayer();
+                FindAveragePosition();
+                return;
             }
             averagePos += m_Targets[i].transform.position;
             numTargets++;

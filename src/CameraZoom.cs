@@ -24,7 +24,7 @@ public class CameraZoom : MonoBehaviour
         if (f1 != 0)
         {
             // The last nonzero input is kept and eases back by 0.005 per frame, dropping to 0
-            // inside ±0.1.
+            // inside ±0.005.
             temp = f1;
         }
         if (temp != 0)
@@ -37,7 +37,7 @@ public class CameraZoom : MonoBehaviour
             {
                 temp = temp + 0.005f;
             }
-            if (temp < 0.1 && temp > -0.1)
+            if (temp < 0.005f && temp > -0.005f)
             {
                 temp = 0;
             }

@@ -324,6 +324,7 @@ public class WorldTests : GameTest
         CameraControl empty = Rig("EmptyRig");
         CameraFollow follow = Add<CameraFollow>("Follow");
         Make("Boom", typeof(FX_ShakeCamera));
+        Make("UnsetRig", typeof(CameraControl)); // added at run time: no targets until the look-up 1 s later
         Host.Run(1.5f);
         Assert.True(empty.transform.position.magnitude < 1);
         Assert.Equal(Vector3.zero, follow.transform.position);
@@ -342,6 +343,14 @@ public class WorldTests : GameTest
         UnityEngine.Object.Destroy(p1);
         Host.Run(3f);
         Assert.True(Vector3.Distance(rig.transform.position, V(20, 10)) < 0.5f);
+        // The last target destroyed: the average is taken over the new look-up alone.
+        GameObject p3 = Put("P3", "Player", 30, 10);
+        CameraControl rig3 = Rig("Rig3");
+        Host.Run(1.1f);
+        UnityEngine.Object.Destroy(p3);
+        Host.Run(3f);
+        Assert.True(Vector3.Distance(rig3.transform.position, V(20, 10)) < 0.5f);
+        Clean();
 
         // Wheel zoom eases out and stops at maxFOV.
         GameObject main = Make("Main", typeof(Camera), typeof(CameraZoom), typeof(ChangeFieldCamera));
@@ -352,6 +361,10 @@ public class WorldTests : GameTest
         Assert.True(cam.fieldOfView > 10.1f);
         Host.Run(5f);
         Assert.InRange(cam.fieldOfView, 20f, 20.2f);
+        // The X_CameraRoll axis zooms too, a tenth as fast.
+        cam.fieldOfView = 10;
+        Axis("X_CameraRoll", -1);
+        Assert.True(cam.fieldOfView > 10.01f);
 
         // A player entering the trigger widens the view for 1 s, and 3 s later narrows it back; once only.
         cam.fieldOfView = 30;
