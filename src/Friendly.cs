@@ -128,6 +128,8 @@ public class Friendly : MonoBehaviour
     }
     void Attack()
     {
+        // Rolled once on reaching the target; the pose is kept until the state changes.
+        if (_currentAnimationState == STATE_ATTACK || _currentAnimationState == STATE_BLOCK) return;
         // Range(0, 5) yields 0 to 4: 2 to 4 attack (3 in 5), 0 and 1 block (2 in 5).
         int ran = UnityEngine.Random.Range(0, 5);
         if (ran > 1)

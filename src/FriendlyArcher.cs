@@ -97,6 +97,8 @@ public class FriendlyArcher : MonoBehaviour
         agent.updateRotation = false;
         // Cached so the original agent speed is kept.
         speed = agent.speed;
+        // Until ComparePositon first runs, the shooting spot is where the archer stands.
+        player_shoot = transform.position;
 
         transform.rotation = Quaternion.Euler(35, 0, 0);
 

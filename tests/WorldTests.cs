@@ -50,6 +50,9 @@ public class WorldTests : GameTest
         Host.Run(2f);
         Assert.Equal(1.5, Vector3.Distance(ally.transform.position, near.transform.position), 0.1);
         Assert.Contains(State(ally), new[] { 5, 6 });
+        // Attack or block is rolled once on reaching the target, not anew each physics step.
+        int pose = State(ally);
+        for (int i = 0; i < 10; i++) { Host.Frame(); Assert.Equal(pose, State(ally)); }
         Assert.Equal(1.2f, ally.transform.localScale.x);
 
         // The target gone, the next one is 40 units or more away: idle.
@@ -96,9 +99,14 @@ public class WorldTests : GameTest
     {
         GameObject enemy = Put("Enemy", "Enemy", 40, 0);
         FriendlyArcher archer = Ally<FriendlyArcher>(typeof(TriggerFriendlyArcher));
+        // One placed over 100 units from the origin stays: its spot is where it stands until chosen.
+        Host.BeginScene();
+        GameObject far = UnityEngine.Object.Instantiate(archer.gameObject, V(150, 0), Quaternion.identity) as GameObject;
+        Host.EndScene();
         // Both shooting spots 12 units either side of the enemy are over 20 units away: it holds.
         Host.Frames(10);
         Assert.Equal(Vector3.zero, archer.transform.position);
+        Assert.True(far != null && far.transform.position == V(150, 0));
         enemy.transform.position = V(20, 0);
         Host.Frames(3);
         Assert.Equal(1, State(archer));
