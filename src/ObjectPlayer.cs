@@ -39,6 +39,8 @@ public class ObjectPlayer : MonoBehaviour {
 					transform.Translate(Vector3.left*3, Space.World);
 				}
 			}
+			// A horizontal step ends the turn; no vertical step in the same frame.
+			if (!playerTurn) return;
 
 			if(z < -0.1f)
 			{

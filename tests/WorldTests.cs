@@ -300,7 +300,10 @@ public class WorldTests : GameTest
         Host.Run(0.6f);
         Assert.False(StaticClass.enemyTurn);
         Assert.Equal(V(18, 3), GameObject.FindGameObjectsWithTag("Enemy")[1].transform.position);
+        // Both axes at once: one step only.
+        Input.SetAxis("Vertical", -1);
         Axis("Horizontal", -1);
+        Input.SetAxis("Vertical", 0);
         Assert.Equal(V(3, 3), player.transform.position);
 
         // Contact: the player goes back to the start and loses one health; the enemy is gone.
