@@ -57,7 +57,8 @@ public class PetMove : MonoBehaviour
         else
         {
             // If the player reference is lost, it is found again by tag on the next frame.
-            player = GameObject.FindGameObjectWithTag("Player").transform;
+            GameObject found = GameObject.FindGameObjectWithTag("Player");
+            player = found != null ? found.transform : null;
         }
     }
 
