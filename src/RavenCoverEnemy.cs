@@ -48,8 +48,8 @@ public class RavenCoverEnemy : MonoBehaviour
             if (player)
             {
 
-                // Forced to idle every frame, so hurt and attack states below last only one frame
-                // before this resets them.
+                // Idle unless a state below is set this frame; isAttack holds from the player's
+                // entry until its exit, as trigger callbacks do not come every frame.
                 changeState(STATE_IDLE);
 
                 if (isHurt)
@@ -61,7 +61,6 @@ public class RavenCoverEnemy : MonoBehaviour
                 if (isAttack)
                 {
                     Enemy_Attack();
-                    isAttack = false;
                 }
             }
             else
@@ -184,6 +183,14 @@ public class RavenCoverEnemy : MonoBehaviour
         if (hit.gameObject.CompareTag("Player"))
         {
             isAttack = true;
+        }
+    }
+
+    private void OnTriggerExit(Collider hit)
+    {
+        if (hit.gameObject.CompareTag("Player"))
+        {
+            isAttack = false;
         }
     }
 

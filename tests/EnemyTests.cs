@@ -318,6 +318,15 @@ public class EnemyTests : GameTest
         Assert.True(Vector3.Distance(shot.velocity, (new Vector3(0, 1, 0) - shot.transform.position).normalized * 50) < 0.01f);
         Touch(cover, player.transform);
         cover.ShootEvent();
+        // the cover keeps aiming on a frame without a physics step, until the player leaves
+        Touch(cover, player.transform, "OnTriggerStay");
+        Host.Frame();
+        Host.Frame(0.01f);
+        Assert.Equal(5, State(cover));
+        Touch(cover, player.transform, "OnTriggerExit");
+        Host.Frame();
+        Assert.Equal(0, State(cover));
+        Touch(cover, player.transform);
         GameObject coverShot = GameObject.Find("arrow(Clone)");
         Host.Run(1);
         Assert.True(coverShot.transform.position.x < 5 - 9);
