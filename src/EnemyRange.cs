@@ -59,6 +59,8 @@ public class EnemyRange : MonoBehaviour ,InterfaceAI.AIStateInterface {
         randomPosition.z = transform.position.z + UnityEngine.Random.Range(-patrolRadius, patrolRadius);
     }
 	void Update () {
+        // Test keys, for the editor only: in play Z and X answer the building panel.
+#if UNITY_EDITOR
         if(Input.GetKey(KeyCode.Z))
         {
             Confuse(10);
@@ -71,6 +73,7 @@ public class EnemyRange : MonoBehaviour ,InterfaceAI.AIStateInterface {
         {
             isHurt = true;
         }
+#endif
         if(!isDie && !isStunned)
         {
             if(target)

@@ -136,10 +136,13 @@ public class IntelEnemy : MonoBehaviour, AIStateInterface
                 changeState(STATE_IDLE);
             }
         }
+#if UNITY_EDITOR
+        // A test key, for the editor only.
         if (Input.GetKey(KeyCode.C))
         {
             changeState(STATE_HURT);
         }
+#endif
         // The stun, hurt, attack and dead flags follow the animator state names each frame, so
         // these names must match the Animator Controller.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("stunned"))

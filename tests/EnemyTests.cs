@@ -377,6 +377,11 @@ public class EnemyTests : GameTest
         Host.Frames(3);
         Assert.Equal(player.transform.position, Agent(archer).destination);
         Assert.Equal(player.transform.position, Agent(scout).destination);
+        // Z, X (the upgrade panel's keys) and C are no cheats on them
+        foreach (KeyCode k in new[] { KeyCode.Z, KeyCode.X, KeyCode.C }) Input.Press(k);
+        Host.Frame();
+        foreach (KeyCode k in new[] { KeyCode.Z, KeyCode.X, KeyCode.C }) Input.Release(k);
+        Assert.False(archer.stunSprite.activeSelf || archer.confuseSprite.activeSelf || State(scout) == 2);
         archer.Stunned(1);
         Assert.Equal(3, State(archer));
         scout.Confuse(1);
