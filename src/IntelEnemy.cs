@@ -143,15 +143,12 @@ public class IntelEnemy : MonoBehaviour, AIStateInterface
             changeState(STATE_HURT);
         }
 #endif
-        // The stun, hurt, attack and dead flags follow the animator state names each frame, so
-        // these names must match the Animator Controller.
+        // The hurt, attack and dead flags follow the animator state names each frame, so these
+        // names must match the Animator Controller; the stun flag, set by Stunned too, is cleared
+        // only by ResetState.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("stunned"))
         {
             isStunned = true;
-        }
-        else
-        {
-            isStunned = false;
         }
 
         if (isHurt)

@@ -391,6 +391,10 @@ public class EnemyTests : GameTest
         Host.Run(1.1f);
         Assert.False(archer.stunSprite.activeSelf || scout.confuseSprite.activeSelf || archer.confuseSprite.activeSelf);
         Assert.True(State(archer) == 1 && scout.target == player.transform);
+        // the stunned scout stands until its stun ends
+        scout.Stunned(1);
+        Assert.False(Saw(scout, 0.5f, 1));
+        Assert.True(Saw(scout, 0.6f, 1));
         archer.Slow(50);
         scout.Slow(50);
         Assert.Equal(1.5f, Agent(archer).speed);
