@@ -263,7 +263,7 @@ public class SorcererEnemy : MonoBehaviour
             FlipLocal(player1);
         }
 
-        if (_distance > agent.stoppingDistance + 0.5f)
+        if (Vector3.Distance(transform.position, player1) > agent.stoppingDistance + 0.5f)
         {
             changeState(STATE_WALK);
         }
