@@ -136,19 +136,19 @@ public class IntelEnemy : MonoBehaviour, AIStateInterface
                 changeState(STATE_IDLE);
             }
         }
+#if UNITY_EDITOR
+        // A test key, for the editor only.
         if (Input.GetKey(KeyCode.C))
         {
             changeState(STATE_HURT);
         }
-        // The stun, hurt, attack and dead flags follow the animator state names each frame, so
-        // these names must match the Animator Controller.
+#endif
+        // The hurt, attack and dead flags follow the animator state names each frame, so these
+        // names must match the Animator Controller; the stun flag, set by Stunned too, is cleared
+        // only by ResetState.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("stunned"))
         {
             isStunned = true;
-        }
-        else
-        {
-            isStunned = false;
         }
 
         if (isHurt)

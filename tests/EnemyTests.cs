@@ -318,6 +318,15 @@ public class EnemyTests : GameTest
         Assert.True(Vector3.Distance(shot.velocity, (new Vector3(0, 1, 0) - shot.transform.position).normalized * 50) < 0.01f);
         Touch(cover, player.transform);
         cover.ShootEvent();
+        // the cover keeps aiming on a frame without a physics step, until the player leaves
+        Touch(cover, player.transform, "OnTriggerStay");
+        Host.Frame();
+        Host.Frame(0.01f);
+        Assert.Equal(5, State(cover));
+        Touch(cover, player.transform, "OnTriggerExit");
+        Host.Frame();
+        Assert.Equal(0, State(cover));
+        Touch(cover, player.transform);
         GameObject coverShot = GameObject.Find("arrow(Clone)");
         Host.Run(1);
         Assert.True(coverShot.transform.position.x < 5 - 9);
@@ -368,6 +377,11 @@ public class EnemyTests : GameTest
         Host.Frames(3);
         Assert.Equal(player.transform.position, Agent(archer).destination);
         Assert.Equal(player.transform.position, Agent(scout).destination);
+        // Z, X (the upgrade panel's keys) and C are no cheats on them
+        foreach (KeyCode k in new[] { KeyCode.Z, KeyCode.X, KeyCode.C }) Input.Press(k);
+        Host.Frame();
+        foreach (KeyCode k in new[] { KeyCode.Z, KeyCode.X, KeyCode.C }) Input.Release(k);
+        Assert.False(archer.stunSprite.activeSelf || archer.confuseSprite.activeSelf || State(scout) == 2);
         archer.Stunned(1);
         Assert.Equal(3, State(archer));
         scout.Confuse(1);
@@ -377,6 +391,10 @@ public class EnemyTests : GameTest
         Host.Run(1.1f);
         Assert.False(archer.stunSprite.activeSelf || scout.confuseSprite.activeSelf || archer.confuseSprite.activeSelf);
         Assert.True(State(archer) == 1 && scout.target == player.transform);
+        // the stunned scout stands until its stun ends
+        scout.Stunned(1);
+        Assert.False(Saw(scout, 0.5f, 1));
+        Assert.True(Saw(scout, 0.6f, 1));
         archer.Slow(50);
         scout.Slow(50);
         Assert.Equal(1.5f, Agent(archer).speed);
