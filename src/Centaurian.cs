@@ -269,7 +269,7 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
                                 isLeft = false;
                                 transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
                             }
-                            MoveToDestination(target.position);
+                            MoveToDestination(randomPosition);
                         }
                         else
                         {
@@ -427,8 +427,8 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
     {
         animator.speed = 2.0f;
         // This doubles whatever agent speed is current, and TurnOffSkill halves the value current
-        // at that time. With speed 3 the agent goes 3 → 6 → 3, but only if nothing else set
-        // agent.speed during the 4 seconds.
+        // at that time while it is above the base speed. With speed 3 the agent goes 3 → 6 → 3; a
+        // slow that ends within the 4 seconds has already set it back to 3.
         agent.speed = agent.speed * 2;
         isSkill = true;
         Invoke("TurnOffSkill", 4.0f);
@@ -436,7 +436,10 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
 
     void TurnOffSkill()
     {
-        agent.speed = agent.speed / 2;
+        if (agent.speed > speed)
+        {
+            agent.speed = agent.speed / 2;
+        }
         animator.speed = 1.0f;
         isSkill = false;
     }

@@ -425,6 +425,7 @@ public class EnemyTests : GameTest
 
         // the centaur circles past the player, then charges; the stun clip holds it
         Centaurian centaur = Body<Centaurian>(-20);
+        float born = Time.time;
         centaur.startHealth = 40; centaur.exp = 30; centaur.questid = 10;
         Host.Frame();
         centaur.NavResume();
@@ -443,6 +444,13 @@ public class EnemyTests : GameTest
         Host.Frame();
         Assert.Equal(player.transform.position, Agent(centaur).destination);
         Assert.Equal(3f, Agent(centaur).speed);   // the slow ended at 4 s
+        Host.Run(born + 8.3f - Time.time);
+        // its third phase: it walks to its own random point, not the player
+        Assert.NotEqual(player.transform.position, Agent(centaur).destination);
+        Host.Run(born + 10.5f - Time.time);
+        centaur.Slow(Dmg(1, 0));   // a slow that ends within the speed-up leaves the base speed after it
+        Host.Run(4);
+        Assert.Equal(3f, Agent(centaur).speed);
 
         // the crakster blocks every other weapon hit and heals on a zero hit, slides from the first contact
         CraksterEnemy crak = Body<CraksterEnemy>(25);
