@@ -98,8 +98,8 @@ public class CentaurianAttackBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Each frame the isStunned, isAttack and isDie flags are overwritten from the Animator's
-    /// current state name, so the animation, not the setters, decides them.
+    /// Each frame the isStunned, isAttack and isDie flags are read from the Animator's current
+    /// state name; a stun or death set by the setters is kept until its clip starts.
     /// </summary>
     private void Update()
     {
@@ -149,13 +149,13 @@ public class CentaurianAttackBase : MonoBehaviour
             changeState(STATE_DIE);
         }
 
-        // Stunned holds only while the "stunned" clip plays; when it ends the enemy resumes even
-        // before ResetState runs.
+        // Stunned holds while the "stunned" clip plays, and also from Stunned until that clip
+        // starts; ResetState clears it.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("stunned"))
         {
             isStunned = true;
         }
-        else
+        else if (_currentAnimationState != STATE_STUN)
         {
             isStunned = false;
         }
@@ -185,7 +185,7 @@ public class CentaurianAttackBase : MonoBehaviour
         {
             isDie = true;
         }
-        else
+        else if (_currentAnimationState != STATE_DIE)
         {
             isDie = false;
         }
@@ -346,9 +346,9 @@ public class CentaurianAttackBase : MonoBehaviour
         }
         else if (isDie == false)
         {
-            // Effects run through Invoke, so a pending ResetState can still fire during the
-            // 2-second destroy delay.
-            CancelInvoke("SelectTarget");
+            // Effects run through Invoke, so a pending ResetState is cancelled for the 2-second
+            // destroy delay.
+            CancelInvoke("ResetState");
             changeState(STATE_DIE);
             agent.Stop();
             isDie = true;

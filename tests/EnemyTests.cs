@@ -272,6 +272,7 @@ public class EnemyTests : GameTest
         Assert.True(Saw(centaur, 8, 5));
         Assert.Equal(3f, Agent(guard).speed);   // the slow ended at 4 s
         centaur.Stunned(1);
+        Host.Frames(2);   // the stun holds before its clip starts
         Assert.True(centaur.stunSprite.activeSelf && State(centaur) == 3);
         Host.Run(1.1f);
         Assert.False(centaur.stunSprite.activeSelf);
@@ -283,6 +284,8 @@ public class EnemyTests : GameTest
         centaur.gameObject.SendMessage("TakeDamage", 40);
         Assert.False(centaur.GetComponent<Collider>().enabled);
         Assert.Equal(2, Drops());
+        Host.Frames(2);   // dead before the death clip starts
+        Assert.Equal(4, State(centaur));
         Anim(centaur).currentState = "down";
         Host.Frame();
         Assert.Equal(4, State(centaur));
