@@ -202,9 +202,8 @@ public class ChickenEnemy : MonoBehaviour {
 				audios.PlayOneShot (hurt_clip[id], StaticClass.volume_sound_effect_current);
 			}
 
-			// Health always drops by 11 per hit whatever the damage, while the popup shows the
-			// passed damage; 20 starting health dies on the second hit.
-			_health = _health -  11f;
+			// Health drops by the passed damage, the same number the popup shows.
+			_health = _health -  damage;
 			
 			ShowPointHealth (damage);
 

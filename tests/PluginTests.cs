@@ -23,11 +23,11 @@ public class PluginTests : GameTest
         return chicken;
     }
 
-    // Two hits of 11 health each kill a chicken (20 health).
+    // Two hits of 10 kill a chicken (20 health).
     static void Kill(ChickenEnemy chicken)
     {
-        chicken.gameObject.SendMessage("Hurt", new float[] { 0f, 5f });
-        chicken.gameObject.SendMessage("Hurt", new float[] { 0f, 5f });
+        chicken.gameObject.SendMessage("Hurt", new float[] { 0f, 10f });
+        chicken.gameObject.SendMessage("Hurt", new float[] { 0f, 10f });
     }
 
     static int Stat(string name) { int v; Assert.True(SteamUserStats.GetStat(name, out v)); return v; }

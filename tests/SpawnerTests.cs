@@ -187,8 +187,10 @@ public class SpawnerTests : GameTest
         Assert.True(agent.destination.z >= chicken.transform.position.z + 14);
         Assert.InRange(int.Parse(All("Popup")[0].GetComponent<TextMesh>().text), 5, 10);
 
-        // The second hit kills it: exp, quest progress, a drop; the body goes 5 s later.
-        chicken.SendMessage("Stun", new float[] { 2, 8 });
+        // A light hit leaves it standing; the next kills it: exp, quest progress, a drop; the body goes 5 s later.
+        chicken.SendMessage("Stun", new float[] { 2, 1 });
+        Assert.Equal(0, level.exp_current);
+        chicken.SendMessage("Stun", new float[] { 2, 15 });
         chicken.SendMessage("Hurt", new float[] { 0, 8 });   // the lingering body pays nothing more
         Assert.Equal(4, State(c));
         Assert.Equal(10, level.exp_current);
