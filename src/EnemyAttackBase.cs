@@ -132,6 +132,11 @@ public class EnemyAttackBase : MonoBehaviour {
                     }
                         
                 }
+                else
+                {
+                    // A destroyed target reads as false, which triggers a new search.
+                    SelectTarget();
+                }
             }
             if (is_stun)
             {
@@ -431,9 +436,9 @@ public class EnemyAttackBase : MonoBehaviour {
     }
     void SelectTarget()
     {
-        // Targets are always taken from the BuildingSystem tag; targetTagType only picks which
-        // nearest helper is used.
-        GameObject[] targets = GameObject.FindGameObjectsWithTag("BuildingSystem");
+        // Targets are taken from the BuildingSystem tag, or from targetTagType's tag ("Enemy")
+        // while confused; targetTagType also picks which nearest helper is used.
+        GameObject[] targets = GameObject.FindGameObjectsWithTag(targetTagType == "Player" ? "BuildingSystem" : targetTagType);
         if(targets.Length > 0)
         {
             if (targetTagType == "Player")

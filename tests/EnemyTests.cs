@@ -248,11 +248,20 @@ public class EnemyTests : GameTest
         Assert.True(raider.stun_GO.activeSelf);
         raider.Slow(Dmg(1, 0));
         Assert.Equal(0.5f, Agent(raider).speed);
+        // confused, it goes for another enemy; then for the nearest building, and the next when that one is gone
+        GameObject wolf = Tagged("Enemy", -5), shed = Tagged("BuildingSystem", -3);
+        Touch(raider, house.transform, "OnTriggerExit");
         raider.Confuse(Dmg(1, 0));
         Assert.True(raider.trigger_damage_confuse.activeSelf);
+        Host.Frame();
+        Assert.Equal(wolf.transform.position, Agent(raider).destination);
         Host.Run(1.1f);
         Assert.False(raider.stun_GO.activeSelf || raider._confuse_GO.activeSelf);
         Assert.Equal(3f, Agent(raider).speed);
+        Assert.Equal(shed.transform.position, Agent(raider).destination);
+        UnityEngine.Object.Destroy(shed);
+        Host.Frames(3);
+        Assert.Equal(house.transform.position, Agent(raider).destination);
         raider.Hurt(Dmg(0, 60));
         Assert.True(raider.blood_hurt.activeSelf);
         raider.Hurt(Dmg(0, 60));
