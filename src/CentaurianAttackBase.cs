@@ -265,8 +265,8 @@ public class CentaurianAttackBase : MonoBehaviour
         {
             confuseSprite.SetActive(true);
             isConfuse = true;
-            // While confused the enemy looks for the "Enemy" tag, but SelectTarget does not read
-            // targetTagType, so only trigger checks change.
+            // While confused the enemy looks for the "Enemy" tag, in SelectTarget and in the
+            // trigger checks.
             targetTagType = "Enemy";
             SelectTarget();
             Invoke("ResetState", timer);
@@ -311,7 +311,11 @@ public class CentaurianAttackBase : MonoBehaviour
     {
         GameObject[] targets;
 
-        if (isAttackBuilding)
+        if (isConfuse)
+        {
+            targets = GameObject.FindGameObjectsWithTag(targetTagType);
+        }
+        else if (isAttackBuilding)
         {
             // Random.Range(0, 5) returns 0 to 4, so building targets are chosen 3 times in 5 and
             // players 2 times in 5.
@@ -332,7 +336,7 @@ public class CentaurianAttackBase : MonoBehaviour
         // it is missing.
         if (targets.Length > 0)
         {
-            target = Utils.NearestPlayer(transform, targets).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, targets) : Utils.NearestPlayer(transform, targets)).transform;
             isSelectTarget = true;
         }
     }

@@ -280,6 +280,8 @@ public class EnemyTests : GameTest
         guard.Slow(25);
         Assert.True(Saw(centaur, 8, 5));
         Assert.Equal(3f, Agent(guard).speed);   // the slow ended at 4 s
+        guard.Confuse(1);
+        Assert.True(guard.target.CompareTag("Enemy") && guard.target != guard.transform);
         centaur.Stunned(1);
         Host.Frames(2);   // the stun holds before its clip starts
         Assert.True(centaur.stunSprite.activeSelf && State(centaur) == 3);
