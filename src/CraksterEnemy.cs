@@ -165,8 +165,9 @@ public class CraksterEnemy : MonoBehaviour {
 
             }
         }
-        // Space forces the slide state regardless of death, stun or distance.
-        if (Input.GetKeyDown(KeyCode.Space)) {
+        // Space (player one's back attack) makes a live, free crakster that is chasing the player
+        // slide.
+        if (!is_dead && !is_ice && !is_stun && _distance <= RangeFollow && Input.GetKeyDown(KeyCode.Space)) {
             changeState(STATE_SLIDE);
             
         }
@@ -378,6 +379,7 @@ public class CraksterEnemy : MonoBehaviour {
 
     void OffStun() {
         stun_GO.SetActive(false);
+        is_stun = false;
         animator.SetTrigger("no_stun");
     }
 

@@ -487,6 +487,9 @@ public class EnemyTests : GameTest
         Assert.Equal(0.7f, Bar(crak), 3);
         crak.Hurt(Dmg(0, 0));
         Assert.Equal(0.75f, Bar(crak), 3);
+        crak.gameObject.SendMessage("OnStun");   // the stun clip's events: frozen, then free again
+        Host.Frame();
+        crak.gameObject.SendMessage("OffStun");
         Touch(skid, player.transform);
         Host.Frame();
         Assert.Equal(8, State(crak));
@@ -528,7 +531,9 @@ public class EnemyTests : GameTest
         Assert.Equal(130, level.exp_current);
         foreach (int q in new[] { 8, 9, 10, 19, 20, 21 }) Assert.Equal(1, quests.GetQuest(q).currentProcess);
         foreach (int story in new[] { 3, 4, 6, 9, 10 }) Assert.Equal(1, PlayerPrefs.GetInt("P_I_Story" + story));
+        Input.Press(KeyCode.Space);   // player one's back attack: the dead crakster stays down
         Host.Frame();
+        Assert.Equal(4, State(crak));
         foreach (int stat in new[] { 2, 5, 6, 8, 9 }) Assert.Equal(1, Stat("stat_1_" + stat));
         Assert.True(SpawnBossRonin.isBossDie);
         Assert.Equal(7, Drops());
