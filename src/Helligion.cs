@@ -233,11 +233,12 @@ public class Helligion : MonoBehaviour
 			{
 				timer += Time.deltaTime;
 				_distance = Vector3.Distance(base.transform.position, player.position);
-				// Destroying the parent also removes this object. The check below for the same
-				// distance is only reached within this frame, before destruction takes effect.
+				// Destroying the parent also removes this object; a helligion has no parent and is
+				// removed itself. The check below for the same distance is only reached within this
+				// frame, before destruction takes effect.
 				if (_distance > 100f)
 				{
-					UnityEngine.Object.Destroy(base.transform.parent.gameObject);
+					UnityEngine.Object.Destroy(is_helligion ? base.gameObject : base.transform.parent.gameObject);
 					CancelInvoke("RandomPosition");
 					CancelInvoke("ChangeStateEnemy");
 					CancelInvoke("LavaSkill");
@@ -590,6 +591,7 @@ public class Helligion : MonoBehaviour
 
 	private void OnStun()
 	{
+		stun_GO.SetActive(value: true);
 		is_stun = true;
 		animator.SetBool("is_stun", value: true);
 	}

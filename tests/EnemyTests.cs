@@ -509,6 +509,10 @@ public class EnemyTests : GameTest
         hell.Hurt(Dmg(0, 20));
         Host.Frame();
         Assert.Equal(-1, State(hell));
+        Helligion stray = Body<Helligion>(150);   // a parentless helligion over 100 units from the player goes
+        stray.is_helligion = true;
+        Host.Frames(2);
+        Assert.True(stray == null);
 
         // the chainsaw boss charges at the player, saws while touching it, drops its items when killed
         Enemy1 saw = Body<Enemy1>(12);
