@@ -16,8 +16,8 @@ public class AnimalMove : MonoBehaviour {
 		
 	// Update is called once per frame
 	void Update () {
-		// Slerp with speed times deltaTime eases toward the target and slows as it nears.
-		gameObject.transform.position = Vector3.Slerp (transform.position, randomPosition, speed * Time.deltaTime);
+		// Lerp with speed times deltaTime eases straight toward the target and slows as it nears.
+		gameObject.transform.position = Vector3.Lerp (transform.position, randomPosition, speed * Time.deltaTime);
 		transform.LookAt (randomPosition);
 	}
 

@@ -112,7 +112,7 @@ public class Enemy1 : MonoBehaviour {
 
         }else
         {
-            // Throws if no object is tagged Player at that moment.
+            // Keeps looking while no object is tagged Player.
             FindPlayer();
 
         }
@@ -120,7 +120,11 @@ public class Enemy1 : MonoBehaviour {
     void FindPlayer()
     {
     
-       player = GameObject.FindGameObjectWithTag("Player").transform;
+       GameObject target = GameObject.FindGameObjectWithTag("Player");
+       if (target)
+       {
+           player = target.transform;
+       }
     }
     void Skill()
     {

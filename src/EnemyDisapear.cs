@@ -7,8 +7,9 @@ public class EnemyDisapear : MonoBehaviour {
 
     public float timeDisapear = 600;
     public string enemyName;
+    float timeStart;
 	void Start () {
-      
+        timeStart = timeDisapear;
 	}
 	
 	void Update () {
@@ -25,8 +26,8 @@ public class EnemyDisapear : MonoBehaviour {
 	}
     void TakeDamage(int amount)
     {
-        // Any hit resets the countdown to a fixed 600 seconds, whatever the inspector value.
-        timeDisapear = 600;
+        // Any hit restarts the countdown from the configured time.
+        timeDisapear = timeStart;
 
     }
    

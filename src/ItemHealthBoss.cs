@@ -4,6 +4,7 @@ public class ItemHealthBoss : MonoBehaviour {
 	public GameObject point_health;
 	public GameObject fx_health;
 	public int health=10;
+	int healthBoss;
 	float stayTime;
 
 	void OnTriggerEnter(Collider other)
@@ -25,7 +26,7 @@ public class ItemHealthBoss : MonoBehaviour {
 			{
 				// An enemy heals the boss for 30 after a 2-second delay, then the pickup is
 				// destroyed.
-				health=30;
+				healthBoss=30;
 				Invoke("AddHeathBoss",2f);
 			}
 
@@ -34,8 +35,8 @@ public class ItemHealthBoss : MonoBehaviour {
 	
 	void AddHeathBoss()
 	{
-		FinalBoss.Instance.health += health;
-		ShowPointHealth(health);
+		FinalBoss.Instance.health += healthBoss;
+		ShowPointHealth(healthBoss);
 		Destroy (gameObject);
 	}
 

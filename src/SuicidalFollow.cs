@@ -76,7 +76,7 @@ public class SuicidalFollow : MonoBehaviour
 
             // Speed grows with time alive, starting near 4 and capped at 10; e.g. 3 seconds after
             // Start it is 7.
-            _speed = Mathf.Clamp(_speed, Time.time - _startTime + 4, 10);
+            _speed = Mathf.Min(Time.time - _startTime + 4, 10);
 
             transform.LookAt(target.transform);
 

@@ -329,7 +329,7 @@ public class SpawnerTests : GameTest
         Assert.Equal(new[] { Color.yellow, Color.white }, texts.Select(t => t.color));
         Assert.Equal(0.65f, texts[0].characterSize);
 
-        // The idle timeout: a player's hit (an int, as PlayerAttack sends) restarts it at 600 s.
+        // The idle timeout: a player's hit (an int, as PlayerAttack sends) restarts it.
         orc.SendMessage("TakeDamage", 5);
         Host.Run(5f);
         Assert.True(idle == null);
