@@ -98,8 +98,8 @@ public class CentaurianAttackBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Each frame the isStunned, isAttack and isDie flags are overwritten from the Animator's
-    /// current state name, so the animation, not the setters, decides them.
+    /// Each frame the isStunned, isAttack and isDie flags are read from the Animator's current
+    /// state name; a stun or death set by the setters is kept until its clip starts.
     /// </summary>
     private void Update()
     {
@@ -149,13 +149,13 @@ public class CentaurianAttackBase : MonoBehaviour
             changeState(STATE_DIE);
         }
 
-        // Stunned holds only while the "stunned" clip plays; when it ends the enemy resumes even
-        // before ResetState runs.
+        // Stunned holds while the "stunned" clip plays, and also from Stunned until that clip
+        // starts; ResetState clears it.
         if (animator.GetCurrentAnimatorStateInfo(0).IsName("stunned"))
         {
             isStunned = true;
         }
-        else
+        else if (_currentAnimationState != STATE_STUN)
         {
             isStunned = false;
         }
@@ -185,7 +185,7 @@ public class CentaurianAttackBase : MonoBehaviour
         {
             isDie = true;
         }
-        else
+        else if (_currentAnimationState != STATE_DIE)
         {
             isDie = false;
         }
@@ -265,8 +265,8 @@ public class CentaurianAttackBase : MonoBehaviour
         {
             confuseSprite.SetActive(true);
             isConfuse = true;
-            // While confused the enemy looks for the "Enemy" tag, but SelectTarget does not read
-            // targetTagType, so only trigger checks change.
+            // While confused the enemy looks for the "Enemy" tag, in SelectTarget and in the
+            // trigger checks.
             targetTagType = "Enemy";
             SelectTarget();
             Invoke("ResetState", timer);
@@ -311,7 +311,11 @@ public class CentaurianAttackBase : MonoBehaviour
     {
         GameObject[] targets;
 
-        if (isAttackBuilding)
+        if (isConfuse)
+        {
+            targets = GameObject.FindGameObjectsWithTag(targetTagType);
+        }
+        else if (isAttackBuilding)
         {
             // Random.Range(0, 5) returns 0 to 4, so building targets are chosen 3 times in 5 and
             // players 2 times in 5.
@@ -332,7 +336,7 @@ public class CentaurianAttackBase : MonoBehaviour
         // it is missing.
         if (targets.Length > 0)
         {
-            target = Utils.NearestPlayer(transform, targets).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, targets) : Utils.NearestPlayer(transform, targets)).transform;
             isSelectTarget = true;
         }
     }
@@ -346,9 +350,9 @@ public class CentaurianAttackBase : MonoBehaviour
         }
         else if (isDie == false)
         {
-            // Effects run through Invoke, so a pending ResetState can still fire during the
-            // 2-second destroy delay.
-            CancelInvoke("SelectTarget");
+            // Effects run through Invoke, so a pending ResetState is cancelled for the 2-second
+            // destroy delay.
+            CancelInvoke("ResetState");
             changeState(STATE_DIE);
             agent.Stop();
             isDie = true;

@@ -248,11 +248,20 @@ public class EnemyTests : GameTest
         Assert.True(raider.stun_GO.activeSelf);
         raider.Slow(Dmg(1, 0));
         Assert.Equal(0.5f, Agent(raider).speed);
+        // confused, it goes for another enemy; then for the nearest building, and the next when that one is gone
+        GameObject wolf = Tagged("Enemy", -5), shed = Tagged("BuildingSystem", -3);
+        Touch(raider, house.transform, "OnTriggerExit");
         raider.Confuse(Dmg(1, 0));
         Assert.True(raider.trigger_damage_confuse.activeSelf);
+        Host.Frame();
+        Assert.Equal(wolf.transform.position, Agent(raider).destination);
         Host.Run(1.1f);
         Assert.False(raider.stun_GO.activeSelf || raider._confuse_GO.activeSelf);
         Assert.Equal(3f, Agent(raider).speed);
+        Assert.Equal(shed.transform.position, Agent(raider).destination);
+        UnityEngine.Object.Destroy(shed);
+        Host.Frames(3);
+        Assert.Equal(house.transform.position, Agent(raider).destination);
         raider.Hurt(Dmg(0, 60));
         Assert.True(raider.blood_hurt.activeSelf);
         raider.Hurt(Dmg(0, 60));
@@ -271,7 +280,10 @@ public class EnemyTests : GameTest
         guard.Slow(25);
         Assert.True(Saw(centaur, 8, 5));
         Assert.Equal(3f, Agent(guard).speed);   // the slow ended at 4 s
+        guard.Confuse(1);
+        Assert.True(guard.target.CompareTag("Enemy") && guard.target != guard.transform);
         centaur.Stunned(1);
+        Host.Frames(2);   // the stun holds before its clip starts
         Assert.True(centaur.stunSprite.activeSelf && State(centaur) == 3);
         Host.Run(1.1f);
         Assert.False(centaur.stunSprite.activeSelf);
@@ -283,6 +295,8 @@ public class EnemyTests : GameTest
         centaur.gameObject.SendMessage("TakeDamage", 40);
         Assert.False(centaur.GetComponent<Collider>().enabled);
         Assert.Equal(2, Drops());
+        Host.Frames(2);   // dead before the death clip starts
+        Assert.Equal(4, State(centaur));
         Anim(centaur).currentState = "down";
         Host.Frame();
         Assert.Equal(4, State(centaur));
@@ -443,6 +457,7 @@ public class EnemyTests : GameTest
 
         // the centaur circles past the player, then charges; the stun clip holds it
         Centaurian centaur = Body<Centaurian>(-20);
+        float born = Time.time;
         centaur.startHealth = 40; centaur.exp = 30; centaur.questid = 10;
         Host.Frame();
         centaur.NavResume();
@@ -461,6 +476,13 @@ public class EnemyTests : GameTest
         Host.Frame();
         Assert.Equal(player.transform.position, Agent(centaur).destination);
         Assert.Equal(3f, Agent(centaur).speed);   // the slow ended at 4 s
+        Host.Run(born + 8.3f - Time.time);
+        // its third phase: it walks to its own random point, not the player
+        Assert.NotEqual(player.transform.position, Agent(centaur).destination);
+        Host.Run(born + 10.5f - Time.time);
+        centaur.Slow(Dmg(1, 0));   // a slow that ends within the speed-up leaves the base speed after it
+        Host.Run(4);
+        Assert.Equal(3f, Agent(centaur).speed);
 
         // the crakster blocks every other weapon hit and heals on a zero hit, slides from the first contact
         CraksterEnemy crak = Body<CraksterEnemy>(25);
@@ -483,6 +505,9 @@ public class EnemyTests : GameTest
         Assert.Equal(0.7f, Bar(crak), 3);
         crak.Hurt(Dmg(0, 0));
         Assert.Equal(0.75f, Bar(crak), 3);
+        crak.gameObject.SendMessage("OnStun");   // the stun clip's events: frozen, then free again
+        Host.Frame();
+        crak.gameObject.SendMessage("OffStun");
         Touch(skid, player.transform);
         Host.Frame();
         Assert.Equal(8, State(crak));
@@ -502,6 +527,10 @@ public class EnemyTests : GameTest
         hell.Hurt(Dmg(0, 20));
         Host.Frame();
         Assert.Equal(-1, State(hell));
+        Helligion stray = Body<Helligion>(150);   // a parentless helligion over 100 units from the player goes
+        stray.is_helligion = true;
+        Host.Frames(2);
+        Assert.True(stray == null);
 
         // the chainsaw boss charges at the player, saws while touching it, drops its items when killed
         Enemy1 saw = Body<Enemy1>(12);
@@ -524,7 +553,9 @@ public class EnemyTests : GameTest
         Assert.Equal(130, level.exp_current);
         foreach (int q in new[] { 8, 9, 10, 19, 20, 21 }) Assert.Equal(1, quests.GetQuest(q).currentProcess);
         foreach (int story in new[] { 3, 4, 6, 9, 10 }) Assert.Equal(1, PlayerPrefs.GetInt("P_I_Story" + story));
+        Input.Press(KeyCode.Space);   // player one's back attack: the dead crakster stays down
         Host.Frame();
+        Assert.Equal(4, State(crak));
         foreach (int stat in new[] { 2, 5, 6, 8, 9 }) Assert.Equal(1, Stat("stat_1_" + stat));
         Assert.True(SpawnBossRonin.isBossDie);
         Assert.Equal(7, Drops());

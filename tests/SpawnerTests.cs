@@ -187,8 +187,10 @@ public class SpawnerTests : GameTest
         Assert.True(agent.destination.z >= chicken.transform.position.z + 14);
         Assert.InRange(int.Parse(All("Popup")[0].GetComponent<TextMesh>().text), 5, 10);
 
-        // The second hit kills it: exp, quest progress, a drop; the body goes 5 s later.
-        chicken.SendMessage("Stun", new float[] { 2, 8 });
+        // A light hit leaves it standing; the next kills it: exp, quest progress, a drop; the body goes 5 s later.
+        chicken.SendMessage("Stun", new float[] { 2, 1 });
+        Assert.Equal(0, level.exp_current);
+        chicken.SendMessage("Stun", new float[] { 2, 15 });
         chicken.SendMessage("Hurt", new float[] { 0, 8 });   // the lingering body pays nothing more
         Assert.Equal(4, State(c));
         Assert.Equal(10, level.exp_current);
@@ -327,7 +329,7 @@ public class SpawnerTests : GameTest
         Assert.Equal(new[] { Color.yellow, Color.white }, texts.Select(t => t.color));
         Assert.Equal(0.65f, texts[0].characterSize);
 
-        // The idle timeout: a player's hit (an int, as PlayerAttack sends) restarts it at 600 s.
+        // The idle timeout: a player's hit (an int, as PlayerAttack sends) restarts it.
         orc.SendMessage("TakeDamage", 5);
         Host.Run(5f);
         Assert.True(idle == null);
