@@ -6,10 +6,9 @@ public class PlayerBuildbridge : MonoBehaviour
     float t;
     GameObject obj;
     /// <summary>
-    /// GetKeyDown is read in FixedUpdate, so a press that lands in a frame with no physics step can
-    /// be missed.
+    /// GetKeyDown is read every frame, so no press of B is missed.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.B))
         {

@@ -309,6 +309,12 @@ public class BuildingTests : GameTest
         Host.Frame();
         Assert.True(first == null);
         Assert.Equal(0.2f, Find("bridge(Clone)").transform.localScale.z, 2);
+
+        GameObject second = Find("bridge(Clone)");
+        Input.Press(KeyCode.B);
+        Host.Frame(0.01f); // a frame without a physics step
+        Assert.True(second == null);
+        Assert.Equal(0.1f, Find("bridge(Clone)").transform.localScale.z, 2);
         Assert.Empty(Host.Errors);
     }
 
