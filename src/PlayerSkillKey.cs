@@ -17,7 +17,7 @@ public class PlayerSkillKey : MonoBehaviour {
 		player2Name = "Player" + PlayerPrefs.GetString ("P_S_Player2");
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		// Counts this player's slot texts down to 0, so a slot is ready again once its cooldown is over.
 		for (int i = 0; i < 3; i++) {

@@ -262,6 +262,11 @@ public class PlayerUiTests : GameTest
         Assert.Equal(2, Host.Logs.Count(l => l == "7"));
         Key(KeyCode.K); // slot 2 spawns skill2
         Assert.NotNull(GameObject.Find("whirl(Clone)"));
+        Host.Run(4f);
+        Input.Press(KeyCode.J);
+        Host.Frame(0.01f); // a frame without a physics step
+        Input.Release(KeyCode.J);
+        Assert.Equal(3, Host.Logs.Count(l => l == "7"));
         Assert.Empty(Host.Errors);
     }
 
