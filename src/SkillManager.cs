@@ -65,6 +65,8 @@ public class SkillManager : MonoBehaviour
     if (StaticClass.is2Player)
       player2Name = "Player" + PlayerPrefs.GetString("P_S_Player2");
     is2player = StaticClass.is2Player;
+    // The list shows player 1's skills, so the choice goes to player 1 as well.
+    Currentplayerid = 0;
     loadPlayerID = int.Parse(PlayerPrefs.GetString("P_S_Player1"));
     LoadItemSkill(loadPlayerID);
     if (is2player == true)
@@ -325,19 +327,14 @@ public class SkillManager : MonoBehaviour
       SkillCharactors sk1 = GetSkillID(id1);
       // Keeps the total duration above zero so the fill division in Update never divides by zero.
       st1[i] = sk1 != null && sk1.cooldown > 0 ? sk1.cooldown : 1;
-      if (sk1 != null)
-      {
-        pnskillPlayer1.transform.GetChild(0).GetChild(i).GetChild(1).GetComponent<Image>().sprite = sk1.icon;
-      }
+      // An empty slot (id 0, no such skill) shows no icon.
+      pnskillPlayer1.transform.GetChild(0).GetChild(i).GetChild(1).GetComponent<Image>().sprite = sk1 != null ? sk1.icon : null;
       if (is2player == true)
       {
         int id2 = PlayerPrefs.GetInt("P_I_Skill" + (i + 1) + "_" + player2Name, 0);
         SkillCharactors sk2 = GetSkillID(id2);
         st2[i] = sk2 != null && sk2.cooldown > 0 ? sk2.cooldown : 1;
-        if (sk2 != null)
-        {
-          pnskillPlayer1.transform.GetChild(1).GetChild(i).GetChild(1).GetComponent<Image>().sprite = sk2.icon;
-        }
+        pnskillPlayer1.transform.GetChild(1).GetChild(i).GetChild(1).GetComponent<Image>().sprite = sk2 != null ? sk2.icon : null;
 
       }
 

@@ -227,6 +227,7 @@ public class PlayerUiTests : GameTest
         Assert.Equal(8, slot(1));
         skills.ChooseSkill(1); // the same skill in another slot leaves the first
         Assert.Equal(new[] { 0, 8 }, new[] { slot(1), slot(2) });
+        Assert.Null(slots.GetChild(0).GetChild(1).GetComponent<Image>().sprite); // the emptied slot shows no icon
         list.GetChild(0).GetComponent<Button>().onClick.Invoke();
         skills.ChooseSkill(0);
         Assert.Equal(7, slot(1));
@@ -267,6 +268,18 @@ public class PlayerUiTests : GameTest
         Host.Frame(0.01f); // a frame without a physics step
         Input.Release(KeyCode.J);
         Assert.Equal(3, Host.Logs.Count(l => l == "7"));
+
+        // two players: the panel shown again lists player one's skills and gives the choice to player one
+        StaticClass.is2Player = true;
+        PlayerPrefs.SetString("P_S_Player2", "0");
+        PlayerPrefs.SetInt("P_I_Level_0", 2);
+        skills.ButtonPlayer(1);
+        Assert.Equal("1", Txt(list.GetChild(0), 2));
+        skills.gameObject.SetActive(false);
+        skills.gameObject.SetActive(true);
+        Assert.Equal("7", Txt(list.GetChild(0), 2));
+        skills.ButtonPlayer(1);
+        Assert.Equal("1", Txt(list.GetChild(0), 2));
         Assert.Empty(Host.Errors);
     }
 
