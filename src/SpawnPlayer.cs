@@ -14,11 +14,10 @@ public class SpawnPlayer : MonoBehaviour
         if (!StaticClass.is2Player)
         {
             string player1 = PlayerPrefs.GetString("P_S_Player1");
-            // GetString returns an empty string when the key is missing, not null, so this branch
-            // is never taken.
-            if (player1 == null)
+            // GetString returns an empty string when the key is missing; character "1" is the default.
+            if (string.IsNullOrEmpty(player1))
             {
-                SpawnPlayers("1", false);
+                player1 = "1";
             }
             SpawnPlayers(player1, false);
 

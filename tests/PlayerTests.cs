@@ -131,7 +131,7 @@ public class PlayerTests : GameTest
     }
 
     [Theory]
-    [InlineData(typeof(SpawnPlayer), false, false, 1)]   // first level: the fixed start point
+    [InlineData(typeof(SpawnPlayer), false, false, 1)]   // first level: the fixed start point; no saved character: "1"
     [InlineData(typeof(SpawnPlayer), false, true, 3)]    // two players, later level: the spawner's place
     [InlineData(typeof(SpawnPlayer), true, false, 1)]    // DLC: always the spawner's place
     [InlineData(typeof(DLCSpawnPlayer), true, false, 1)] // no saved character: "1"
@@ -147,7 +147,7 @@ public class PlayerTests : GameTest
         Prefab("2", "viking", 2);
         Level();
         Host.Frame();
-        if (spawner == typeof(DLCSpawnPlayer) && !two) PlayerPrefs.DeleteKey("P_S_Player1");
+        if (!two) PlayerPrefs.DeleteKey("P_S_Player1");
 
         Make("spawn", spawner).transform.position = new Vector3(50, 0, 20);
         Host.Run(0.48f);
