@@ -256,7 +256,7 @@ public class PlayerControlller : MonoBehaviour {
 
         if (!isPlayer2 && PlayerPrefs.GetInt("P_I_Pet") == 1)
         {
-            Pet = UnityEngine.GameObject.FindWithTag("Pet").gameObject;
+            Pet = UnityEngine.GameObject.FindWithTag("Pet");
             if (Pet)
             {
                 Pet.gameObject.transform.GetChild(0).gameObject.SetActive(true);

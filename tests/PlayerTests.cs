@@ -194,6 +194,7 @@ public class PlayerTests : GameTest
         PlayerPrefs.SetInt("P_I_Item1_Player1", 101); // a ring: damage 2, health 5, armor 3
         PlayerPrefs.SetInt("P_I_Skill1_Player1", 7);  // knight skills 1 and 2
         PlayerPrefs.SetInt("P_I_Skill2_Player1", 8);
+        PlayerPrefs.SetInt("P_I_Pet", 1);                 // a pet bought, none in this scene
         Resources.Register("characters/player/knight/knight_art/knight_art_2/body", armor2Body);
         Prefab("1", "knight", 1);
         Level();
