@@ -1449,6 +1449,7 @@ public class PlayerControlller : MonoBehaviour {
 		return -1;
 	}
     float damage_temp;
+    bool is_buff_damage;
     public GameObject[] blood_GO;
 
     public int character;
@@ -1547,13 +1548,16 @@ public class PlayerControlller : MonoBehaviour {
         is_buff_armor = false;
 	}
 	/// <summary>
-	/// Adds 50 for 10 s. A second buff during that window stores the already buffed value, so
-	/// OffDamage restores to that value instead of the base.
+	/// Adds 50 for 10 s. A second buff during that window keeps the stored unbuffed value and
+	/// restarts the timer, so OffDamage restores the base.
 	/// </summary>
 	public void BuffDamage()
 	{
-		damage_temp = damage;
+		if (!is_buff_damage)
+			damage_temp = damage;
+		is_buff_damage = true;
 		damage = damage_temp + 50f;
+		CancelInvoke ("OffDamage");
 		Invoke ("OffDamage", 10);
 	}
     public void EffectBuffDamage()
@@ -1565,6 +1569,7 @@ public class PlayerControlller : MonoBehaviour {
     }
 	void OffDamage()
 	{
+		is_buff_damage = false;
 		damage = damage_temp;
     }
 

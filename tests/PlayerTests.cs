@@ -318,6 +318,7 @@ public class PlayerTests : GameTest
         pc.BuffHealth();
         Assert.Equal(26f, pc.health);                     // +100, up to the full 26
         pc.BuffDamage();
+        pc.BuffDamage();                                  // again while it lasts: still +50, and gone after
         pc.BuffSpeed();
         Assert.Equal(63f, pc.damage);
         Assert.Equal(5.01f * 1.3f, pc.walkSpeed, 3);
