@@ -502,6 +502,12 @@ public class PlayerControlller : MonoBehaviour {
         {
             fadeTimer -= Time.deltaTime;
         }
+        // A dash press in a frame without a physics step is kept for the next FixedUpdate (none
+        // while paused).
+        if (cInput.GetKeyDown(isPlayer2 ? "滑行 P2" : "滑行 P1") && Time.timeScale > 0)
+        {
+            dashPressed = true;
+        }
         if (!_isDie)
         {
             // movement is built from h and v as read in the previous frame, because the axes are
@@ -926,7 +932,7 @@ public class PlayerControlller : MonoBehaviour {
 
         if (!isPlayer2)
         {
-            if (cInput.GetKeyDown("滑行 P1") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
+            if (dashPressed || cInput.GetKeyDown("滑行 P1") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
             {
                 // A dash costs 1 hunger and 1 stamina and has a 1.5 s cooldown. The horizontal
                 // dash is checked last, so a diagonal input dashes sideways.
@@ -975,7 +981,7 @@ public class PlayerControlller : MonoBehaviour {
         }
         else
         {
-            if (cInput.GetKeyDown("滑行 P2") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
+            if (dashPressed || cInput.GetKeyDown("滑行 P2") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
             {
                 if (fadeTimer <= 0 && !_isPlaying_stuned && !_isPlaying_attack_1)
                 {
@@ -1016,10 +1022,12 @@ public class PlayerControlller : MonoBehaviour {
                 }
             }
         }
+        dashPressed = false;
         
         
     }
 	Vector3 movement;
+    bool dashPressed;
     
     /// <summary>
     /// Changes the skin after the animator has written its sprites, by looking up a same-named

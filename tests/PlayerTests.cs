@@ -234,6 +234,12 @@ public class PlayerTests : GameTest
         Assert.Equal(99, pc.hungry);
         Key(KeyCode.Mouse1);
         Assert.Equal(0.99f, stamina.staminaBar.fillAmount, 3);
+        Host.Run(1.6f);
+        Input.Press(KeyCode.Mouse1);
+        Host.Frame(0.01f);                                // a frame without a physics step: dashes at the next
+        Input.Release(KeyCode.Mouse1);
+        Host.Frame();
+        Assert.Equal(0.98f, stamina.staminaBar.fillAmount, 3);
         Input.SetAxis("Vertical", 0);
 
         // skill 1 (id 7: position_player) and skill 2 (id 8: distance_player); the animation events spawn them and start the cooldown
