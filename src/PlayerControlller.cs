@@ -566,11 +566,11 @@ public class PlayerControlller : MonoBehaviour {
                     else if (h < 0 && facingRight)
                         FlipRight();
                 }
-                // A ranged character that holds the back-attack input turns toward h and moves
+                // A ranged character that holds its own back-attack input turns toward h and moves
                 // sideways at a third of the speed.
                 if (isRangeChar)
                 {
-                    if (cInput.GetKey("向后攻击 P1") || (isXbox && Input.GetAxis("X_BackAttack" + joystickControl) > 0))
+                    if (cInput.GetKey(isPlayer2 ? "向后攻击 P2" : "向后攻击 P1") || (isXbox && Input.GetAxis("X_BackAttack" + joystickControl) > 0))
                     {
                         if (h < 0)
                         {

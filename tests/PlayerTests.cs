@@ -171,6 +171,17 @@ public class PlayerTests : GameTest
             Assert.Equal("_P2", players[1].subPlayerControl);
             Assert.Equal("20", Get<Text>("txt_health_start_player_2").text); // character 2 has no level saved
             Assert.Equal(1f, Get<Image>("stamina_bar_p2").fillAmount);
+
+            // a ranged player two sidesteps at a third of its speed on its own back-attack key, not on player one's
+            players[1].isRangeChar = true;
+            Input.SetAxis("Horizontal_P2", 1);
+            Input.Press(KeyCode.Space);
+            Host.Frames(2);
+            Assert.Equal(players[1].walkSpeed, players[1].GetComponent<Rigidbody>().velocity.x, 3);
+            Input.Release(KeyCode.Space);
+            Input.Press(KeyCode.RightControl);
+            Host.Frames(2);
+            Assert.Equal(players[1].walkSpeed / 3, players[1].GetComponent<Rigidbody>().velocity.x, 3);
         }
         NoErrors();
     }
