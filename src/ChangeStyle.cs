@@ -5,6 +5,7 @@ public class ChangeStyle : MonoBehaviour {
     public int creaditPointRequire;
     int currentCP;
     bool available;
+    bool pressed;
     public GUISkin skin;
 
 	 void OnGUI()
@@ -55,6 +56,8 @@ public class ChangeStyle : MonoBehaviour {
             // This caches the points for display only when the player enters; UpgradeTitle reads
             // the stored value again.
             currentCP = PlayerPrefs.GetInt("P_I_CreaditPoint_" + StaticClass.currentCharacter);
+            // A press made before the player came in does not open the panel.
+            pressed = false;
         }
     }
 
@@ -66,13 +69,23 @@ public class ChangeStyle : MonoBehaviour {
         }
     }
 
+    void Update()
+    {
+        // Kept until the next physics step's OnTriggerStay, so a press is neither missed nor used twice.
+        if (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.Keypad0))
+        {
+            pressed = true;
+        }
+    }
+
     void OnTriggerStay(Collider other)
     {
         // E or keypad 0 toggles the panel, but only while the player stays inside the trigger.
-        if (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.Keypad0))
+        if (pressed)
         {
             if (other.CompareTag("Player"))
             {
+                pressed = false;
                 if (!available)
                 {
                     available = true;

@@ -362,6 +362,22 @@ public class BuildingTests : GameTest
         PlayerPrefs.SetInt("P_I_CreaditPoint_3", 1000);
         general.gameObject.SendMessage("OnGUI");
         Assert.Equal(2, PlayerPrefs.GetInt("P_I_Title_3"));
+
+        // E in a frame without a physics step opens at the next step; E in a frame with two steps toggles once
+        general.gameObject.SendMessage("OnTriggerEnter", pc);
+        Input.Press(KeyCode.E);
+        Host.Frame(0.01f);
+        Input.Release(KeyCode.E);
+        Host.Frame(0.01f);
+        general.gameObject.SendMessage("OnTriggerStay", pc);
+        general.gameObject.SendMessage("OnGUI");
+        Assert.Equal(3, PlayerPrefs.GetInt("P_I_Title_3"));
+        Input.Press(KeyCode.E);
+        Host.Frame(0.04f);
+        general.gameObject.SendMessage("OnTriggerStay", pc);
+        general.gameObject.SendMessage("OnTriggerStay", pc);
+        general.gameObject.SendMessage("OnGUI");
+        Assert.Equal(3, PlayerPrefs.GetInt("P_I_Title_3"));
         Assert.Empty(Host.Errors);
     }
 
