@@ -9,6 +9,15 @@ public class PrefabSkillEffect : MonoBehaviour
     public int damage = 1;
     public float DestroyAfterSecond;
 
+    void Start()
+    {
+        // The timed destroy is scheduled at spawn, so an effect that touches nothing goes too.
+        if (DestroyAfterSecond > 0)
+        {
+            Destroy(gameObject, DestroyAfterSecond);
+        }
+    }
+
     void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.CompareTag("Enemy"))
@@ -32,8 +41,8 @@ public class PrefabSkillEffect : MonoBehaviour
                 Destroy(gameObject);
             }
         }
-        // This runs on any trigger entry, not only enemies, and each entry schedules another timed
-        // destroy.
+        // This runs on any trigger entry, not only enemies; each entry schedules another timed
+        // destroy, later than the one Start scheduled.
         if (DestroyAfterSecond > 0)
         {
             Destroy(gameObject, DestroyAfterSecond);

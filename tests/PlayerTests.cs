@@ -499,6 +499,12 @@ public class PlayerTests : GameTest
         Key(KeyCode.Alpha3);
         Assert.Equal(10, State(pc));
         ps.Action_Skill();
+
+        // a timed effect that touches nothing is still gone after its time
+        quake.DestroyAfterSecond = 1;
+        GameObject lone = UnityEngine.Object.Instantiate(quake.gameObject);
+        Host.Run(1.1f);
+        Assert.True(lone == null);
         NoErrors();
     }
 }
