@@ -23,6 +23,7 @@ public class GuildArrowSkill : MonoBehaviour {
 
 	public void HideArrowGuildSkill()
 	{
+		CancelInvoke ("Show");
 		if(!arrow_guild.activeSelf) return;
 		arrow_guild.SetActive (false);
 	}

@@ -174,6 +174,8 @@ public class OpenListBuilding : MonoBehaviour
         // never leaves one open.
         if (OpenCraft || OpenShop)
         {
+            // As with Escape, the panels stay while a craft is in progress.
+            if (Inventory.instance.isCraft) return;
             if (OpenCraft)
             {
                 EventSystem.current.SetSelectedGameObject(forcusCraft);
@@ -258,6 +260,7 @@ public class OpenListBuilding : MonoBehaviour
                 Map.SetActive(false);
                 Amor.SetActive(false);
                 Guild.SetActive(false);
+                isOpenInven = isOpenCraft = isOpenShop = false;
                 HideDescripion();
                 HideShopBuy();
                 if (anyOpen)

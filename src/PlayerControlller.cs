@@ -80,7 +80,7 @@ public class PlayerControlller : MonoBehaviour {
     bool _isPlaying_skill_1 = false;
     bool _isPlaying_skill_2 = false;
     bool _isPlaying_stuned = false;
-    public static bool _isPlaying_hurt = false;
+    bool _isPlaying_hurt = false;
     bool _isDie = false;
     bool _isRevival = false;
 
