@@ -80,7 +80,7 @@ public class PlayerControlller : MonoBehaviour {
     bool _isPlaying_skill_1 = false;
     bool _isPlaying_skill_2 = false;
     bool _isPlaying_stuned = false;
-    public static bool _isPlaying_hurt = false;
+    bool _isPlaying_hurt = false;
     bool _isDie = false;
     bool _isRevival = false;
 
@@ -256,7 +256,7 @@ public class PlayerControlller : MonoBehaviour {
 
         if (!isPlayer2 && PlayerPrefs.GetInt("P_I_Pet") == 1)
         {
-            Pet = UnityEngine.GameObject.FindWithTag("Pet").gameObject;
+            Pet = UnityEngine.GameObject.FindWithTag("Pet");
             if (Pet)
             {
                 Pet.gameObject.transform.GetChild(0).gameObject.SetActive(true);
@@ -502,6 +502,12 @@ public class PlayerControlller : MonoBehaviour {
         {
             fadeTimer -= Time.deltaTime;
         }
+        // A dash press in a frame without a physics step is kept for the next FixedUpdate (none
+        // while paused).
+        if (cInput.GetKeyDown(isPlayer2 ? "滑行 P2" : "滑行 P1") && Time.timeScale > 0)
+        {
+            dashPressed = true;
+        }
         if (!_isDie)
         {
             // movement is built from h and v as read in the previous frame, because the axes are
@@ -560,11 +566,11 @@ public class PlayerControlller : MonoBehaviour {
                     else if (h < 0 && facingRight)
                         FlipRight();
                 }
-                // A ranged character that holds the back-attack input turns toward h and moves
+                // A ranged character that holds its own back-attack input turns toward h and moves
                 // sideways at a third of the speed.
                 if (isRangeChar)
                 {
-                    if (cInput.GetKey("向后攻击 P1") || (isXbox && Input.GetAxis("X_BackAttack" + joystickControl) > 0))
+                    if (cInput.GetKey(isPlayer2 ? "向后攻击 P2" : "向后攻击 P1") || (isXbox && Input.GetAxis("X_BackAttack" + joystickControl) > 0))
                     {
                         if (h < 0)
                         {
@@ -926,7 +932,7 @@ public class PlayerControlller : MonoBehaviour {
 
         if (!isPlayer2)
         {
-            if (cInput.GetKeyDown("滑行 P1") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
+            if (dashPressed || cInput.GetKeyDown("滑行 P1") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
             {
                 // A dash costs 1 hunger and 1 stamina and has a 1.5 s cooldown. The horizontal
                 // dash is checked last, so a diagonal input dashes sideways.
@@ -975,7 +981,7 @@ public class PlayerControlller : MonoBehaviour {
         }
         else
         {
-            if (cInput.GetKeyDown("滑行 P2") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
+            if (dashPressed || cInput.GetKeyDown("滑行 P2") || (isXbox && Input.GetAxis("Fade" + joystickControl) > 0))
             {
                 if (fadeTimer <= 0 && !_isPlaying_stuned && !_isPlaying_attack_1)
                 {
@@ -1016,10 +1022,12 @@ public class PlayerControlller : MonoBehaviour {
                 }
             }
         }
+        dashPressed = false;
         
         
     }
 	Vector3 movement;
+    bool dashPressed;
     
     /// <summary>
     /// Changes the skin after the animator has written its sprites, by looking up a same-named
@@ -1449,6 +1457,7 @@ public class PlayerControlller : MonoBehaviour {
 		return -1;
 	}
     float damage_temp;
+    bool is_buff_damage;
     public GameObject[] blood_GO;
 
     public int character;
@@ -1547,13 +1556,16 @@ public class PlayerControlller : MonoBehaviour {
         is_buff_armor = false;
 	}
 	/// <summary>
-	/// Adds 50 for 10 s. A second buff during that window stores the already buffed value, so
-	/// OffDamage restores to that value instead of the base.
+	/// Adds 50 for 10 s. A second buff during that window keeps the stored unbuffed value and
+	/// restarts the timer, so OffDamage restores the base.
 	/// </summary>
 	public void BuffDamage()
 	{
-		damage_temp = damage;
+		if (!is_buff_damage)
+			damage_temp = damage;
+		is_buff_damage = true;
 		damage = damage_temp + 50f;
+		CancelInvoke ("OffDamage");
 		Invoke ("OffDamage", 10);
 	}
     public void EffectBuffDamage()
@@ -1565,6 +1577,7 @@ public class PlayerControlller : MonoBehaviour {
     }
 	void OffDamage()
 	{
+		is_buff_damage = false;
 		damage = damage_temp;
     }
 

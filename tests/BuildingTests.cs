@@ -309,6 +309,12 @@ public class BuildingTests : GameTest
         Host.Frame();
         Assert.True(first == null);
         Assert.Equal(0.2f, Find("bridge(Clone)").transform.localScale.z, 2);
+
+        GameObject second = Find("bridge(Clone)");
+        Input.Press(KeyCode.B);
+        Host.Frame(0.01f); // a frame without a physics step
+        Assert.True(second == null);
+        Assert.Equal(0.1f, Find("bridge(Clone)").transform.localScale.z, 2);
         Assert.Empty(Host.Errors);
     }
 
@@ -356,6 +362,22 @@ public class BuildingTests : GameTest
         PlayerPrefs.SetInt("P_I_CreaditPoint_3", 1000);
         general.gameObject.SendMessage("OnGUI");
         Assert.Equal(2, PlayerPrefs.GetInt("P_I_Title_3"));
+
+        // E in a frame without a physics step opens at the next step; E in a frame with two steps toggles once
+        general.gameObject.SendMessage("OnTriggerEnter", pc);
+        Input.Press(KeyCode.E);
+        Host.Frame(0.01f);
+        Input.Release(KeyCode.E);
+        Host.Frame(0.01f);
+        general.gameObject.SendMessage("OnTriggerStay", pc);
+        general.gameObject.SendMessage("OnGUI");
+        Assert.Equal(3, PlayerPrefs.GetInt("P_I_Title_3"));
+        Input.Press(KeyCode.E);
+        Host.Frame(0.04f);
+        general.gameObject.SendMessage("OnTriggerStay", pc);
+        general.gameObject.SendMessage("OnTriggerStay", pc);
+        general.gameObject.SendMessage("OnGUI");
+        Assert.Equal(3, PlayerPrefs.GetInt("P_I_Title_3"));
         Assert.Empty(Host.Errors);
     }
 

@@ -131,7 +131,7 @@ public class PlayerTests : GameTest
     }
 
     [Theory]
-    [InlineData(typeof(SpawnPlayer), false, false, 1)]   // first level: the fixed start point
+    [InlineData(typeof(SpawnPlayer), false, false, 1)]   // first level: the fixed start point; no saved character: "1"
     [InlineData(typeof(SpawnPlayer), false, true, 3)]    // two players, later level: the spawner's place
     [InlineData(typeof(SpawnPlayer), true, false, 1)]    // DLC: always the spawner's place
     [InlineData(typeof(DLCSpawnPlayer), true, false, 1)] // no saved character: "1"
@@ -147,7 +147,7 @@ public class PlayerTests : GameTest
         Prefab("2", "viking", 2);
         Level();
         Host.Frame();
-        if (spawner == typeof(DLCSpawnPlayer) && !two) PlayerPrefs.DeleteKey("P_S_Player1");
+        if (!two) PlayerPrefs.DeleteKey("P_S_Player1");
 
         Make("spawn", spawner).transform.position = new Vector3(50, 0, 20);
         Host.Run(0.48f);
@@ -171,6 +171,17 @@ public class PlayerTests : GameTest
             Assert.Equal("_P2", players[1].subPlayerControl);
             Assert.Equal("20", Get<Text>("txt_health_start_player_2").text); // character 2 has no level saved
             Assert.Equal(1f, Get<Image>("stamina_bar_p2").fillAmount);
+
+            // a ranged player two sidesteps at a third of its speed on its own back-attack key, not on player one's
+            players[1].isRangeChar = true;
+            Input.SetAxis("Horizontal_P2", 1);
+            Input.Press(KeyCode.Space);
+            Host.Frames(2);
+            Assert.Equal(players[1].walkSpeed, players[1].GetComponent<Rigidbody>().velocity.x, 3);
+            Input.Release(KeyCode.Space);
+            Input.Press(KeyCode.RightControl);
+            Host.Frames(2);
+            Assert.Equal(players[1].walkSpeed / 3, players[1].GetComponent<Rigidbody>().velocity.x, 3);
         }
         NoErrors();
     }
@@ -194,6 +205,7 @@ public class PlayerTests : GameTest
         PlayerPrefs.SetInt("P_I_Item1_Player1", 101); // a ring: damage 2, health 5, armor 3
         PlayerPrefs.SetInt("P_I_Skill1_Player1", 7);  // knight skills 1 and 2
         PlayerPrefs.SetInt("P_I_Skill2_Player1", 8);
+        PlayerPrefs.SetInt("P_I_Pet", 1);                 // a pet bought, none in this scene
         Resources.Register("characters/player/knight/knight_art/knight_art_2/body", armor2Body);
         Prefab("1", "knight", 1);
         Level();
@@ -233,6 +245,12 @@ public class PlayerTests : GameTest
         Assert.Equal(99, pc.hungry);
         Key(KeyCode.Mouse1);
         Assert.Equal(0.99f, stamina.staminaBar.fillAmount, 3);
+        Host.Run(1.6f);
+        Input.Press(KeyCode.Mouse1);
+        Host.Frame(0.01f);                                // a frame without a physics step: dashes at the next
+        Input.Release(KeyCode.Mouse1);
+        Host.Frame();
+        Assert.Equal(0.98f, stamina.staminaBar.fillAmount, 3);
         Input.SetAxis("Vertical", 0);
 
         // skill 1 (id 7: position_player) and skill 2 (id 8: distance_player); the animation events spawn them and start the cooldown
@@ -317,6 +335,7 @@ public class PlayerTests : GameTest
         pc.BuffHealth();
         Assert.Equal(26f, pc.health);                     // +100, up to the full 26
         pc.BuffDamage();
+        pc.BuffDamage();                                  // again while it lasts: still +50, and gone after
         pc.BuffSpeed();
         Assert.Equal(63f, pc.damage);
         Assert.Equal(5.01f * 1.3f, pc.walkSpeed, 3);
@@ -480,6 +499,12 @@ public class PlayerTests : GameTest
         Key(KeyCode.Alpha3);
         Assert.Equal(10, State(pc));
         ps.Action_Skill();
+
+        // a timed effect that touches nothing is still gone after its time
+        quake.DestroyAfterSecond = 1;
+        GameObject lone = UnityEngine.Object.Instantiate(quake.gameObject);
+        Host.Run(1.1f);
+        Assert.True(lone == null);
         NoErrors();
     }
 }
