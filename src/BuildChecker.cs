@@ -67,8 +67,12 @@ public class BuildChecker : MonoBehaviour
             StaticClass.currentBuilding = 0;
             Destroy(gameObject);
         }
-        // Reset every frame; OnTriggerStay clears it again before the next Update if there is
-        // still an overlap, so the colour reflects the previous physics step.
+    }
+
+    // Reset each physics step; OnTriggerStay clears it again in that step if there is still an
+    // overlap, so frames drawn between steps keep the last step's answer.
+    void FixedUpdate()
+    {
         available = true;
     }
 

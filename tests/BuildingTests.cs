@@ -111,9 +111,13 @@ public class BuildingTests : GameTest
 
         GameObject wall = Make("Wall", typeof(BoxCollider));
         wall.tag = "BuildingSystem";
+        // The physics step reports the overlap; the frames drawn before the next step keep it.
         preview.gameObject.SendMessage("OnTriggerStay", wall.GetComponent<Collider>());
         Input.Press("Mouse0");
-        Host.Frame();
+        Host.Frame(0.01f);
+        Assert.Equal(Color.red, preview.GetComponent<Renderer>().material.color);
+        Input.Press("Mouse0");
+        Host.Frame(0.005f);
         Assert.Equal(Color.red, preview.GetComponent<Renderer>().material.color);
         Assert.Null(Find("Building1(Clone)"));
         Input.Press("Mouse0");
