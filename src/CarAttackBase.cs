@@ -25,7 +25,7 @@ public class CarAttackBase : MonoBehaviour
 
     private float percent = 0.01f;
     Vector3 nextPlace;
-    bool playerInteract;
+    bool playerInteract, playerNear;
 
     public GUISkin skin;
     bool isActive;
@@ -87,6 +87,19 @@ public class CarAttackBase : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // GetKeyDown is true for a single frame, so each press toggles the menu once while the
+        // player stays in the trigger; it is polled here, once a frame, not in the physics callback.
+        if (playerNear && (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+        {
+            if (!playerInteract)
+            {
+                playerInteract = true;
+            }
+            else
+            {
+                playerInteract = false;
+            }
+        }
         if (!is_dead)
         {
             _distance = Vector3.Distance(transform.position, player.position);
@@ -174,19 +187,7 @@ public class CarAttackBase : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            // GetKeyDown is true for a single frame, so each press toggles the menu once while the
-            // player stays in the trigger.
-            if (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.KeypadEnter))
-            {
-                if (!playerInteract)
-                {
-                    playerInteract = true;
-                }
-                else
-                {
-                    playerInteract = false;
-                }
-            }
+            playerNear = true;
         }
     }
 
@@ -194,6 +195,7 @@ public class CarAttackBase : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
+            playerNear = false;
             playerInteract = false;
         }
     }

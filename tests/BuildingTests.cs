@@ -388,12 +388,16 @@ public class BuildingTests : GameTest
         Animator anim = go.GetComponent<Animator>();
 
         GUI.pressed = "Left";
+        go.SendMessage("OnTriggerStay", enemy.GetComponent<Collider>());
         Input.Press(KeyCode.E);
         Host.Frame();
-        go.SendMessage("OnTriggerStay", enemy.GetComponent<Collider>());
         go.SendMessage("OnGUI");
         Assert.False(cart.flame.activeSelf);
+        // A physics step finds the player in the trigger; E on a frame without a step opens the menu.
+        Host.Frame();
         go.SendMessage("OnTriggerStay", pc);
+        Input.Press(KeyCode.E);
+        Host.Frame(0.01f);
         go.SendMessage("OnGUI");
         Assert.True(cart.flame.activeSelf);
         Host.Frames(2);
