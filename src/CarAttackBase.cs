@@ -39,11 +39,13 @@ public class CarAttackBase : MonoBehaviour
     {
         is_follow = true;
         _health = _health_start;
+        percent = 1 / _health_start;
         player = GameObject.FindGameObjectWithTag("Player").transform;
         anim = GetComponent<Animator>();
         rig = GetComponent<Rigidbody>();
         agent = GetComponent<NavMeshAgent>();
         agent.updateRotation = false;
+        healthScale = healthBar.transform.localScale;
     }
 
     void OnGUI()
@@ -201,8 +203,7 @@ public class CarAttackBase : MonoBehaviour
     }
     public void UpdateHealthBar()
     {
-        // percent treats 100 health as full. At the starting 20 health, t = 1 - 0.2 = 0.8, so the
-        // bar is mostly red.
+        // percent treats the starting health as full: a full bar is green at the bar's own width.
         healthBar.material.color = Color.Lerp(Color.green, Color.red, 1 - _health * percent);
         healthBar.transform.localScale = new Vector3(healthScale.x * _health * percent, 1, 1);
     }

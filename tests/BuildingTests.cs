@@ -374,6 +374,8 @@ public class BuildingTests : GameTest
         cart.flame = Make("flame");
         cart.flame.SetActive(false);
         cart.explosion = Host.Prefab("explosion");
+        cart.healthBar = Make("bar", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        cart.healthBar.transform.localScale = new Vector3(2, 1, 1);
         cart.targets = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
@@ -386,6 +388,8 @@ public class BuildingTests : GameTest
         Host.Frame();
         Collider pc = player.GetComponent<Collider>();
         Animator anim = go.GetComponent<Animator>();
+        cart.UpdateHealthBar(); // full health: the bar keeps its own width
+        Assert.Equal(2f, cart.healthBar.transform.localScale.x, 3);
 
         GUI.pressed = "Left";
         go.SendMessage("OnTriggerStay", enemy.GetComponent<Collider>());
