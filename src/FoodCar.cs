@@ -47,6 +47,7 @@ public class FoodCar : MonoBehaviour
     {
         is_follow = true;
         _health = _health_start;
+        percent = 1 / _health_start;
         player = GameObject.FindGameObjectWithTag("Player").transform;
         anim = GetComponent<Animator>();
         rig = GetComponent<Rigidbody>();
@@ -207,7 +208,7 @@ public class FoodCar : MonoBehaviour
     public void UpdateHealthBar()
     {
         healthBar.material.color = Color.Lerp(Color.green, Color.red, 1 - _health * percent);
-        // At 20 health the bar is 0.2 wide. At 100 health it is full width and pure green.
+        // At the starting health the bar is full width and pure green.
         healthBar.transform.localScale = new Vector3(_health * percent, 1, 1);
     }
 }

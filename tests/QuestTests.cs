@@ -381,7 +381,7 @@ public class QuestTests : GameTest
         Host.Frame();
         car = FoodCar.instance;
         car.gameObject.SendMessage("TakeDamage", 0f);
-        Assert.Equal(0.2f, car.healthBar.transform.localScale.x, 3);
+        Assert.Equal(1f, car.healthBar.transform.localScale.x, 3);
         GameObject claw = Make("Claw", typeof(EnemyAttack));
         claw.SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
         claw.SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
