@@ -37,7 +37,7 @@ public class OptionMainMenu : MonoBehaviour
     private void ChangeValue_Grass(float value)
     {
         StaticClass.grass_current = value;
-        if (!is_terrain)
+        if (is_terrain)
         {
             Terrain.activeTerrain.detailObjectDensity = value;
         }

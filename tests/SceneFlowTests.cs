@@ -59,17 +59,20 @@ public class SceneFlowTests : GameTest
         Assert.Equal(0.2f, music.volume);
         Assert.Equal(0.2f, option.slider_music.value);
 
+        option.is_terrain = true; // a scene with terrain: the grass slider sets its density
         option.slider_music.value = 0.7f;
         option.slider_effect.value = 0.3f;
         option.slider_grass.value = 0.5f;
         Host.Frame();
         Assert.Equal(0.7f, music.volume);
         Assert.Equal(0.3f, StaticClass.volume_sound_effect_current);
-        Assert.Equal(0.5f, Terrain.activeTerrain.detailObjectDensity);
-        option.is_terrain = true; // a scene without terrain: only the setting moves
+        Terrain terrain = Terrain.activeTerrain;
+        Assert.Equal(0.5f, terrain.detailObjectDensity);
+        option.is_terrain = false; // a scene without terrain: only the setting moves
+        Terrain.activeTerrain = null;
         option.slider_grass.value = 0.25f;
         Assert.Equal(0.25f, StaticClass.grass_current);
-        Assert.Equal(0.5f, Terrain.activeTerrain.detailObjectDensity);
+        Assert.Equal(0.5f, terrain.detailObjectDensity);
 
         Assert.Equal("Simple", option.txt_graphics.text);
         option.btn_graphics_next_click();
