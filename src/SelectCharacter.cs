@@ -42,12 +42,13 @@ public class SelectCharacter : MonoBehaviour {
     }
 
     /// <summary>
-    /// This reset runs each time the panel is shown. In single-player, player 2 gets -1 so it can
-    /// never match player 1 and the duplicate check in btn_play_click passes.
+    /// This reset runs each time the panel is shown; player 1 takes the character the carousel
+    /// shows. In single-player, player 2 gets -1 so it can never match player 1 and the duplicate
+    /// check in btn_play_click passes.
     /// </summary>
     void OnEnable()
     {
-        character_select_player_1 = 1;
+        character_select_player_1 = character_select;
         character_select_player_2 = 2;
         is_select_player_1 = true;
         arrow_1.SetActive(true);

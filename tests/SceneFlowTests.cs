@@ -174,6 +174,11 @@ public class SceneFlowTests : GameTest
         select.btn_play_click();
         Assert.Equal("2", PlayerPrefs.GetString("P_S_Player1"));
         Assert.Equal("-1", PlayerPrefs.GetString("P_S_Player2"));
+        // Shown again and played without moving: player 1 is the character the carousel shows.
+        select.btn_back_click();
+        select.gameObject.SetActive(true);
+        select.btn_play_click();
+        Assert.Equal("2", PlayerPrefs.GetString("P_S_Player1"));
         Host.Frame();
 
         // The DLC scene: one player, no duplicate check, its own loading scene.
@@ -185,7 +190,7 @@ public class SceneFlowTests : GameTest
         select.btn_play_click();
         Assert.Equal("1", PlayerPrefs.GetString("P_S_Player1"));
         Assert.Equal("-1", PlayerPrefs.GetString("P_S_Player2"));
-        Assert.Equal(new[] { "Loading", "Loading", "LoadingScene" }, Application.Loads);
+        Assert.Equal(new[] { "Loading", "Loading", "Loading", "LoadingScene" }, Application.Loads);
         Assert.Empty(Host.Errors);
     }
 
