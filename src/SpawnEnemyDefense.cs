@@ -124,15 +124,15 @@ public class SpawnEnemyDefense : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Closes the defence quest as finished with no reward and frees an active-quest slot.
+    /// Closes this spawner's quest (questid) as finished with no reward and frees an active-quest
+    /// slot.
     /// </summary>
     void Fail()
     {
         ShowText.instance.AddText("任务失败");
         DataQuestConver.instance.NextResetDefend();
-        // Indexes lQuest by position, so quest 5 must sit at index 5.
-        DataQuestConver.instance.lQuest[5].step = 3;
-        DataQuestConver.instance.lQuest[5].finish = true;
+        DataQuestConver.instance.GetQuest(questid).step = 3;
+        DataQuestConver.instance.GetQuest(questid).finish = true;
         PlayerPrefs.SetInt("P_I_NumberQuest", PlayerPrefs.GetInt("P_I_NumberQuest") - 1);
         DataQuestConver.instance.DisplayQuest();
     }

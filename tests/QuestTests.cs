@@ -465,6 +465,18 @@ public class QuestTests : GameTest
         Assert.Equal(3, q5.step);
         Assert.True(q5.finish);
         Assert.Equal(0, PlayerPrefs.GetInt("P_I_NumberQuest"));
+
+        // a defence of another quest fails: that quest is closed, quest 5 is left as it is
+        Quest q7 = data.GetQuest(7);
+        q7.isActive = true; q7.step = 1;
+        q5.step = 0; q5.finish = false;
+        PlayerPrefs.SetInt("P_I_NumberQuest", 1);
+        defense.questid = 7;
+        defense.Spawn();
+        Host.Run(0.5f, 0.1f);
+        Assert.True(q7.step == 3 && q7.finish);
+        Assert.True(q5.step == 0 && !q5.finish);
+        Assert.Equal(0, PlayerPrefs.GetInt("P_I_NumberQuest"));
         Assert.Empty(Host.Errors);
     }
 
