@@ -47,10 +47,9 @@ public class InitializePlayerPrefs : MonoBehaviour
 			PlayerPrefs.SetInt ("P_I_Necklace", 201);
 			PlayerPrefs.SetInt ("P_I_Gem", 301);
 		
-			// The flag is saved with the first block. If the game stops before the later lines
-			// run, those keys are not written on the next start.
+			// The flag is saved at the end with every default below, so a stop before then leaves
+			// the next start to write them all.
 			PlayerPrefs.SetInt ("P_I_FirstPlay", 1);
-			PlayerPrefs.Save ();
 
 
 			#region Variable
@@ -102,6 +101,7 @@ public class InitializePlayerPrefs : MonoBehaviour
 
 			// The in-memory copy is updated too, so calling this again does nothing.
 			PlayerPrefs.SetInt ("P_I_Upgrade", 2);
+			PlayerPrefs.Save ();
 			firstPlay = 1;
 		}
 	}

@@ -63,14 +63,14 @@ public class QuestConverManager : MonoBehaviour
             if (gameObject.transform.GetChild(0).gameObject.activeSelf)
             {
                 //Không chấp nhận
-                transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
+                transform.GetChild(0).GetChild(2).gameObject.SetActive(true);
                 transform.GetChild(0).GetChild(4).gameObject.SetActive(false);
                 transform.GetChild(0).GetChild(5).gameObject.SetActive(false);
                 transform.GetChild(0).GetChild(6).gameObject.SetActive(false);
                 transform.GetChild(0).GetChild(7).gameObject.SetActive(false);
 
 
-                // Same teardown as CloseConver except that child 2 stays hidden.
+                // Same teardown as CloseConver: the next-page control (child 2) is shown again.
                 DataQuestConver.instance.DisplayQuest();
                 Time.timeScale = 1f;
                 gameObject.transform.GetChild(0).gameObject.SetActive(false);

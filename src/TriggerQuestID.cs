@@ -163,9 +163,8 @@ public class TriggerQuestID : MonoBehaviour
     //nhập task id để kiểm tra
     public bool CheckQuest(int Questid)
     {
-        // Uses the field id, not the parameter. Returns true while progress is at or below the
-        // required number.
-        quest = DataQuestConver.instance.GetQuest(id);
+        // Returns true while the given quest's progress is at or below the required number.
+        quest = DataQuestConver.instance.GetQuest(Questid);
         if (quest.requierNumber >= quest.currentProcess)
         {
             return true;
