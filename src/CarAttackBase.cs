@@ -25,7 +25,7 @@ public class CarAttackBase : MonoBehaviour
 
     private float percent = 0.01f;
     Vector3 nextPlace;
-    bool playerInteract;
+    bool playerInteract, playerNear;
 
     public GUISkin skin;
     bool isActive;
@@ -39,11 +39,13 @@ public class CarAttackBase : MonoBehaviour
     {
         is_follow = true;
         _health = _health_start;
+        percent = 1 / _health_start;
         player = GameObject.FindGameObjectWithTag("Player").transform;
         anim = GetComponent<Animator>();
         rig = GetComponent<Rigidbody>();
         agent = GetComponent<NavMeshAgent>();
         agent.updateRotation = false;
+        healthScale = healthBar.transform.localScale;
     }
 
     void OnGUI()
@@ -87,6 +89,19 @@ public class CarAttackBase : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // GetKeyDown is true for a single frame, so each press toggles the menu once while the
+        // player stays in the trigger; it is polled here, once a frame, not in the physics callback.
+        if (playerNear && (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+        {
+            if (!playerInteract)
+            {
+                playerInteract = true;
+            }
+            else
+            {
+                playerInteract = false;
+            }
+        }
         if (!is_dead)
         {
             _distance = Vector3.Distance(transform.position, player.position);
@@ -174,19 +189,7 @@ public class CarAttackBase : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            // GetKeyDown is true for a single frame, so each press toggles the menu once while the
-            // player stays in the trigger.
-            if (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.KeypadEnter))
-            {
-                if (!playerInteract)
-                {
-                    playerInteract = true;
-                }
-                else
-                {
-                    playerInteract = false;
-                }
-            }
+            playerNear = true;
         }
     }
 
@@ -194,13 +197,13 @@ public class CarAttackBase : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
+            playerNear = false;
             playerInteract = false;
         }
     }
     public void UpdateHealthBar()
     {
-        // percent treats 100 health as full. At the starting 20 health, t = 1 - 0.2 = 0.8, so the
-        // bar is mostly red.
+        // percent treats the starting health as full: a full bar is green at the bar's own width.
         healthBar.material.color = Color.Lerp(Color.green, Color.red, 1 - _health * percent);
         healthBar.transform.localScale = new Vector3(healthScale.x * _health * percent, 1, 1);
     }

@@ -111,9 +111,13 @@ public class BuildingTests : GameTest
 
         GameObject wall = Make("Wall", typeof(BoxCollider));
         wall.tag = "BuildingSystem";
+        // The physics step reports the overlap; the frames drawn before the next step keep it.
         preview.gameObject.SendMessage("OnTriggerStay", wall.GetComponent<Collider>());
         Input.Press("Mouse0");
-        Host.Frame();
+        Host.Frame(0.01f);
+        Assert.Equal(Color.red, preview.GetComponent<Renderer>().material.color);
+        Input.Press("Mouse0");
+        Host.Frame(0.005f);
         Assert.Equal(Color.red, preview.GetComponent<Renderer>().material.color);
         Assert.Null(Find("Building1(Clone)"));
         Input.Press("Mouse0");
@@ -392,6 +396,8 @@ public class BuildingTests : GameTest
         cart.flame = Make("flame");
         cart.flame.SetActive(false);
         cart.explosion = Host.Prefab("explosion");
+        cart.healthBar = Make("bar", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        cart.healthBar.transform.localScale = new Vector3(2, 1, 1);
         cart.targets = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
@@ -404,14 +410,20 @@ public class BuildingTests : GameTest
         Host.Frame();
         Collider pc = player.GetComponent<Collider>();
         Animator anim = go.GetComponent<Animator>();
+        cart.UpdateHealthBar(); // full health: the bar keeps its own width
+        Assert.Equal(2f, cart.healthBar.transform.localScale.x, 3);
 
         GUI.pressed = "Left";
+        go.SendMessage("OnTriggerStay", enemy.GetComponent<Collider>());
         Input.Press(KeyCode.E);
         Host.Frame();
-        go.SendMessage("OnTriggerStay", enemy.GetComponent<Collider>());
         go.SendMessage("OnGUI");
         Assert.False(cart.flame.activeSelf);
+        // A physics step finds the player in the trigger; E on a frame without a step opens the menu.
+        Host.Frame();
         go.SendMessage("OnTriggerStay", pc);
+        Input.Press(KeyCode.E);
+        Host.Frame(0.01f);
         go.SendMessage("OnGUI");
         Assert.True(cart.flame.activeSelf);
         Host.Frames(2);
