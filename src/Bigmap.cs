@@ -44,9 +44,9 @@ public class Bigmap : MonoBehaviour
         }
         else
         {
-            // Retries the lookup while the player is missing. If no object has the "Player" tag,
-            // this throws.
-            player = GameObject.FindGameObjectWithTag("Player").transform;
+            // Retries the lookup while the player is missing.
+            GameObject found = GameObject.FindGameObjectWithTag("Player");
+            player = found != null ? found.transform : null;
         }
     }
 }

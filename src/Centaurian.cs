@@ -533,7 +533,7 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
         // If no object matches, the previous target is kept.
         if (go.Length > 0)
         {
-            target = Utils.NearestPlayer(transform, go).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, go) : Utils.NearestPlayer(transform, go)).transform;
             isSelectTarget = true;
         }
     }

@@ -310,7 +310,7 @@ public class EnemyRange : MonoBehaviour ,InterfaceAI.AIStateInterface {
         }
         if(targets.Length >0)
         {
-            target = Utils.NearestPlayer(transform , targets).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, targets) : Utils.NearestPlayer(transform, targets)).transform;
         }
         // Set even when no target was found, so Update retries on the next frame through the null
         // target check.

@@ -369,7 +369,7 @@ public class IntelEnemy : MonoBehaviour, AIStateInterface
         // If nothing carries the tag, target keeps its previous value.
         if (targets.Length > 0)
         {
-            target = Utils.NearestPlayer(transform, targets).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, targets) : Utils.NearestPlayer(transform, targets)).transform;
             isSelectTarget = true;
         }
     }

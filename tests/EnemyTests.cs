@@ -398,6 +398,7 @@ public class EnemyTests : GameTest
         Assert.False(archer.stunSprite.activeSelf || archer.confuseSprite.activeSelf || State(scout) == 2);
         archer.Stunned(1);
         Assert.Equal(3, State(archer));
+        GameObject.Destroy(cover.gameObject); Host.Frame(); // the archer is now the first "Enemy": confused, it still takes another
         scout.Confuse(1);
         archer.Confuse(1);
         Assert.True(scout.target.CompareTag("Enemy") && scout.target != scout.transform);
