@@ -41,7 +41,7 @@ public class Enemy1 : MonoBehaviour {
     {
         audios = GetComponent<AudioSource>();
         anim = gameObject.GetComponentInChildren<Animator>();
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        FindPlayer();
 
         isRun = true;
         SelectTarget();
