@@ -143,9 +143,9 @@ public class SelectCharacter : MonoBehaviour {
     /// <summary>
     /// Icons are indexed by id - 1, like the carousel sprites.
     /// </summary>
-    void ChangeImageBtn(Image img,int i)
+    void ChangeImageBtn(Image img,int id)
     {
-        img.overrideSprite = mySprites_icon[i - 1];
+        img.overrideSprite = mySprites_icon[id - 1];
     }
     public void btn_back_click()
     {
