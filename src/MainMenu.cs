@@ -225,7 +225,7 @@ public class MainMenu : MonoBehaviour
         foreach(string name_Joystick in Input.GetJoystickNames())
         {
             // Empty names are not counted as connected joysticks.
-            if(!(name_Joystick.ToString().Equals(string.Empty)))
+            if(!(name_Joystick.Equals(string.Empty)))
             {
                 joystickNumberConnect++;
             }

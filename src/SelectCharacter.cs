@@ -352,7 +352,7 @@ public class SelectCharacter : MonoBehaviour {
             
         foreach (string joystickName in Input.GetJoystickNames())
         {
-            if (joystickName.ToString() != string.Empty)
+            if (joystickName != string.Empty)
             {
                 joystickNumberConnect += 1;
             }
