@@ -112,17 +112,17 @@ public class CarAttackBase : MonoBehaviour
         }
     }
 
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 destination)
     {
-        agent.SetDestination(vector3);
-        float dis = Vector3.Distance(transform.position, vector3);
+        agent.SetDestination(destination);
+        float dis = Vector3.Distance(transform.position, destination);
         // Within 2 units of the target the run animation is switched off.
         if (dis > 2)
         {
-            Vector3 temp = transform.position - vector3;
+            Vector3 offset = transform.position - destination;
             // updateRotation is off, so the heading is set here: the offset from the target,
             // turned 90 degrees about the vertical axis.
-            transform.forward = new Vector3(-temp.z, temp.y, temp.x);
+            transform.forward = new Vector3(-offset.z, offset.y, offset.x);
             anim.SetBool("isRunx2", true);
         }
         else
