@@ -30,8 +30,8 @@ public class PlayerBuilding : MonoBehaviour {
 
 	void CheckerExist()
 	{
-		Transform[] t = GetComponentsInChildren<Transform>();
-		foreach(Transform child in t)
+		Transform[] children = GetComponentsInChildren<Transform>();
+		foreach(Transform child in children)
 		{
 			if(child.CompareTag("BuildChecker"))
 			{
