@@ -2,10 +2,8 @@
 // Component, with a scene of live objects, asset (prefab) objects, Instantiate and Destroy as
 // shared/ENGINE.md describes. Written from the game's callers.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
