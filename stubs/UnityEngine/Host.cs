@@ -315,7 +315,7 @@ namespace UnityEngine
 
         // ---- Instantiate ---------------------------------------------------------------------
 
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (original is Component comp)
             {

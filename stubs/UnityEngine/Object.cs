@@ -60,11 +60,11 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Instantiate(Object original) { return Host.Clone(original, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null); }
+        public static Object Instantiate(Object original) { return Host.Clone(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Host.Clone(original, null);
+            Object copy = Host.Clone(original);
             Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
