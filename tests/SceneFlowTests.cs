@@ -50,7 +50,7 @@ public class SceneFlowTests : GameTest
     [Fact]
     public void J3_Options()
     {
-        MainMenu menu = MainMenuScene.Build();
+        MainMenuScene.Build();
         Host.Frame();
         Host.Frame();
         OptionMainMenu option = GameObject.Find("option_panel").GetComponent<OptionMainMenu>();
