@@ -2,10 +2,8 @@
 // Component, with a scene of live objects, asset (prefab) objects, Instantiate and Destroy as
 // shared/ENGINE.md describes. Written from the game's callers.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -62,11 +60,11 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Instantiate(Object original) { return Host.Clone(original, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null); }
+        public static Object Instantiate(Object original) { return Host.Clone(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Host.Clone(original, null);
+            Object copy = Host.Clone(original);
             Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
