@@ -468,16 +468,16 @@ public class PlayerControlller : MonoBehaviour {
         {
             if (!_isPlaying_run)
             {
-                changeState(5);
+                changeState(STATE_ATTACK_1);
             }
             else
             {
-                changeState(6);
+                changeState(STATE_ATTACK_2);
             }
         }
         else if (name_character == "wizard")
         {
-            changeState(5);
+            changeState(STATE_ATTACK_1);
         }
         else
         {
@@ -846,19 +846,19 @@ public class PlayerControlller : MonoBehaviour {
             // here, once each, and then cleared.
             if (is_hurt == true)
             {
-                changeState(2);
+                changeState(STATE_HURT);
                 is_hurt = false;
             }
             if (is_stun == true)
             {
-                changeState(3);
+                changeState(STATE_STUN);
                 is_stun = false;
             }
 
          }
         else
         {
-            changeState(4);
+            changeState(STATE_DIE);
         }
     }
 
@@ -1292,7 +1292,7 @@ public class PlayerControlller : MonoBehaviour {
                 GetComponent<Collider>().enabled = false;
 
 
-                changeState(4);
+                changeState(STATE_DIE);
 
                 _isDie = true;
                 if (!isPlayer2)
@@ -1469,7 +1469,7 @@ public class PlayerControlller : MonoBehaviour {
 	public void UpdateBarLevel()
 	{
 		// Example: health 34 of 68 gives a fill of 0.5.
-		float healthPercent = (float)(health ) / (float)health_start;
+		float healthPercent = health / health_start;
         
         health_bar_player_1.fillAmount = healthPercent ;
         if (health < 0)
