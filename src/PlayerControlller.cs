@@ -627,10 +627,10 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[0] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill1_" + player1Name);
 
-                            // kk and t record the skill ID and the slot for CoolDownSkill, which
+                            // pressedSkillId and pressedSlot record the skill ID and the slot for CoolDownSkill, which
                             // reads them later to set that slot's cooldown.
-                            kk = skillMap;
-                            t = 0;
+                            pressedSkillId = skillMap;
+                            pressedSlot = 0;
 
                             number_skill_call = Get_Number_Skill(skillMap);
 
@@ -646,9 +646,9 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[1] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill2_" + player1Name);
 
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 1;
+                            pressedSlot = 1;
 
                             number_skill_call = Get_Number_Skill(skillMap);
                             Action_Animation();
@@ -661,9 +661,9 @@ public class PlayerControlller : MonoBehaviour {
                         {
                             skillManagerScript.isButtonSkill[2] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill3_" + player1Name);
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 2;
+                            pressedSlot = 2;
 
                             number_skill_call = Get_Number_Skill(skillMap);
                             Action_Animation();
@@ -715,8 +715,8 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[3] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill1_" + player2Name);
 
-                            kk = skillMap;
-                            t = 0;
+                            pressedSkillId = skillMap;
+                            pressedSlot = 0;
                             number_skill_call = Get_Number_Skill(skillMap);
 
                             Action_Animation();
@@ -732,9 +732,9 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[4] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill2_" + player2Name);
 
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 1;
+                            pressedSlot = 1;
 
                             number_skill_call = Get_Number_Skill(skillMap);
                             Action_Animation();
@@ -748,9 +748,9 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[5] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill3_" + player2Name);
 
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 2;
+                            pressedSlot = 2;
 
                             number_skill_call = Get_Number_Skill(skillMap);
 
@@ -786,8 +786,8 @@ public class PlayerControlller : MonoBehaviour {
                     {
                         skillManagerScript.isButtonSkill[3] = false;
                         int skillMap = PlayerPrefs.GetInt("P_I_Skill1_" + player2Name);
-                        kk = skillMap;
-                        t = 0;
+                        pressedSkillId = skillMap;
+                        pressedSlot = 0;
 
                         number_skill_call = Get_Number_Skill(skillMap);
                         Action_Animation();
@@ -804,9 +804,9 @@ public class PlayerControlller : MonoBehaviour {
                         skillManagerScript.isButtonSkill[4] = false;
                         int skillMap = PlayerPrefs.GetInt("P_I_Skill2_" + player2Name);
 
-                        kk = skillMap;
+                        pressedSkillId = skillMap;
 
-                        t = 1;
+                        pressedSlot = 1;
 
                         number_skill_call = Get_Number_Skill(skillMap);
                         Action_Animation();
@@ -820,9 +820,9 @@ public class PlayerControlller : MonoBehaviour {
                         skillManagerScript.isButtonSkill[5] = false;
                         int skillMap = PlayerPrefs.GetInt("P_I_Skill3_" + player2Name);
 
-                        kk = skillMap;
+                        pressedSkillId = skillMap;
 
-                        t = 2;
+                        pressedSlot = 2;
 
                         number_skill_call = Get_Number_Skill(skillMap);
 
@@ -1674,8 +1674,8 @@ public class PlayerControlller : MonoBehaviour {
         UpdateBarLevel();
     }
 
-    int kk;
-    int t;
+    int pressedSkillId;
+    int pressedSlot;
     static Dictionary<string, int> al;
     static Dictionary<string, int> am;
     /// <summary>
@@ -1685,13 +1685,13 @@ public class PlayerControlller : MonoBehaviour {
     {
         if (!isPlayer2)
         {
-            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(kk);
-            skillManagerScript.t1[t] = skill_characters_temp.cooldown;
+            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(pressedSkillId);
+            skillManagerScript.t1[pressedSlot] = skill_characters_temp.cooldown;
         }
         else
         {
-            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(kk);
-            skillManagerScript.t2[t] = skill_characters_temp.cooldown;
+            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(pressedSkillId);
+            skillManagerScript.t2[pressedSlot] = skill_characters_temp.cooldown;
         }
     }
 }
