@@ -97,9 +97,9 @@ public class PlayerControlller : MonoBehaviour {
     int _currentAnimationState;
 
     
-    Image health_bar_player_1;
-    Text txt_health_current_player_1;
-    Text txt_health_start_player_1;
+    Image health_bar;
+    Text txt_health_current;
+    Text txt_health_start;
     bool is_hurt;
     bool is_stun;
 
@@ -173,17 +173,17 @@ public class PlayerControlller : MonoBehaviour {
 
         if (!isPlayer2)
         {    
-            health_bar_player_1 = GameObject.Find("health_bar_player_1").GetComponent<Image>();
+            health_bar = GameObject.Find("health_bar_player_1").GetComponent<Image>();
 
-            txt_health_current_player_1 = GameObject.Find("txt_health_current_player_1").GetComponent<Text>();
-            txt_health_start_player_1 = GameObject.Find("txt_health_start_player_1").GetComponent<Text>();
+            txt_health_current = GameObject.Find("txt_health_current_player_1").GetComponent<Text>();
+            txt_health_start = GameObject.Find("txt_health_start_player_1").GetComponent<Text>();
            
         }else{
             
-            health_bar_player_1 = GameObject.Find("health_bar_player_2").GetComponent<Image>();
+            health_bar = GameObject.Find("health_bar_player_2").GetComponent<Image>();
 
-            txt_health_current_player_1 = GameObject.Find("txt_health_current_player_2").GetComponent<Text>();
-            txt_health_start_player_1 = GameObject.Find("txt_health_start_player_2").GetComponent<Text>();
+            txt_health_current = GameObject.Find("txt_health_current_player_2").GetComponent<Text>();
+            txt_health_start = GameObject.Find("txt_health_start_player_2").GetComponent<Text>();
             
         }     
 
@@ -1471,7 +1471,7 @@ public class PlayerControlller : MonoBehaviour {
 		// Example: health 34 of 68 gives a fill of 0.5.
 		float healthPercent = health / health_start;
         
-        health_bar_player_1.fillAmount = healthPercent ;
+        health_bar.fillAmount = healthPercent ;
         if (health < 0)
         {
             health = 0;
@@ -1481,8 +1481,8 @@ public class PlayerControlller : MonoBehaviour {
             health = (int)health_start;
         }
         
-        txt_health_current_player_1.text =  health.ToString ();
-        txt_health_start_player_1.text = health_start.ToString ();
+        txt_health_current.text =  health.ToString ();
+        txt_health_start.text = health_start.ToString ();
     }
 
     public GameObject drink_speed;
