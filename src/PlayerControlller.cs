@@ -1036,16 +1036,16 @@ public class PlayerControlller : MonoBehaviour {
     /// </summary>
     void LateUpdate()
     {
-        SpriteRenderer[] _sprSubTop = GetComponentsInChildren<SpriteRenderer>();
-        for (int i = 0; i < _sprSubTop.Length; i++)
+        SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
+        for (int i = 0; i < renderers.Length; i++)
         {
-            string spriteName = _sprSubTop[i].sprite.name;
+            string spriteName = renderers[i].sprite.name;
             if (subSprite != null)
             {
                 Sprite subSpriteChar = System.Array.Find(subSprite, item => item.name == spriteName);
                 if (subSpriteChar)
                 {
-                    _sprSubTop[i].sprite = subSpriteChar;
+                    renderers[i].sprite = subSpriteChar;
                 }
 
             }
@@ -1055,7 +1055,7 @@ public class PlayerControlller : MonoBehaviour {
                 Sprite subSpriteChar = System.Array.Find(subSpriteUpDown, item => item.name == spriteName);
                 if (subSpriteChar)
                 {
-                    _sprSubTop[i].sprite = subSpriteChar;
+                    renderers[i].sprite = subSpriteChar;
                 }
             }
 
@@ -1430,28 +1430,28 @@ public class PlayerControlller : MonoBehaviour {
 	/// samurai, knight, viking, wizard, archer. Example: knight ID 9 gives 9 - 6 = 3. An unknown
 	/// character gets -1.
 	/// </summary>
-	private int Get_Number_Skill(int k)
+	private int Get_Number_Skill(int skillId)
 	{
 		switch (name_character) {
 		case "samurai":
 			{
-				return k;
+				return skillId;
 			}
 		case "knight":
 			{
-				return k - sum_skill;
+				return skillId - sum_skill;
 			}
 		case "viking":
 			{
-				return k - sum_skill * 2;
+				return skillId - sum_skill * 2;
 			}
 		case "wizard":
 			{
-				return k - sum_skill * 3;
+				return skillId - sum_skill * 3;
 			}
 		case "archer":
 			{
-				return k - sum_skill * 4;
+				return skillId - sum_skill * 4;
 			}
 		}
 		return -1;
@@ -1630,11 +1630,11 @@ public class PlayerControlller : MonoBehaviour {
     void UpdateInformation()
     {
 
-        int level_cua_page = PlayerPrefs.GetInt("P_I_Level_" + character);
+        int level = PlayerPrefs.GetInt("P_I_Level_" + character);
 
-        startDamage = (level_cua_page) + baseDamage + dameEffect;
+        startDamage = (level) + baseDamage + dameEffect;
 
-        health_start = (level_cua_page*6) + baseHealth + healthEffect;
+        health_start = (level*6) + baseHealth + healthEffect;
 
         armor = startArmor + amorEffect;
 
@@ -1656,7 +1656,7 @@ public class PlayerControlller : MonoBehaviour {
 		// A level-up, an equip change or a skin change therefore also heals the player completely.
 		health = health_start;
 		damage = startDamage;
-        startSpeed = (level_cua_page)*0.01f +baseSpeed ;
+        startSpeed = (level)*0.01f +baseSpeed ;
         // Health is refilled once more after 1.5 s on the first pass, which covers stat changes
         // that land shortly after Start, such as the delayed skin load.
         if (isFirt)
