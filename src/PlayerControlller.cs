@@ -1676,8 +1676,6 @@ public class PlayerControlller : MonoBehaviour {
 
     int pressedSkillId;
     int pressedSlot;
-    static Dictionary<string, int> al;
-    static Dictionary<string, int> am;
     /// <summary>
     /// Starts the cooldown for the slot and skill recorded by the last skill press.
     /// </summary>

@@ -8,8 +8,6 @@ public class PlayerGetItem : MonoBehaviour
 
 	private Transform parentItem;
 
-	static Dictionary<string, int> ef;
-
 	// Use this for initialization
 	void Start ()
 	{
