@@ -42,9 +42,9 @@ public class OpenListBuilding : MonoBehaviour
     public static OpenListBuilding instance;
 
     public AudioClip[] listclipsound;
-    float d;
-    float t;
-    private int vt = 0;
+    float idleTime;
+    float stickAxis;
+    private int selectedSlot = 0;
     private bool isProcess;
     private AudioSource audios;
 
@@ -66,14 +66,14 @@ public class OpenListBuilding : MonoBehaviour
         {
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
-            d = 0;
+            idleTime = 0;
         }
         else
         {
-            d += Time.deltaTime;
+            idleTime += Time.deltaTime;
             // After 10 seconds without mouse input the cursor is hidden and locked, which suits
             // gamepad play.
-            if (d > 10)
+            if (idleTime > 10)
             {
                 Cursor.visible = false;
                 Cursor.lockState = CursorLockMode.Locked;
@@ -128,36 +128,36 @@ public class OpenListBuilding : MonoBehaviour
         // happen in the same frame.
         CloseAllEsc();
         NaviGationItem();
-        // The submit button acts on the slot chosen by vt: 0 to 3 use a bag item, and 4 to 9 open
+        // The submit button acts on the slot chosen by selectedSlot: 0 to 3 use a bag item, and 4 to 9 open
         // a panel or the teleport.
         if (Input.GetKeyDown(KeyCode.JoystickButton9))
         {
-            if (vt < 4)
+            if (selectedSlot < 4)
             {
                 // Expects the bag to have at least four children that each carry an ItemBag.
-                bag.transform.GetChild(vt).GetComponent<ItemBag>().UseItem();
+                bag.transform.GetChild(selectedSlot).GetComponent<ItemBag>().UseItem();
             }
-            if (vt == 4)
+            if (selectedSlot == 4)
             {
                 OpenInven();
             }
-            if (vt == 5)
+            if (selectedSlot == 5)
             {
                 OpenSkill();
             }
-            if (vt == 6)
+            if (selectedSlot == 6)
             {
                 OpenStory();
             }
-            if (vt == 7)
+            if (selectedSlot == 7)
             {
                 OpenTele();
             }
-            if (vt == 8)
+            if (selectedSlot == 8)
             {
                 OpenMap();
             }
-            if (vt == 9)
+            if (selectedSlot == 9)
             {
                 OpenGuild();
             }
@@ -479,33 +479,33 @@ public class OpenListBuilding : MonoBehaviour
     /// </summary>
     private void NaviGationItem()
     {
-        t = Input.GetAxis("HorizontalInputRight");
-        if (t == 0)
+        stickAxis = Input.GetAxis("HorizontalInputRight");
+        if (stickAxis == 0)
         {
             isProcess = true;
         }
-        if (t > 0 && isProcess)
+        if (stickAxis > 0 && isProcess)
         {
             isProcess = false;
-            // vt stays within 0..9, so the bag needs at least ten children, each with a highlight
+            // selectedSlot stays within 0..9, so the bag needs at least ten children, each with a highlight
             // at child 0.
-            if (vt < 9)
+            if (selectedSlot < 9)
             {
-                ++vt;
+                ++selectedSlot;
                 // Turns off the previous slot's highlight and turns on the new one, so only one
                 // highlight shows.
-                bag.transform.GetChild(vt - 1).GetChild(0).gameObject.SetActive(false);
-                bag.transform.GetChild(vt).GetChild(0).gameObject.SetActive(true);
+                bag.transform.GetChild(selectedSlot - 1).GetChild(0).gameObject.SetActive(false);
+                bag.transform.GetChild(selectedSlot).GetChild(0).gameObject.SetActive(true);
             }
         }
-        if (t < 0 && isProcess)
+        if (stickAxis < 0 && isProcess)
         {
             isProcess = false;
-            if (vt > 0)
+            if (selectedSlot > 0)
             {
-                --vt;
-                bag.transform.GetChild(vt + 1).GetChild(0).gameObject.SetActive(false);
-                bag.transform.GetChild(vt).GetChild(0).gameObject.SetActive(true);
+                --selectedSlot;
+                bag.transform.GetChild(selectedSlot + 1).GetChild(0).gameObject.SetActive(false);
+                bag.transform.GetChild(selectedSlot).GetChild(0).gameObject.SetActive(true);
             }
         }
     }
