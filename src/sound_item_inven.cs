@@ -6,12 +6,12 @@ public class sound_item_inven : MonoBehaviour {
     public AudioClip audio_clip;
     public AudioClip gold_pick_clip;
     AudioSource audios;
-    CreateItem pa;
+    CreateItem item;
 	// Use this for initialization
 	void Awake () {
         audios = GetComponent<AudioSource>();
-        pa = gameObject.transform.parent.GetComponent<CreateItem>();
-        if (pa.id == 1)
+        item = gameObject.transform.parent.GetComponent<CreateItem>();
+        if (item.id == 1)
         {
             PlayAudio(gold_pick_clip);
         }
