@@ -34,20 +34,20 @@ public class DLCSpawnPlayer : MonoBehaviour {
     /// </summary>
     void SpawnPlayers(string name,bool isplayer2)
     {
-        GameObject GO;
+        GameObject player;
         if (StaticClass.currentLevel >= 2)
         {
-            GO = Instantiate(Resources.Load("characters/character_prefab/player_prefab/" + name), transform.position, Quaternion.Euler(35, 0, 0)) as GameObject;   
+            player = Instantiate(Resources.Load("characters/character_prefab/player_prefab/" + name), transform.position, Quaternion.Euler(35, 0, 0)) as GameObject;   
         }
         else
         {
-            GO = Instantiate(Resources.Load("characters/character_prefab/player_prefab/" + name), new Vector3(0,0,-18), Quaternion.Euler(35, 0, 0)) as GameObject;   
+            player = Instantiate(Resources.Load("characters/character_prefab/player_prefab/" + name), new Vector3(0,0,-18), Quaternion.Euler(35, 0, 0)) as GameObject;   
         }
         
         // Only the second spawn is marked as player 2 on its PlayerControlller.
         if (isplayer2)
         {
-            GO.GetComponent<PlayerControlller>().isPlayer2 = true;
+            player.GetComponent<PlayerControlller>().isPlayer2 = true;
         }
     }
 }
