@@ -92,17 +92,17 @@ public class btnPosition : MonoBehaviour, IPointerDownHandler, IPointerEnterHand
         }
     }
 
-    public void Equip(GameObject pbj,bool isdescript)
+    public void Equip(GameObject panel,bool isdescript)
     {
         // Only tooltips flip to the left when within 300 pixels of the right edge, for example x =
         // width - 100 puts them 200 to the left.
         if(transform.position.x > Screen.width - 300 && isdescript)
         {
-            pbj.GetComponent<RectTransform>().position = new Vector3(transform.position.x - 200, transform.position.y + 20);
+            panel.GetComponent<RectTransform>().position = new Vector3(transform.position.x - 200, transform.position.y + 20);
         }
         else
         {
-            pbj.GetComponent<RectTransform>().position = new Vector3(transform.position.x + 20, transform.position.y + 20);
+            panel.GetComponent<RectTransform>().position = new Vector3(transform.position.x + 20, transform.position.y + 20);
         }
     }
 }
