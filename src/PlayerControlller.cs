@@ -97,9 +97,9 @@ public class PlayerControlller : MonoBehaviour {
     int _currentAnimationState;
 
     
-    Image health_bar_player_1;
-    Text txt_health_current_player_1;
-    Text txt_health_start_player_1;
+    Image health_bar;
+    Text txt_health_current;
+    Text txt_health_start;
     bool is_hurt;
     bool is_stun;
 
@@ -173,17 +173,17 @@ public class PlayerControlller : MonoBehaviour {
 
         if (!isPlayer2)
         {    
-            health_bar_player_1 = GameObject.Find("health_bar_player_1").GetComponent<Image>();
+            health_bar = GameObject.Find("health_bar_player_1").GetComponent<Image>();
 
-            txt_health_current_player_1 = GameObject.Find("txt_health_current_player_1").GetComponent<Text>();
-            txt_health_start_player_1 = GameObject.Find("txt_health_start_player_1").GetComponent<Text>();
+            txt_health_current = GameObject.Find("txt_health_current_player_1").GetComponent<Text>();
+            txt_health_start = GameObject.Find("txt_health_start_player_1").GetComponent<Text>();
            
         }else{
             
-            health_bar_player_1 = GameObject.Find("health_bar_player_2").GetComponent<Image>();
+            health_bar = GameObject.Find("health_bar_player_2").GetComponent<Image>();
 
-            txt_health_current_player_1 = GameObject.Find("txt_health_current_player_2").GetComponent<Text>();
-            txt_health_start_player_1 = GameObject.Find("txt_health_start_player_2").GetComponent<Text>();
+            txt_health_current = GameObject.Find("txt_health_current_player_2").GetComponent<Text>();
+            txt_health_start = GameObject.Find("txt_health_start_player_2").GetComponent<Text>();
             
         }     
 
@@ -468,16 +468,16 @@ public class PlayerControlller : MonoBehaviour {
         {
             if (!_isPlaying_run)
             {
-                changeState(5);
+                changeState(STATE_ATTACK_1);
             }
             else
             {
-                changeState(6);
+                changeState(STATE_ATTACK_2);
             }
         }
         else if (name_character == "wizard")
         {
-            changeState(5);
+            changeState(STATE_ATTACK_1);
         }
         else
         {
@@ -627,10 +627,10 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[0] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill1_" + player1Name);
 
-                            // kk and t record the skill ID and the slot for CoolDownSkill, which
+                            // pressedSkillId and pressedSlot record the skill ID and the slot for CoolDownSkill, which
                             // reads them later to set that slot's cooldown.
-                            kk = skillMap;
-                            t = 0;
+                            pressedSkillId = skillMap;
+                            pressedSlot = 0;
 
                             number_skill_call = Get_Number_Skill(skillMap);
 
@@ -646,9 +646,9 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[1] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill2_" + player1Name);
 
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 1;
+                            pressedSlot = 1;
 
                             number_skill_call = Get_Number_Skill(skillMap);
                             Action_Animation();
@@ -661,9 +661,9 @@ public class PlayerControlller : MonoBehaviour {
                         {
                             skillManagerScript.isButtonSkill[2] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill3_" + player1Name);
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 2;
+                            pressedSlot = 2;
 
                             number_skill_call = Get_Number_Skill(skillMap);
                             Action_Animation();
@@ -715,8 +715,8 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[3] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill1_" + player2Name);
 
-                            kk = skillMap;
-                            t = 0;
+                            pressedSkillId = skillMap;
+                            pressedSlot = 0;
                             number_skill_call = Get_Number_Skill(skillMap);
 
                             Action_Animation();
@@ -732,9 +732,9 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[4] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill2_" + player2Name);
 
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 1;
+                            pressedSlot = 1;
 
                             number_skill_call = Get_Number_Skill(skillMap);
                             Action_Animation();
@@ -748,9 +748,9 @@ public class PlayerControlller : MonoBehaviour {
                             skillManagerScript.isButtonSkill[5] = false;
                             int skillMap = PlayerPrefs.GetInt("P_I_Skill3_" + player2Name);
 
-                            kk = skillMap;
+                            pressedSkillId = skillMap;
 
-                            t = 2;
+                            pressedSlot = 2;
 
                             number_skill_call = Get_Number_Skill(skillMap);
 
@@ -786,8 +786,8 @@ public class PlayerControlller : MonoBehaviour {
                     {
                         skillManagerScript.isButtonSkill[3] = false;
                         int skillMap = PlayerPrefs.GetInt("P_I_Skill1_" + player2Name);
-                        kk = skillMap;
-                        t = 0;
+                        pressedSkillId = skillMap;
+                        pressedSlot = 0;
 
                         number_skill_call = Get_Number_Skill(skillMap);
                         Action_Animation();
@@ -804,9 +804,9 @@ public class PlayerControlller : MonoBehaviour {
                         skillManagerScript.isButtonSkill[4] = false;
                         int skillMap = PlayerPrefs.GetInt("P_I_Skill2_" + player2Name);
 
-                        kk = skillMap;
+                        pressedSkillId = skillMap;
 
-                        t = 1;
+                        pressedSlot = 1;
 
                         number_skill_call = Get_Number_Skill(skillMap);
                         Action_Animation();
@@ -820,9 +820,9 @@ public class PlayerControlller : MonoBehaviour {
                         skillManagerScript.isButtonSkill[5] = false;
                         int skillMap = PlayerPrefs.GetInt("P_I_Skill3_" + player2Name);
 
-                        kk = skillMap;
+                        pressedSkillId = skillMap;
 
-                        t = 2;
+                        pressedSlot = 2;
 
                         number_skill_call = Get_Number_Skill(skillMap);
 
@@ -846,19 +846,19 @@ public class PlayerControlller : MonoBehaviour {
             // here, once each, and then cleared.
             if (is_hurt == true)
             {
-                changeState(2);
+                changeState(STATE_HURT);
                 is_hurt = false;
             }
             if (is_stun == true)
             {
-                changeState(3);
+                changeState(STATE_STUN);
                 is_stun = false;
             }
 
          }
         else
         {
-            changeState(4);
+            changeState(STATE_DIE);
         }
     }
 
@@ -1036,16 +1036,16 @@ public class PlayerControlller : MonoBehaviour {
     /// </summary>
     void LateUpdate()
     {
-        SpriteRenderer[] _sprSubTop = GetComponentsInChildren<SpriteRenderer>();
-        for (int i = 0; i < _sprSubTop.Length; i++)
+        SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
+        for (int i = 0; i < renderers.Length; i++)
         {
-            string spriteName = _sprSubTop[i].sprite.name;
+            string spriteName = renderers[i].sprite.name;
             if (subSprite != null)
             {
                 Sprite subSpriteChar = System.Array.Find(subSprite, item => item.name == spriteName);
                 if (subSpriteChar)
                 {
-                    _sprSubTop[i].sprite = subSpriteChar;
+                    renderers[i].sprite = subSpriteChar;
                 }
 
             }
@@ -1055,7 +1055,7 @@ public class PlayerControlller : MonoBehaviour {
                 Sprite subSpriteChar = System.Array.Find(subSpriteUpDown, item => item.name == spriteName);
                 if (subSpriteChar)
                 {
-                    _sprSubTop[i].sprite = subSpriteChar;
+                    renderers[i].sprite = subSpriteChar;
                 }
             }
 
@@ -1292,7 +1292,7 @@ public class PlayerControlller : MonoBehaviour {
                 GetComponent<Collider>().enabled = false;
 
 
-                changeState(4);
+                changeState(STATE_DIE);
 
                 _isDie = true;
                 if (!isPlayer2)
@@ -1430,28 +1430,28 @@ public class PlayerControlller : MonoBehaviour {
 	/// samurai, knight, viking, wizard, archer. Example: knight ID 9 gives 9 - 6 = 3. An unknown
 	/// character gets -1.
 	/// </summary>
-	private int Get_Number_Skill(int k)
+	private int Get_Number_Skill(int skillId)
 	{
 		switch (name_character) {
 		case "samurai":
 			{
-				return k;
+				return skillId;
 			}
 		case "knight":
 			{
-				return k - sum_skill;
+				return skillId - sum_skill;
 			}
 		case "viking":
 			{
-				return k - sum_skill * 2;
+				return skillId - sum_skill * 2;
 			}
 		case "wizard":
 			{
-				return k - sum_skill * 3;
+				return skillId - sum_skill * 3;
 			}
 		case "archer":
 			{
-				return k - sum_skill * 4;
+				return skillId - sum_skill * 4;
 			}
 		}
 		return -1;
@@ -1469,9 +1469,9 @@ public class PlayerControlller : MonoBehaviour {
 	public void UpdateBarLevel()
 	{
 		// Example: health 34 of 68 gives a fill of 0.5.
-		float healthPercent = (float)(health ) / (float)health_start;
+		float healthPercent = health / health_start;
         
-        health_bar_player_1.fillAmount = healthPercent ;
+        health_bar.fillAmount = healthPercent ;
         if (health < 0)
         {
             health = 0;
@@ -1481,8 +1481,8 @@ public class PlayerControlller : MonoBehaviour {
             health = (int)health_start;
         }
         
-        txt_health_current_player_1.text =  health.ToString ();
-        txt_health_start_player_1.text = health_start.ToString ();
+        txt_health_current.text =  health.ToString ();
+        txt_health_start.text = health_start.ToString ();
     }
 
     public GameObject drink_speed;
@@ -1630,11 +1630,11 @@ public class PlayerControlller : MonoBehaviour {
     void UpdateInformation()
     {
 
-        int level_cua_page = PlayerPrefs.GetInt("P_I_Level_" + character);
+        int level = PlayerPrefs.GetInt("P_I_Level_" + character);
 
-        startDamage = (level_cua_page) + baseDamage + dameEffect;
+        startDamage = (level) + baseDamage + dameEffect;
 
-        health_start = (level_cua_page*6) + baseHealth + healthEffect;
+        health_start = (level*6) + baseHealth + healthEffect;
 
         armor = startArmor + amorEffect;
 
@@ -1656,7 +1656,7 @@ public class PlayerControlller : MonoBehaviour {
 		// A level-up, an equip change or a skin change therefore also heals the player completely.
 		health = health_start;
 		damage = startDamage;
-        startSpeed = (level_cua_page)*0.01f +baseSpeed ;
+        startSpeed = (level)*0.01f +baseSpeed ;
         // Health is refilled once more after 1.5 s on the first pass, which covers stat changes
         // that land shortly after Start, such as the delayed skin load.
         if (isFirt)
@@ -1674,10 +1674,8 @@ public class PlayerControlller : MonoBehaviour {
         UpdateBarLevel();
     }
 
-    int kk;
-    int t;
-    static Dictionary<string, int> al;
-    static Dictionary<string, int> am;
+    int pressedSkillId;
+    int pressedSlot;
     /// <summary>
     /// Starts the cooldown for the slot and skill recorded by the last skill press.
     /// </summary>
@@ -1685,13 +1683,13 @@ public class PlayerControlller : MonoBehaviour {
     {
         if (!isPlayer2)
         {
-            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(kk);
-            skillManagerScript.t1[t] = skill_characters_temp.cooldown;
+            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(pressedSkillId);
+            skillManagerScript.t1[pressedSlot] = skill_characters_temp.cooldown;
         }
         else
         {
-            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(kk);
-            skillManagerScript.t2[t] = skill_characters_temp.cooldown;
+            SkillCharactors skill_characters_temp = SkillManager.intance.GetSkillID(pressedSkillId);
+            skillManagerScript.t2[pressedSlot] = skill_characters_temp.cooldown;
         }
     }
 }
