@@ -22,11 +22,11 @@ public class TriggerMission : MonoBehaviour
     {
         if(other.CompareTag("Player"))
         {
-            string abx = "";
-            if(CheckRequire.instance.CheckFinish(CheckRequireID,amount,out abx))
+            string message = "";
+            if(CheckRequire.instance.CheckFinish(CheckRequireID,amount,out message))
             {
             }
-            ShowText.instance.AddText(abx);
+            ShowText.instance.AddText(message);
         }
     }
 }
