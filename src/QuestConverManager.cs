@@ -17,7 +17,7 @@ public class QuestConverManager : MonoBehaviour
     public bool isTalking;
     public ConverImage[] converimage;
     int textLength;
-    int s;
+    int page;
     string showText;
     [HideInInspector]
     public bool isQuestHelp;
@@ -76,7 +76,7 @@ public class QuestConverManager : MonoBehaviour
                 gameObject.transform.GetChild(0).gameObject.SetActive(false);
                 txtTextShow.text = string.Empty;
                 isTalking = false;
-                s = 0;
+                page = 0;
 
             }
 
@@ -94,24 +94,24 @@ public class QuestConverManager : MonoBehaviour
         gameObject.transform.GetChild(0).gameObject.SetActive(true);
         textLength = converimage.Length;
 
-        if (s < textLength)
+        if (page < textLength)
         {
-            showText = converimage[s].talktext;
+            showText = converimage[page].talktext;
 
             txtTextShow.text = showText;
-            if (converimage[s].image != null)
+            if (converimage[page].image != null)
             {
-                imgPlayer.sprite = converimage[s].image;
+                imgPlayer.sprite = converimage[page].image;
             }
         }
         else
         {
             //剧情对话结束
             CloseTalk();
-            // Set to -1 so the increment below leaves s at 0 for the next conversation.
-            s = -1;
+            // Set to -1 so the increment below leaves page at 0 for the next conversation.
+            page = -1;
         }
-        s++;
+        page++;
 
     }
     /// <summary>
@@ -293,7 +293,7 @@ public class QuestConverManager : MonoBehaviour
         gameObject.transform.GetChild(0).gameObject.SetActive(false);
         txtTextShow.text = string.Empty;
         isTalking = false;
-        s = 0;
+        page = 0;
     }
     public void ResetSupply()
     {
