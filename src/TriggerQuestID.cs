@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Points the shared dialogue manager at this NPC's quest when the player enters. listQuestId is
-/// the NPC's quest chain, and cu is the saved position in that chain, keyed by questPlayerId.
+/// the NPC's quest chain, and chainIndex is the saved position in that chain, keyed by questPlayerId.
 /// </summary>
 public class TriggerQuestID : MonoBehaviour
 {
@@ -32,21 +32,21 @@ public class TriggerQuestID : MonoBehaviour
     bool isFinishQuest;    
     bool iscount;
     int count;
-    int cu;
+    int chainIndex;
     public GameObject imgHelp;
     void Start()
     {
-        cu = PlayerPrefs.GetInt("P_I_Cu_" + questPlayerId.ToString(), 0);
-        count = cu;
+        chainIndex = PlayerPrefs.GetInt("P_I_Cu_" + questPlayerId.ToString(), 0);
+        count = chainIndex;
         playerFinish = PlayerPrefs.GetInt("P_I_IsPlayerFinish_" + questPlayerId.ToString(),0);
         if (playerFinish > 0 && Info != null)
         {
             Info.SetActive(false);
         }
         // Index 0 keeps the id from the Inspector; an index past the end also keeps it.
-        if (cu != 0 && cu < listQuestId.Length)
+        if (chainIndex != 0 && chainIndex < listQuestId.Length)
         {
-            id = listQuestId[cu];
+            id = listQuestId[chainIndex];
             
         }
         questConverScript = GameObject.Find("QuestConverManager").GetComponent<QuestConverManager>();
@@ -161,10 +161,10 @@ public class TriggerQuestID : MonoBehaviour
         }
     }
     //nhập task id để kiểm tra
-    public bool CheckQuest(int Questid)
+    public bool CheckQuest(int questId)
     {
         // Returns true while the given quest's progress is at or below the required number.
-        quest = DataQuestConver.instance.GetQuest(Questid);
+        quest = DataQuestConver.instance.GetQuest(questId);
         if (quest.requierNumber >= quest.currentProcess)
         {
             return true;
@@ -191,13 +191,13 @@ public class TriggerQuestID : MonoBehaviour
             questConverScript.isTalking = false;
            
             // The chain moves on only after the player leaves, so the finish pages play first.
-            // count starts at the saved cu and never falls behind it, so cu stays inside listQuestId.
+            // count starts at the saved chainIndex and never falls behind it, so chainIndex stays inside listQuestId.
             if (iscount)
             {
                 iscount = false;
-                cu ++;
-                id = listQuestId[cu];
-                PlayerPrefs.SetInt("P_I_Cu_"+questPlayerId.ToString(),cu);
+                chainIndex ++;
+                id = listQuestId[chainIndex];
+                PlayerPrefs.SetInt("P_I_Cu_"+questPlayerId.ToString(),chainIndex);
                 
             }
             
