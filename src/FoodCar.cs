@@ -78,14 +78,14 @@ public class FoodCar : MonoBehaviour
         }
     }
 
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 target)
     {
-        agent.SetDestination(vector3);
-        float dis = Vector3.Distance(transform.position, vector3);
+        agent.SetDestination(target);
+        float dis = Vector3.Distance(transform.position, target);
 		if (dis > 2)
 		{
-			Vector3 temp = transform.position - vector3;
-			transform.forward = new Vector3 (-temp.z, temp.y, temp.x); 
+			Vector3 offset = transform.position - target;
+			transform.forward = new Vector3 (-offset.z, offset.y, offset.x); 
 			anim.SetBool ("isRun", true);
 		}
 		else {
@@ -155,8 +155,8 @@ public class FoodCar : MonoBehaviour
             {
                 // The hit effect spawns 2 units above the cart and lasts 2 seconds. The killing
                 // blow shows none.
-                GameObject obj = Instantiate(brokenEffect, new Vector3(transform.position.x, transform.position.y + 2.0f, transform.position.z), Quaternion.identity) as GameObject;
-                Destroy(obj, 2.0f);
+                GameObject effect = Instantiate(brokenEffect, new Vector3(transform.position.x, transform.position.y + 2.0f, transform.position.z), Quaternion.identity) as GameObject;
+                Destroy(effect, 2.0f);
             }
             if (_health <= 0)
             {
