@@ -82,10 +82,10 @@ public class SpawnEnemyDefense : MonoBehaviour {
                                     {
                                         for (int i = 0; i < listTurn[z].groupEnemies[j].quantity; i++)
                                         {
-                                            GameObject obj = Instantiate(listTurn[z].groupEnemies[j].prefab, transform.position, Quaternion.identity) as GameObject;
+                                            GameObject enemy = Instantiate(listTurn[z].groupEnemies[j].prefab, transform.position, Quaternion.identity) as GameObject;
                                             // Parenting enemies here is what makes childCount
                                             // track the living enemies.
-                                            obj.transform.parent = transform;
+                                            enemy.transform.parent = transform;
                                         }                         
                                     }
                                 }
