@@ -59,25 +59,25 @@ public class Utils {
     /// Requires a non-empty array. Returns the nearest entry, passing over those at zero distance
     /// (this object itself).
     /// </summary>
-    public static GameObject NearestEnemy(Transform transform, GameObject[] listPlayers)
+    public static GameObject NearestEnemy(Transform transform, GameObject[] listEnemies)
     {
-        GameObject nearest = listPlayers[0];
-        if (listPlayers.Length > 1)
+        GameObject nearest = listEnemies[0];
+        if (listEnemies.Length > 1)
         {
-            if (Vector3.Distance(listPlayers[0].transform.position, transform.position) == 0)
-                nearest = listPlayers[1];
+            if (Vector3.Distance(listEnemies[0].transform.position, transform.position) == 0)
+                nearest = listEnemies[1];
 
             float distance = Vector3.Distance(nearest.transform.position, transform.position);
            
-            for (int i = 1; i < listPlayers.Length; i++)
+            for (int i = 1; i < listEnemies.Length; i++)
             {
 
-                float distanceNext = Vector3.Distance(listPlayers[i].transform.position, transform.position);
+                float distanceNext = Vector3.Distance(listEnemies[i].transform.position, transform.position);
                
                 if (distance > distanceNext && distanceNext > 0)
                 {
                     distance = distanceNext;
-                    nearest = listPlayers[i];
+                    nearest = listEnemies[i];
                 }
             }
         }
