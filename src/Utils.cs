@@ -92,11 +92,11 @@ public class Utils {
         // amount empties the purse and never makes it go negative.
         if (PlayerPrefs.HasKey("P_I_Money"))
         {
-            int m_money = PlayerPrefs.GetInt("P_I_Money");
-            m_money += money;
-            if (m_money > 0)
+            int total = PlayerPrefs.GetInt("P_I_Money");
+            total += money;
+            if (total > 0)
             {
-                PlayerPrefs.SetInt("P_I_Money", m_money);
+                PlayerPrefs.SetInt("P_I_Money", total);
             }
             else
             {
@@ -108,9 +108,9 @@ public class Utils {
     public static void AddItemCraft(int type)
     {
         // A missing key reads as 0, so the first pickup of a type stores 1.
-        int p = PlayerPrefs.GetInt("P_I_Gem" + type);
-        p += 1;
-        PlayerPrefs.SetInt("P_I_Gem" + type, p);
+        int count = PlayerPrefs.GetInt("P_I_Gem" + type);
+        count += 1;
+        PlayerPrefs.SetInt("P_I_Gem" + type, count);
     }
 
     public static void SaveGame(int level, int exp, int mainTBullet, int health, int grenade, int stamina, float x, float y, float z)
