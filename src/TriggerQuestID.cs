@@ -30,7 +30,7 @@ public class TriggerQuestID : MonoBehaviour
     bool enter;
     public GameObject Info;
     bool isFinishQuest;    
-    bool iscount;
+    bool advanceChain;
     int count;
     int chainIndex;
     public GameObject imgHelp;
@@ -127,7 +127,7 @@ public class TriggerQuestID : MonoBehaviour
                             count++;
                             if (listQuestId.Length > count)
                             {
-                                iscount = true;
+                                advanceChain = true;
                             }
                             else
                             {
@@ -192,9 +192,9 @@ public class TriggerQuestID : MonoBehaviour
            
             // The chain moves on only after the player leaves, so the finish pages play first.
             // count starts at the saved chainIndex and never falls behind it, so chainIndex stays inside listQuestId.
-            if (iscount)
+            if (advanceChain)
             {
-                iscount = false;
+                advanceChain = false;
                 chainIndex ++;
                 id = listQuestId[chainIndex];
                 PlayerPrefs.SetInt("P_I_Cu_"+questPlayerId.ToString(),chainIndex);
