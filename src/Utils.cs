@@ -59,25 +59,25 @@ public class Utils {
     /// Requires a non-empty array. Returns the nearest entry, passing over those at zero distance
     /// (this object itself).
     /// </summary>
-    public static GameObject NearestEnemy(Transform transform, GameObject[] listPlayers)
+    public static GameObject NearestEnemy(Transform transform, GameObject[] listEnemies)
     {
-        GameObject nearest = listPlayers[0];
-        if (listPlayers.Length > 1)
+        GameObject nearest = listEnemies[0];
+        if (listEnemies.Length > 1)
         {
-            if (Vector3.Distance(listPlayers[0].transform.position, transform.position) == 0)
-                nearest = listPlayers[1];
+            if (Vector3.Distance(listEnemies[0].transform.position, transform.position) == 0)
+                nearest = listEnemies[1];
 
             float distance = Vector3.Distance(nearest.transform.position, transform.position);
            
-            for (int i = 1; i < listPlayers.Length; i++)
+            for (int i = 1; i < listEnemies.Length; i++)
             {
 
-                float distanceNext = Vector3.Distance(listPlayers[i].transform.position, transform.position);
+                float distanceNext = Vector3.Distance(listEnemies[i].transform.position, transform.position);
                
                 if (distance > distanceNext && distanceNext > 0)
                 {
                     distance = distanceNext;
-                    nearest = listPlayers[i];
+                    nearest = listEnemies[i];
                 }
             }
         }
@@ -92,11 +92,11 @@ public class Utils {
         // amount empties the purse and never makes it go negative.
         if (PlayerPrefs.HasKey("P_I_Money"))
         {
-            int m_money = PlayerPrefs.GetInt("P_I_Money");
-            m_money += money;
-            if (m_money > 0)
+            int total = PlayerPrefs.GetInt("P_I_Money");
+            total += money;
+            if (total > 0)
             {
-                PlayerPrefs.SetInt("P_I_Money", m_money);
+                PlayerPrefs.SetInt("P_I_Money", total);
             }
             else
             {
@@ -108,9 +108,9 @@ public class Utils {
     public static void AddItemCraft(int type)
     {
         // A missing key reads as 0, so the first pickup of a type stores 1.
-        int p = PlayerPrefs.GetInt("P_I_Gem" + type);
-        p += 1;
-        PlayerPrefs.SetInt("P_I_Gem" + type, p);
+        int count = PlayerPrefs.GetInt("P_I_Gem" + type);
+        count += 1;
+        PlayerPrefs.SetInt("P_I_Gem" + type, count);
     }
 
     public static void SaveGame(int level, int exp, int mainTBullet, int health, int grenade, int stamina, float x, float y, float z)
