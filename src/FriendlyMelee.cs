@@ -161,27 +161,27 @@ public class FriendlyMelee : MonoBehaviour
         switch (state)
         {
             case STATE_WALK:
-                animator.SetInteger("state", 1);
+                animator.SetInteger("state", STATE_WALK);
                 break;
 
             case STATE_IDLE:
-                animator.SetInteger("state", 0);
+                animator.SetInteger("state", STATE_IDLE);
                 break;
 
             case STATE_ATTACK:
-                animator.SetInteger("state", 5);
+                animator.SetInteger("state", STATE_ATTACK);
                 break;
 
             case STATE_DIE:
-                animator.SetInteger("state", 4);
+                animator.SetInteger("state", STATE_DIE);
                 break;
 
             case STATE_BLOCK:
-                animator.SetInteger("state", 6);
+                animator.SetInteger("state", STATE_BLOCK);
                 break;
 
             case STATE_HURT:
-                animator.SetInteger("state", 2);
+                animator.SetInteger("state", STATE_HURT);
                 break;
 
             default:
