@@ -310,8 +310,7 @@ new Achievement_t(Achievement.NEW_ACHIEVEMENT_1_12, "杀死一个骷髅首领", 
 			return;
 		}
 
-		// Relies on NEW_ACHIEVEMENT_1_0 having the value 0 in EClientGameState.
-		if (eNewState == 0)
+		if (eNewState == EClientGameState.NEW_ACHIEVEMENT_1_0)
 			st_0 += 1;
 		if (eNewState == EClientGameState.NEW_ACHIEVEMENT_1_1)
 			st_1 += 1;
