@@ -184,9 +184,9 @@ public class FriendlyArcher : MonoBehaviour
         _currentAnimationState = state;
     }
 
-    void Flip(Vector3 vector3)
+    void Flip(Vector3 target)
     {
-        if (transform.position.x > vector3.x)
+        if (transform.position.x > target.x)
         {
             is_left = true;
             transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
@@ -215,7 +215,7 @@ public class FriendlyArcher : MonoBehaviour
     public void ShootArrow()
     {
         // Arrows start from the first child, which acts as the bow position.
-        Vector3 target_position = bodyTarget - transform.gameObject.transform.GetChild(0).gameObject.transform.position;
+        Vector3 direction = bodyTarget - transform.gameObject.transform.GetChild(0).gameObject.transform.position;
 
         GameObject arrow = Spawner.Spawn(arrow_go, transform.gameObject.transform.GetChild(0).gameObject.transform.position, Quaternion.identity);
 
@@ -223,16 +223,16 @@ public class FriendlyArcher : MonoBehaviour
         arrow.transform.localScale = new Vector3(gameObject.transform.localScale.x, 1, 1);
 
         // Fixed arrow speed of 30 along the straight line to bodyTarget.
-        arrow.GetComponent<Rigidbody>().velocity = Vector3.Normalize(target_position) * 30;
+        arrow.GetComponent<Rigidbody>().velocity = Vector3.Normalize(direction) * 30;
     }
 
-    private void FollowPlayer(Vector3 player1)
+    private void FollowPlayer(Vector3 destination)
     {
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(player1);
-            float distance = Vector3.Distance(transform.position, player1);
-            Flip(player1);
+            agent.SetDestination(destination);
+            float distance = Vector3.Distance(transform.position, destination);
+            Flip(destination);
         }
 
         // The 0.2 margin keeps the archer from switching between walk and idle right at the
@@ -356,12 +356,12 @@ public class FriendlyArcher : MonoBehaviour
         }
     }
 
-    private void ShowPointHealth(float health)
+    private void ShowPointHealth(float damage)
     {
         // The third child is the anchor for damage popups.
         GameObject point = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
         // The damage amount travels in z scale for the spawned popup to read.
-        point.transform.localScale = new Vector3(1, 1, health);
+        point.transform.localScale = new Vector3(1, 1, damage);
     }
 
     public void NavStop()

@@ -190,9 +190,9 @@ public class FriendlyMelee : MonoBehaviour
         _currentAnimationState = state;
     }
 
-    void Flip(Vector3 vector3)
+    void Flip(Vector3 target)
     {
-        if (transform.position.x > vector3.x)
+        if (transform.position.x > target.x)
         {
             is_left = true;
             transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
@@ -231,15 +231,15 @@ public class FriendlyMelee : MonoBehaviour
         arrow.GetComponent<Rigidbody>().velocity = Vector3.Normalize(direction) * 20f;
     }
 
-    void FollowPlayer(Vector3 player1)
+    void FollowPlayer(Vector3 destination)
     {
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(player1);
+            agent.SetDestination(destination);
 
-            float _dist_point = Vector3.Distance(transform.position, player1);
+            float _dist_point = Vector3.Distance(transform.position, destination);
 
-            Flip(player1);
+            Flip(destination);
 
         }
 
@@ -373,11 +373,11 @@ public class FriendlyMelee : MonoBehaviour
     }
 
 
-    void ShowPointHealth(float health)
+    void ShowPointHealth(float damage)
     {
         GameObject newpointDamageGO = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
         // The damage amount travels in the popup's z-scale.
-        newpointDamageGO.transform.localScale = new Vector3(1, 1, health);
+        newpointDamageGO.transform.localScale = new Vector3(1, 1, damage);
     }
 
     /// <summary>
