@@ -25,7 +25,7 @@ public class FriendlyArcher : MonoBehaviour
 
     private Transform player;
 
-    private Vector3 player_shoot;
+    private Vector3 attack_position;
 
     private Animator animator;
 
@@ -81,7 +81,7 @@ public class FriendlyArcher : MonoBehaviour
 
     Vector3 enemy;
 
-    float playerDistance;
+    float enemyDistance;
 
     public Vector3 bodyTarget;
 
@@ -98,7 +98,7 @@ public class FriendlyArcher : MonoBehaviour
         // Cached so the original agent speed is kept.
         speed = agent.speed;
         // Until ComparePositon first runs, the shooting spot is where the archer stands.
-        player_shoot = transform.position;
+        attack_position = transform.position;
 
         transform.rotation = Quaternion.Euler(35, 0, 0);
 
@@ -116,7 +116,7 @@ public class FriendlyArcher : MonoBehaviour
                 timer += Time.deltaTime;
 
                 // Distance is measured to the chosen shooting spot, not to the player.
-                _distance = Vector3.Distance(transform.position, player_shoot);
+                _distance = Vector3.Distance(transform.position, attack_position);
 
                 // An archer more than 100 units from its shooting spot removes itself and its
                 // repeating calls.
@@ -129,7 +129,7 @@ public class FriendlyArcher : MonoBehaviour
 
                 if (!is_attack)
                 {
-                    FollowPlayer(player_shoot);
+                    FollowPlayer(attack_position);
                 }
                 else if (timer >= timeBetweenAttacks)
                 {
@@ -273,21 +273,21 @@ public class FriendlyArcher : MonoBehaviour
             if (distance1 < distance2 && distance1 < 20f)
             {
                 // Integer Random.Range gives 9, 10, 11 or 12.
-                player_shoot = new Vector3(enemy.x + Random.Range(9, 13), enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x + Random.Range(9, 13), enemy.y, enemy.z);
             }
             else if (distance2 < 20f)
             {
-                player_shoot = new Vector3(enemy.x - Random.Range(9, 13), enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x - Random.Range(9, 13), enemy.y, enemy.z);
 
             }
             else
             {
-                player_shoot = gameObject.transform.position;
+                attack_position = gameObject.transform.position;
             }
         }
         catch 
         {
-            player_shoot = gameObject.transform.position;
+            attack_position = gameObject.transform.position;
         }
     }
 
@@ -406,7 +406,7 @@ public class FriendlyArcher : MonoBehaviour
         enemys = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemys.Length > 0)
         {
-            enemy = NearestEnemys(enemys, out playerDistance).transform.position;
+            enemy = NearestEnemys(enemys, out enemyDistance).transform.position;
             float distances = Vector3.Distance(enemy, transform.position);
             if (distances > 10f)
             {

@@ -22,7 +22,7 @@ public class FriendlyMelee : MonoBehaviour
     private float _health;
 
     private Transform player;               // Reference to the player's position.
-    private Vector3 player_shoot;
+    private Vector3 attack_position;
     private Animator animator;                      // Reference to the animator component.
     // Reference to the nav mesh agent.
     private NavMeshAgent agent;
@@ -61,7 +61,7 @@ public class FriendlyMelee : MonoBehaviour
 
     GameObject[] enemys;
     Vector3 enemy;
-    float playerDistance;
+    float enemyDistance;
 
     public Vector3 bodyTarget;
 
@@ -102,7 +102,7 @@ public class FriendlyMelee : MonoBehaviour
 
                 // Distance is to the approach point, not to the player; it drives walk/idle and
                 // the attack break-off.
-                _distance = Vector3.Distance(transform.position, player_shoot);
+                _distance = Vector3.Distance(transform.position, attack_position);
 
                 // Anything over 100 units away is removed; the invokes are cancelled first so they
                 // stop calling into this object.
@@ -116,7 +116,7 @@ public class FriendlyMelee : MonoBehaviour
 
                 if (!is_attack)
                 {
-                    FollowPlayer(player_shoot);
+                    FollowPlayer(attack_position);
 
                 }
                 else
@@ -280,21 +280,21 @@ public class FriendlyMelee : MonoBehaviour
 
             if (enemy_left_dist < enemy_right_dist && enemy_left_dist < 20)
             {
-                player_shoot = new Vector3(enemy.x + 1, enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x + 1, enemy.y, enemy.z);
             }
             else if (enemy_right_dist < 20)
             {
-                player_shoot = new Vector3(enemy.x - 1, enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x - 1, enemy.y, enemy.z);
             }
             else
             {
-                player_shoot = gameObject.transform.position;
+                attack_position = gameObject.transform.position;
             }
 
         }
         catch
         {
-            player_shoot = gameObject.transform.position;
+            attack_position = gameObject.transform.position;
         }
     }
 
@@ -424,7 +424,7 @@ public class FriendlyMelee : MonoBehaviour
         enemys = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemys.Length > 0)
         {
-            enemy = NearestEnemys(enemys, out playerDistance).transform.position;
+            enemy = NearestEnemys(enemys, out enemyDistance).transform.position;
             float _dist_point = Vector3.Distance(enemy, transform.position);
             // Beyond 2.5 units the enemy is out of reach, so any pending attack is cancelled.
             if (_dist_point > 2.5f)
