@@ -141,12 +141,12 @@ public class Friendly : MonoBehaviour
             changeState(STATE_BLOCK);
         }
     }
-    void MoveToDestination(GameObject pos)
+    void MoveToDestination(GameObject target)
     {
         // update position if far away
         if (!isAttack)
         {
-            if (this.transform.position.x > pos.transform.position.x)
+            if (this.transform.position.x > target.transform.position.x)
             {
                 isLeft = true;
                 transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
@@ -158,7 +158,7 @@ public class Friendly : MonoBehaviour
             }
             // is_agent starts false, so no destination is set until NavResume has run.
             if(is_agent) {
-			agent.SetDestination(pos.transform.position);
+			agent.SetDestination(target.transform.position);
             }
         }
     }

@@ -76,9 +76,9 @@ public class PetMove : MonoBehaviour
         }
     }
 
-    void Flip(Vector3 player)
+    void Flip(Vector3 target)
     {
-        if (transform.position.x > player.x)
+        if (transform.position.x > target.x)
         {
             transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
         }
