@@ -6,46 +6,46 @@ using UnityEngine;
 /// </summary>
 public class CameraZoom : MonoBehaviour
 {
-    float temp;
+    float easedZoom;
     public float zoomSpeed = 1f;
     public float minFOV = 1f;
     public float maxFOV = 20f;
     void Update()
     {
-        float f1;
+        float zoomInput;
         if (Input.GetAxis("Mouse ScrollWheel") != 0)
         {
-            f1 = Input.GetAxis("Mouse ScrollWheel") * -zoomSpeed;
+            zoomInput = Input.GetAxis("Mouse ScrollWheel") * -zoomSpeed;
         }
         else
         {
-            f1 = Input.GetAxis("X_CameraRoll") * -(zoomSpeed / 10);
+            zoomInput = Input.GetAxis("X_CameraRoll") * -(zoomSpeed / 10);
         }
-        if (f1 != 0)
+        if (zoomInput != 0)
         {
             // The last nonzero input is kept and eases back by 0.005 per frame, dropping to 0
             // inside ±0.005.
-            temp = f1;
+            easedZoom = zoomInput;
         }
-        if (temp != 0)
+        if (easedZoom != 0)
         {
-            if (temp > 0)
+            if (easedZoom > 0)
             {
-                temp = temp - 0.005f;
+                easedZoom = easedZoom - 0.005f;
             }
-            if (temp < 0)
+            if (easedZoom < 0)
             {
-                temp = temp + 0.005f;
+                easedZoom = easedZoom + 0.005f;
             }
-            if (temp < 0.005f && temp > -0.005f)
+            if (easedZoom < 0.005f && easedZoom > -0.005f)
             {
-                temp = 0;
+                easedZoom = 0;
             }
-            // The range is checked with this frame's raw input, but the change applied is temp /
+            // The range is checked with this frame's raw input, but the change applied is easedZoom /
             // 5.
-            if (Camera.main.fieldOfView + f1 > minFOV && Camera.main.fieldOfView + f1 < maxFOV)
+            if (Camera.main.fieldOfView + zoomInput > minFOV && Camera.main.fieldOfView + zoomInput < maxFOV)
             {
-                Camera.main.fieldOfView = Camera.main.fieldOfView + temp / 5;
+                Camera.main.fieldOfView = Camera.main.fieldOfView + easedZoom / 5;
             }
         }
     }
