@@ -5,7 +5,7 @@ namespace MagicalFX
 {
     public class FX_Camera : MonoBehaviour {
         
-        private Vector3 rotationTemp;
+        private Vector3 baseRotation;
         private Vector3 forcePower;
 
 
@@ -15,7 +15,7 @@ namespace MagicalFX
             // wins.
             CameraEffect.CameraFX = this;
 
-            rotationTemp = new Vector3(35, 0, 0);
+            baseRotation = new Vector3(35, 0, 0);
 		}
 
         public void Shake(Vector3 power)
@@ -31,7 +31,7 @@ namespace MagicalFX
             forcePower = Vector3.Lerp (forcePower, Vector3.zero, Time.deltaTime * 5);
             // The base tilt of 35 degrees on X is restored every frame, so any other rotation set
             // on this transform is overwritten.
-            transform.rotation = Quaternion.Euler(rotationTemp + new Vector3(Mathf.Cos(Time.time * 80) * forcePower.x, Mathf.Cos(Time.time * 80) * forcePower.y, Mathf.Cos(Time.time * 80) * forcePower.z));
+            transform.rotation = Quaternion.Euler(baseRotation + new Vector3(Mathf.Cos(Time.time * 80) * forcePower.x, Mathf.Cos(Time.time * 80) * forcePower.y, Mathf.Cos(Time.time * 80) * forcePower.z));
 		}
 	
     }
