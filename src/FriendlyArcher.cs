@@ -25,7 +25,7 @@ public class FriendlyArcher : MonoBehaviour
 
     private Transform player;
 
-    private Vector3 player_shoot;
+    private Vector3 attack_position;
 
     private Animator animator;
 
@@ -81,7 +81,7 @@ public class FriendlyArcher : MonoBehaviour
 
     Vector3 enemy;
 
-    float playerDistance;
+    float enemyDistance;
 
     public Vector3 bodyTarget;
 
@@ -98,7 +98,7 @@ public class FriendlyArcher : MonoBehaviour
         // Cached so the original agent speed is kept.
         speed = agent.speed;
         // Until ComparePositon first runs, the shooting spot is where the archer stands.
-        player_shoot = transform.position;
+        attack_position = transform.position;
 
         transform.rotation = Quaternion.Euler(35, 0, 0);
 
@@ -116,7 +116,7 @@ public class FriendlyArcher : MonoBehaviour
                 timer += Time.deltaTime;
 
                 // Distance is measured to the chosen shooting spot, not to the player.
-                _distance = Vector3.Distance(transform.position, player_shoot);
+                _distance = Vector3.Distance(transform.position, attack_position);
 
                 // An archer more than 100 units from its shooting spot removes itself and its
                 // repeating calls.
@@ -129,7 +129,7 @@ public class FriendlyArcher : MonoBehaviour
 
                 if (!is_attack)
                 {
-                    FollowPlayer(player_shoot);
+                    FollowPlayer(attack_position);
                 }
                 else if (timer >= timeBetweenAttacks)
                 {
@@ -184,9 +184,9 @@ public class FriendlyArcher : MonoBehaviour
         _currentAnimationState = state;
     }
 
-    void Flip(Vector3 vector3)
+    void Flip(Vector3 target)
     {
-        if (transform.position.x > vector3.x)
+        if (transform.position.x > target.x)
         {
             is_left = true;
             transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
@@ -215,7 +215,7 @@ public class FriendlyArcher : MonoBehaviour
     public void ShootArrow()
     {
         // Arrows start from the first child, which acts as the bow position.
-        Vector3 target_position = bodyTarget - transform.gameObject.transform.GetChild(0).gameObject.transform.position;
+        Vector3 direction = bodyTarget - transform.gameObject.transform.GetChild(0).gameObject.transform.position;
 
         GameObject arrow = Spawner.Spawn(arrow_go, transform.gameObject.transform.GetChild(0).gameObject.transform.position, Quaternion.identity);
 
@@ -223,16 +223,16 @@ public class FriendlyArcher : MonoBehaviour
         arrow.transform.localScale = new Vector3(gameObject.transform.localScale.x, 1, 1);
 
         // Fixed arrow speed of 30 along the straight line to bodyTarget.
-        arrow.GetComponent<Rigidbody>().velocity = Vector3.Normalize(target_position) * 30;
+        arrow.GetComponent<Rigidbody>().velocity = Vector3.Normalize(direction) * 30;
     }
 
-    private void FollowPlayer(Vector3 player1)
+    private void FollowPlayer(Vector3 destination)
     {
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(player1);
-            float distance = Vector3.Distance(transform.position, player1);
-            Flip(player1);
+            agent.SetDestination(destination);
+            float distance = Vector3.Distance(transform.position, destination);
+            Flip(destination);
         }
 
         // The 0.2 margin keeps the archer from switching between walk and idle right at the
@@ -273,21 +273,21 @@ public class FriendlyArcher : MonoBehaviour
             if (distance1 < distance2 && distance1 < 20f)
             {
                 // Integer Random.Range gives 9, 10, 11 or 12.
-                player_shoot = new Vector3(enemy.x + Random.Range(9, 13), enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x + Random.Range(9, 13), enemy.y, enemy.z);
             }
             else if (distance2 < 20f)
             {
-                player_shoot = new Vector3(enemy.x - Random.Range(9, 13), enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x - Random.Range(9, 13), enemy.y, enemy.z);
 
             }
             else
             {
-                player_shoot = gameObject.transform.position;
+                attack_position = gameObject.transform.position;
             }
         }
         catch 
         {
-            player_shoot = gameObject.transform.position;
+            attack_position = gameObject.transform.position;
         }
     }
 
@@ -356,12 +356,12 @@ public class FriendlyArcher : MonoBehaviour
         }
     }
 
-    private void ShowPointHealth(float health)
+    private void ShowPointHealth(float damage)
     {
         // The third child is the anchor for damage popups.
         GameObject point = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
         // The damage amount travels in z scale for the spawned popup to read.
-        point.transform.localScale = new Vector3(1, 1, health);
+        point.transform.localScale = new Vector3(1, 1, damage);
     }
 
     public void NavStop()
@@ -406,7 +406,7 @@ public class FriendlyArcher : MonoBehaviour
         enemys = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemys.Length > 0)
         {
-            enemy = NearestEnemys(enemys, out playerDistance).transform.position;
+            enemy = NearestEnemys(enemys, out enemyDistance).transform.position;
             float distances = Vector3.Distance(enemy, transform.position);
             if (distances > 10f)
             {

@@ -22,7 +22,7 @@ public class FriendlyMelee : MonoBehaviour
     private float _health;
 
     private Transform player;               // Reference to the player's position.
-    private Vector3 player_shoot;
+    private Vector3 attack_position;
     private Animator animator;                      // Reference to the animator component.
     // Reference to the nav mesh agent.
     private NavMeshAgent agent;
@@ -61,7 +61,7 @@ public class FriendlyMelee : MonoBehaviour
 
     GameObject[] enemys;
     Vector3 enemy;
-    float playerDistance;
+    float enemyDistance;
 
     public Vector3 bodyTarget;
 
@@ -102,7 +102,7 @@ public class FriendlyMelee : MonoBehaviour
 
                 // Distance is to the approach point, not to the player; it drives walk/idle and
                 // the attack break-off.
-                _distance = Vector3.Distance(transform.position, player_shoot);
+                _distance = Vector3.Distance(transform.position, attack_position);
 
                 // Anything over 100 units away is removed; the invokes are cancelled first so they
                 // stop calling into this object.
@@ -116,7 +116,7 @@ public class FriendlyMelee : MonoBehaviour
 
                 if (!is_attack)
                 {
-                    FollowPlayer(player_shoot);
+                    FollowPlayer(attack_position);
 
                 }
                 else
@@ -161,27 +161,27 @@ public class FriendlyMelee : MonoBehaviour
         switch (state)
         {
             case STATE_WALK:
-                animator.SetInteger("state", 1);
+                animator.SetInteger("state", STATE_WALK);
                 break;
 
             case STATE_IDLE:
-                animator.SetInteger("state", 0);
+                animator.SetInteger("state", STATE_IDLE);
                 break;
 
             case STATE_ATTACK:
-                animator.SetInteger("state", 5);
+                animator.SetInteger("state", STATE_ATTACK);
                 break;
 
             case STATE_DIE:
-                animator.SetInteger("state", 4);
+                animator.SetInteger("state", STATE_DIE);
                 break;
 
             case STATE_BLOCK:
-                animator.SetInteger("state", 6);
+                animator.SetInteger("state", STATE_BLOCK);
                 break;
 
             case STATE_HURT:
-                animator.SetInteger("state", 2);
+                animator.SetInteger("state", STATE_HURT);
                 break;
 
             default:
@@ -190,9 +190,9 @@ public class FriendlyMelee : MonoBehaviour
         _currentAnimationState = state;
     }
 
-    void Flip(Vector3 vector3)
+    void Flip(Vector3 target)
     {
-        if (transform.position.x > vector3.x)
+        if (transform.position.x > target.x)
         {
             is_left = true;
             transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
@@ -231,15 +231,15 @@ public class FriendlyMelee : MonoBehaviour
         arrow.GetComponent<Rigidbody>().velocity = Vector3.Normalize(direction) * 20f;
     }
 
-    void FollowPlayer(Vector3 player1)
+    void FollowPlayer(Vector3 destination)
     {
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(player1);
+            agent.SetDestination(destination);
 
-            float _dist_point = Vector3.Distance(transform.position, player1);
+            float _dist_point = Vector3.Distance(transform.position, destination);
 
-            Flip(player1);
+            Flip(destination);
 
         }
 
@@ -280,21 +280,21 @@ public class FriendlyMelee : MonoBehaviour
 
             if (enemy_left_dist < enemy_right_dist && enemy_left_dist < 20)
             {
-                player_shoot = new Vector3(enemy.x + 1, enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x + 1, enemy.y, enemy.z);
             }
             else if (enemy_right_dist < 20)
             {
-                player_shoot = new Vector3(enemy.x - 1, enemy.y, enemy.z);
+                attack_position = new Vector3(enemy.x - 1, enemy.y, enemy.z);
             }
             else
             {
-                player_shoot = gameObject.transform.position;
+                attack_position = gameObject.transform.position;
             }
 
         }
         catch
         {
-            player_shoot = gameObject.transform.position;
+            attack_position = gameObject.transform.position;
         }
     }
 
@@ -373,11 +373,11 @@ public class FriendlyMelee : MonoBehaviour
     }
 
 
-    void ShowPointHealth(float health)
+    void ShowPointHealth(float damage)
     {
         GameObject newpointDamageGO = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
         // The damage amount travels in the popup's z-scale.
-        newpointDamageGO.transform.localScale = new Vector3(1, 1, health);
+        newpointDamageGO.transform.localScale = new Vector3(1, 1, damage);
     }
 
     /// <summary>
@@ -424,7 +424,7 @@ public class FriendlyMelee : MonoBehaviour
         enemys = GameObject.FindGameObjectsWithTag("Enemy");
         if (enemys.Length > 0)
         {
-            enemy = NearestEnemys(enemys, out playerDistance).transform.position;
+            enemy = NearestEnemys(enemys, out enemyDistance).transform.position;
             float _dist_point = Vector3.Distance(enemy, transform.position);
             // Beyond 2.5 units the enemy is out of reach, so any pending attack is cancelled.
             if (_dist_point > 2.5f)
