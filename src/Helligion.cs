@@ -229,7 +229,7 @@ public class Helligion : MonoBehaviour
 		}
 		if (!_is_stun)
 		{
-			if ((bool)player)
+			if (player)
 			{
 				timer += Time.deltaTime;
 				_distance = Vector3.Distance(base.transform.position, player.position);
@@ -283,7 +283,7 @@ public class Helligion : MonoBehaviour
 				}
 				if (isHurt)
 				{
-					changeState(2);
+					changeState(STATE_HURT);
 					isHurt = false;
 				}
 				if (is_skill)
@@ -292,7 +292,7 @@ public class Helligion : MonoBehaviour
 					// the request is cleared.
 					if (_distance < 30f && _distance > 3f)
 					{
-						changeState(6);
+						changeState(STATE_SKILL);
 					}
 					is_skill = false;
 				}
@@ -310,12 +310,12 @@ public class Helligion : MonoBehaviour
 		// so they override walk or attack this frame.
 		if (is_stun)
 		{
-			changeState(3);
+			changeState(STATE_STUN);
 			is_stun = false;
 		}
 		if (is_down)
 		{
-			changeState(-1);
+			changeState(STATE_DOWN);
 			is_down = false;
 		}
 	}
@@ -374,19 +374,19 @@ public class Helligion : MonoBehaviour
 		{
 			switch (state)
 			{
-			case 1:
+			case STATE_WALK:
 				animator.SetInteger("state", 1);
 				break;
-			case 0:
+			case STATE_IDLE:
 				animator.SetInteger("state", 0);
 				break;
-			case 3:
+			case STATE_STUN:
 				animator.SetInteger("state", 3);
 				break;
-			case 5:
+			case STATE_ATTACK:
 				animator.SetInteger("state", 5);
 				break;
-			case 6:
+			case STATE_SKILL:
 				// Skills rotate over three uses: the first sets "state" 6, the second sets 7, and
 				// the third leaves the Animator value unchanged.
 				if (dem % 3 == 0)
@@ -404,13 +404,13 @@ public class Helligion : MonoBehaviour
 					dem++;
 				}
 				break;
-			case 4:
+			case STATE_DIE:
 				animator.SetInteger("state", 4);
 				break;
-			case 2:
+			case STATE_HURT:
 				animator.SetInteger("state", 2);
 				break;
-			case -1:
+			case STATE_DOWN:
 				animator.SetInteger("state", -1);
 				break;
 			}
@@ -458,11 +458,11 @@ public class Helligion : MonoBehaviour
 		// continue while fleeing.
 		if (_distance > agent.stoppingDistance)
 		{
-			changeState(1);
+			changeState(STATE_WALK);
 		}
 		else
 		{
-			changeState(0);
+			changeState(STATE_IDLE);
 		}
 	}
 
@@ -476,11 +476,11 @@ public class Helligion : MonoBehaviour
 		float num = Vector3.Distance(base.transform.position, vector3);
 		if (num > agent.stoppingDistance)
 		{
-			changeState(1);
+			changeState(STATE_WALK);
 		}
 		else
 		{
-			changeState(0);
+			changeState(STATE_IDLE);
 		}
 	}
 
@@ -527,16 +527,16 @@ public class Helligion : MonoBehaviour
 		{
 			if (UnityEngine.Random.Range(0, 2) == 1)
 			{
-				changeState(5);
+				changeState(STATE_ATTACK);
 			}
 			else
 			{
-				changeState(6);
+				changeState(STATE_SKILL);
 			}
 		}
 		else
 		{
-			changeState(5);
+			changeState(STATE_ATTACK);
 		}
 	}
 
@@ -548,15 +548,15 @@ public class Helligion : MonoBehaviour
 		Utils.UnlockStory(10);
 		DataQuestConver.instance.ProcessQuest(20, 1);
 		is_dead = true;
-		changeState(4);
+		changeState(STATE_DIE);
 		LevelCharacter.instance.AddExp(exp);
 		m_handle = FindObjectOfType<HandleArchievement>();
-		if ((bool)m_handle)
+		if (m_handle)
 		{
 			m_handle.OnGameStateChange(EClientGameState.NEW_ACHIEVEMENT_1_9);
 		}
 		DropItem();
-		if ((bool)itemBoss)
+		if (itemBoss)
 		{
 			UnityEngine.Object.Instantiate(itemBoss, base.transform.position, Quaternion.identity);
 		}
@@ -661,7 +661,7 @@ public class Helligion : MonoBehaviour
 			{
 				// A single hit larger than health_down knocks the enemy down, but only if it
 				// survives the hit.
-				if (damage > (float)health_down && is_down_character)
+				if (damage > health_down && is_down_character)
 				{
 					is_down = true;
 				}
@@ -777,7 +777,7 @@ public class Helligion : MonoBehaviour
 
 	private void InsSkillLava()
 	{
-		if ((bool)lava_skill)
+		if (lava_skill)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(lava_skill, player.transform.position, Quaternion.Euler(0f, 45f, 0f)) as GameObject;
 		}
