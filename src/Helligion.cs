@@ -445,9 +445,9 @@ public class Helligion : MonoBehaviour
 			else
 			{
 				agent.SetDestination(awayPosition);
-				float num = Vector3.Distance(base.transform.position, awayPosition);
+				float awayDistance = Vector3.Distance(base.transform.position, awayPosition);
 				// Once the flee point is within stoppingDistance + 1, normal pursuit resumes.
-				if (num < agent.stoppingDistance + 1f)
+				if (awayDistance < agent.stoppingDistance + 1f)
 				{
 					is_run_away = false;
 				}
@@ -473,8 +473,8 @@ public class Helligion : MonoBehaviour
 			agent.SetDestination(vector3);
 		}
 		Flip(vector3);
-		float num = Vector3.Distance(base.transform.position, vector3);
-		if (num > agent.stoppingDistance)
+		float distance = Vector3.Distance(base.transform.position, vector3);
+		if (distance > agent.stoppingDistance)
 		{
 			changeState(STATE_WALK);
 		}
@@ -676,13 +676,13 @@ public class Helligion : MonoBehaviour
 
 	private void DropItem()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(objDrop, base.transform.position, Quaternion.identity) as GameObject;
-		CreateItem component = gameObject.GetComponent<CreateItem>();
+		GameObject drop = UnityEngine.Object.Instantiate(objDrop, base.transform.position, Quaternion.identity) as GameObject;
+		CreateItem item = drop.GetComponent<CreateItem>();
 		// One id is picked at random from id; the array needs at least one entry. A drop is always
 		// 3 of that item.
-		component.id = id[UnityEngine.Random.Range(0, id.Length)];
-		component.amount = 3;
-		gameObject.SetActive(value: true);
+		item.id = id[UnityEngine.Random.Range(0, id.Length)];
+		item.amount = 3;
+		drop.SetActive(value: true);
 	}
 
 	public void NavStop()
@@ -715,8 +715,8 @@ public class Helligion : MonoBehaviour
 			StartCoroutine(Instantiate_Skill());
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(skill_stomping, base.gameObject.transform.position + new Vector3(0f, 2.1f, 0f), Quaternion.Euler(90f, 90f, 0f)) as GameObject;
-		gameObject.transform.parent = base.gameObject.transform;
+		GameObject stomping = UnityEngine.Object.Instantiate(skill_stomping, base.gameObject.transform.position + new Vector3(0f, 2.1f, 0f), Quaternion.Euler(90f, 90f, 0f)) as GameObject;
+		stomping.transform.parent = base.gameObject.transform;
 	}
 
 	private IEnumerator Instantiate_Skill()
@@ -725,12 +725,12 @@ public class Helligion : MonoBehaviour
 		// The target is sampled twice 0.5 s apart and the strike lands where it would be after
 		// another 0.5 s at the same velocity, e.g. samples at x = 4 and then x = 6 give x = 8.
 		position_2 = new Vector3(player.position.x, 0f, player.position.z);
-		Vector3 vector = default(Vector3);
-		vector.x = 2f * position_2.x - position_1.x;
-		vector.z = 2f * position_2.z - position_1.z;
-		skill_position.x = vector.x;
+		Vector3 predicted = default(Vector3);
+		predicted.x = 2f * position_2.x - position_1.x;
+		predicted.z = 2f * position_2.z - position_1.z;
+		skill_position.x = predicted.x;
 		skill_position.y = 0f;
-		skill_position.z = vector.z;
+		skill_position.z = predicted.z;
 		UnityEngine.Object.Instantiate(skill_stomping, skill_position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
 	}
 
@@ -753,16 +753,16 @@ public class Helligion : MonoBehaviour
 	{
 		// The target is picked once, at Start. If none is found, player stays null and Update
 		// removes the enemy.
-		GameObject[] array = GameObject.FindGameObjectsWithTag(targetTagType);
-		if (array.Length > 0)
+		GameObject[] targets = GameObject.FindGameObjectsWithTag(targetTagType);
+		if (targets.Length > 0)
 		{
 			if (targetTagType == "Player")
 			{
-				player = Utils.NearestPlayer(transform, array).transform;
+				player = Utils.NearestPlayer(transform, targets).transform;
 			}
 			else
 			{
-				player = Utils.NearestEnemy(transform, array).transform;
+				player = Utils.NearestEnemy(transform, targets).transform;
 			}
 		}
 	}
@@ -779,7 +779,7 @@ public class Helligion : MonoBehaviour
 	{
 		if (lava_skill)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(lava_skill, player.transform.position, Quaternion.Euler(0f, 45f, 0f)) as GameObject;
+			UnityEngine.Object.Instantiate(lava_skill, player.transform.position, Quaternion.Euler(0f, 45f, 0f));
 		}
 		RunAway(is_left);
 	}
@@ -788,8 +788,8 @@ public class Helligion : MonoBehaviour
 	{
 		// Child index 2 is the anchor for the damage number. The damage value is passed through
 		// the z scale for the popup to read.
-		GameObject gameObject = UnityEngine.Object.Instantiate(point_health, base.gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0f, 0f, 0f)) as GameObject;
-		gameObject.transform.localScale = new Vector3(1f, 1f, health);
+		GameObject point = UnityEngine.Object.Instantiate(point_health, base.gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0f, 0f, 0f)) as GameObject;
+		point.transform.localScale = new Vector3(1f, 1f, health);
 	}
 
 	private void BloodHurt()
