@@ -228,11 +228,11 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
 
                         if (distance > 5)
                         {
-                            Vector3 dirToPlayer = Vector3.Normalize(transform.position - target.position);
-                            // dirToPlayer points from the target toward this creature, so pos lies
+                            Vector3 dirFromTarget = Vector3.Normalize(transform.position - target.position);
+                            // dirFromTarget points from the target toward this creature, so pos lies
                             // 30 units past the target on its far side. For example, with the
                             // creature at x=0 and the target at x=10, pos is at x=40.
-                            Vector3 pos = target.position - dirToPlayer * 30;
+                            Vector3 pos = target.position - dirFromTarget * 30;
                             changeState(STATE_WALK);
                             MoveToDestination(pos);
                         }
