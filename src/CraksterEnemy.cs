@@ -304,13 +304,13 @@ public class CraksterEnemy : MonoBehaviour {
 
     }
 
-    void FollowTarget(Vector3 vector3) {
+    void FollowTarget(Vector3 target) {
         if (is_follow && agent.isActiveAndEnabled) {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
 
-        Flip(vector3);
-        float distance = Vector3.Distance(transform.position, vector3);
+        Flip(target);
+        float distance = Vector3.Distance(transform.position, target);
         if (distance > agent.stoppingDistance) {
             changeState(STATE_WALK);
         } else {

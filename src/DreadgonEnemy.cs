@@ -322,15 +322,15 @@ public class DreadgonEnemy : MonoBehaviour {
 
     }
 
-    void FollowTarget(Vector3 vector3) {
+    void FollowTarget(Vector3 target) {
         if (is_follow && agent.isActiveAndEnabled) {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
 
         if (!is_dead && !_is_stun_anim) {
-            Flip(vector3);
+            Flip(target);
         }
-        float distance = Vector3.Distance(transform.position, vector3);
+        float distance = Vector3.Distance(transform.position, target);
         if (distance > agent.stoppingDistance) {
             changeState(STATE_WALK);
         } else {

@@ -379,15 +379,15 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 target)
     {
 
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
-        Flip(vector3);
-        float distace = Vector3.Distance(transform.position, vector3);
+        Flip(target);
+        float distace = Vector3.Distance(transform.position, target);
         if (distace > agent.stoppingDistance)
         {
             changeState(STATE_WALK);

@@ -241,14 +241,14 @@ public class EnemyAttackBase : MonoBehaviour {
         }
 
     }
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 target)
     {
         if (is_follow)
         {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
-        Flip(vector3);
-        float _distance_away = Vector3.Distance(transform.position, vector3);
+        Flip(target);
+        float _distance_away = Vector3.Distance(transform.position, target);
         if (_distance_away > agent.stoppingDistance)
         {
             changeState(STATE_WALK);

@@ -466,14 +466,14 @@ public class Helligion : MonoBehaviour
 		}
 	}
 
-	private void FollowTarget(Vector3 vector3)
+	private void FollowTarget(Vector3 target)
 	{
 		if (is_follow && agent.isActiveAndEnabled)
 		{
-			agent.SetDestination(vector3);
+			agent.SetDestination(target);
 		}
-		Flip(vector3);
-		float distance = Vector3.Distance(base.transform.position, vector3);
+		Flip(target);
+		float distance = Vector3.Distance(base.transform.position, target);
 		if (distance > agent.stoppingDistance)
 		{
 			changeState(STATE_WALK);

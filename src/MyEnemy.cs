@@ -466,19 +466,19 @@ public class MyEnemy : MonoBehaviour
         }
 
     }
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 target)
     {
 
         if (is_follow)
         {
             if (agent.isActiveAndEnabled)
             {
-                agent.SetDestination(vector3);
+                agent.SetDestination(target);
 
             }
         }
-        Flip(vector3);
-        float dis = Vector3.Distance(transform.position, vector3);
+        Flip(target);
+        float dis = Vector3.Distance(transform.position, target);
 
         if (dis > agent.stoppingDistance)
         {

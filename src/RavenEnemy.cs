@@ -227,10 +227,10 @@ public class RavenEnemy : MonoBehaviour
         }
     }
 
-    public void FlipTarget(Vector3 vector3) {
+    public void FlipTarget(Vector3 targetPosition) {
         // Facing is frozen during the attack clip and after death.
         if (!is_shoot && !is_dead) {
-            if (transform.position.x > vector3.x) {
+            if (transform.position.x > targetPosition.x) {
                 is_left = true;
                 transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
             } else {
@@ -281,14 +281,14 @@ public class RavenEnemy : MonoBehaviour
         }
     }
 
-    private void FollowTarget(Vector3 vector3)
+    private void FollowTarget(Vector3 target)
     {
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
-        FlipTarget(vector3);
-        float distFlip = Vector3.Distance(transform.position, vector3);
+        FlipTarget(target);
+        float distFlip = Vector3.Distance(transform.position, target);
         if (distFlip > agent.stoppingDistance)
         {
             changeState(STATE_WALK);

@@ -269,16 +269,16 @@ public class SorcererEnemy : MonoBehaviour
         }
     }
 
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 target)
     {
 
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
-        FlipLocal(vector3);
+        FlipLocal(target);
 
-        float distace = Vector3.Distance(transform.position, vector3);
+        float distace = Vector3.Distance(transform.position, target);
         if (distace > agent.stoppingDistance + 0.5f)
         {
             changeState(STATE_WALK);

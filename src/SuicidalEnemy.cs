@@ -131,11 +131,11 @@ public class SuicidalEnemy : MonoBehaviour
         _currentAnimationState = state;
     }
 
-    void Flip(Vector3 vector3)
+    void Flip(Vector3 targetPosition)
     {
         if (!is_dead)
         {
-            if (transform.position.x > vector3.x)
+            if (transform.position.x > targetPosition.x)
             {
                 is_left = true;
                 transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
@@ -148,16 +148,16 @@ public class SuicidalEnemy : MonoBehaviour
         }
     }
 
-    private void FollowTarget(Vector3 vector3)
+    private void FollowTarget(Vector3 target)
     {
         if (!is_stop && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
 
         if (!is_dead)
         {
-            Flip(vector3);
+            Flip(target);
         }
 
         // Compares whole-unit x positions against the wander point, even while chasing the player,

@@ -110,11 +110,11 @@ public class SuicidalFollow : MonoBehaviour
         _currentAnimationState = state;
     }
 
-    void Flip(Vector3 vector3)
+    void Flip(Vector3 targetPosition)
     {
         if (!is_dead)
         {
-            if (transform.position.x > vector3.x)
+            if (transform.position.x > targetPosition.x)
             {
                 is_left = true;
                 transform.localScale = new Vector3(-1.2f, 1.2f, 1.2f);
