@@ -248,8 +248,8 @@ public class EnemyAttackBase : MonoBehaviour {
             agent.SetDestination(target);
         }
         Flip(target);
-        float _distance_away = Vector3.Distance(transform.position, target);
-        if (_distance_away > agent.stoppingDistance)
+        float distance = Vector3.Distance(transform.position, target);
+        if (distance > agent.stoppingDistance)
         {
             changeState(STATE_WALK);
         }
@@ -404,8 +404,8 @@ public class EnemyAttackBase : MonoBehaviour {
     {
         // Child index 2 must exist and marks where the number spawns; the damage value is carried
         // in the z scale.
-        GameObject _health = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
-        _health.transform.localScale = new Vector3(1, 1, health);
+        GameObject point = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+        point.transform.localScale = new Vector3(1, 1, health);
     } 
     public void NavStop()
     {

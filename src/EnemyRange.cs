@@ -370,7 +370,7 @@ public class EnemyRange : MonoBehaviour ,InterfaceAI.AIStateInterface {
     }
       void ShowPointHealth(float health)
     {
-        GameObject _health = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
-        _health.transform.localScale = new Vector3(1, 1, health);
+        GameObject point = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+        point.transform.localScale = new Vector3(1, 1, health);
     }
 }

@@ -271,7 +271,6 @@ public class RavenEnemy : MonoBehaviour
         if (is_follow && agent.isActiveAndEnabled)
         {
             agent.SetDestination(player1);
-            float distTarget = Vector3.Distance(this.transform.position, player1);
             FlipTarget(player1);
         }
         // Uses the distance to the player, not to the shooting spot, to decide on walking.
@@ -288,8 +287,8 @@ public class RavenEnemy : MonoBehaviour
             agent.SetDestination(target);
         }
         FlipTarget(target);
-        float distFlip = Vector3.Distance(transform.position, target);
-        if (distFlip > agent.stoppingDistance)
+        float distance = Vector3.Distance(transform.position, target);
+        if (distance > agent.stoppingDistance)
         {
             changeState(STATE_WALK);
         }
