@@ -258,8 +258,6 @@ public class SorcererEnemy : MonoBehaviour
         if (is_follow && agent.isActiveAndEnabled)
         {
             agent.SetDestination(player1);
-
-            float distance = Vector3.Distance(transform.position, player1);
             FlipLocal(player1);
         }
 
