@@ -449,7 +449,7 @@ public class CraksterEnemy : MonoBehaviour {
         }
     }
     void DropItem() {
-        GameObject item = Instantiate(objDrop as GameObject, transform.position, Quaternion.identity) as GameObject;
+        GameObject item = Instantiate(objDrop, transform.position, Quaternion.identity) as GameObject;
         CreateItem createItem = item.GetComponent<CreateItem>();
         // Picks a random entry of id; an empty array throws here.
         createItem.id = id[Random.Range(0, id.Length)];
@@ -457,7 +457,7 @@ public class CraksterEnemy : MonoBehaviour {
         item.SetActive(true);
     }
     void ShowPointHealth(float health) {
-        GameObject point = Instantiate(point_health as GameObject, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+        GameObject point = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
         // The damage value travels in the z scale of the number prefab, so 25 damage gives z scale
         // 25.
         point.transform.localScale = new Vector3(1f, 1f, health);

@@ -473,7 +473,7 @@ public class DreadgonEnemy : MonoBehaviour {
     }
     void DropItem() {
         // Drops land at y 0 so they sit on the ground plane.
-        GameObject item = Instantiate(objDrop as GameObject, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.identity) as GameObject;
+        GameObject item = Instantiate(objDrop, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.identity) as GameObject;
         CreateItem createItem = item.GetComponent<CreateItem>();
         createItem.id = id[Random.Range(0, id.Length)];
         createItem.amount = 5;
@@ -482,7 +482,7 @@ public class DreadgonEnemy : MonoBehaviour {
     int[] idItemEquip = new int[] { 3006, 3007 };
     void DropItemEquip(int amount) {
         if (idItemEquip.Length > 0) {
-            GameObject item = Instantiate(objDrop as GameObject, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.identity) as GameObject;
+            GameObject item = Instantiate(objDrop, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.identity) as GameObject;
             CreateItem createItem = item.GetComponent<CreateItem>();
             createItem.id = idItemEquip[Random.Range(0, idItemEquip.Length)];
             createItem.amount = amount;
@@ -490,7 +490,7 @@ public class DreadgonEnemy : MonoBehaviour {
         }
     }
     void ShowPointHealth(float health) {
-        GameObject point = Instantiate(point_health as GameObject, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+        GameObject point = Instantiate(point_health, gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
         point.transform.localScale = new Vector3(1f, 1f, health);
 
     }
