@@ -216,10 +216,10 @@ public class Enemy1 : MonoBehaviour {
             
             if(!isFlip)
             {
-              Vector3 targetPosition =  player.position - transform.position;
+              Vector3 toPlayer =  player.position - transform.position;
                 // Moves 2.5 times the offset toward the player, which lands past it; isFlip blocks
                 // a repeat for 3 seconds.
-                transform.position += targetPosition *2.5f;
+                transform.position += toPlayer *2.5f;
              isFlip = true;
                 Invoke("TurnOffFlip" , 3f);
             }
