@@ -7,13 +7,13 @@ using UnityEngine;
 public class Enemyhealth : MonoBehaviour 
 {
     private GameObject healthBar;
-    private GameObject player;
+    private GameObject owner;
 
     void Awake ()
     {
         healthBar = gameObject.transform.GetChild(1).gameObject;
         healthBar.transform.localScale = new Vector3(1f, 1f, 1f);
-        player = gameObject.transform.parent.gameObject;
+        owner = gameObject.transform.parent.gameObject;
         // The original X scale is cached before OffHealth zeroes it, so OnHealth can restore the
         // right width.
         localScale_x = gameObject.transform.localScale.x;
@@ -22,20 +22,20 @@ public class Enemyhealth : MonoBehaviour
 
     private float localScale_x;
 
-    public void HealthEnemyUpdate(float i)
+    public void HealthEnemyUpdate(float fraction)
     {
         OnHealth();
         // Each hit restarts the 3 s hide timer, so the bar stays visible during continuous damage.
         CancelInvoke("OffHealth");
         Invoke("OffHealth",3f);
-        if(i <= 0)
+        if(fraction <= 0)
         { 
             // Health at or below 0 hides the bar's container. HealthEnemyAlive re-enables it.
             healthBar.gameObject.transform.parent.gameObject.SetActive(false); 
         }
         // The fill width is the health fraction. For example, 40/100 gives an X scale of 0.4.
         // Values are not clamped.
-        healthBar.transform.localScale = new Vector3(i, 1f, 1f);
+        healthBar.transform.localScale = new Vector3(fraction, 1f, 1f);
     }
 
 
@@ -49,7 +49,7 @@ public class Enemyhealth : MonoBehaviour
     {
         // Keeps the bar's X sign matching the owner's facing. This cancels out the parent's flip
         // so the bar reads the same way on both sides.
-        if(player.transform.localScale.x > 0)
+        if(owner.transform.localScale.x > 0)
         {
             gameObject.transform.localScale = new Vector3(Mathf.Abs(gameObject.transform.localScale.x), gameObject.transform.localScale.y, gameObject.transform.localScale.z);
         }

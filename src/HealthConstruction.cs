@@ -8,12 +8,12 @@ public class HealthConstruction : MonoBehaviour
 		healthBar = gameObject.transform.GetChild (1).gameObject;
 		healthBar.transform.localScale = new Vector3(1,1,1);
 	}
-	public void HealthConstructionUpdate(float i)
+	public void HealthConstructionUpdate(float fraction)
 	{
 		// Scales the bar along x by the health fraction; at zero or below the bar's parent is
 		// hidden.
-		healthBar.transform.localScale = new Vector3(i,1,1);
-		if(i <= 0)
+		healthBar.transform.localScale = new Vector3(fraction,1,1);
+		if(fraction <= 0)
 		{
 			healthBar.gameObject.transform.parent.gameObject.SetActive(false);
 		}
