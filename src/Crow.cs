@@ -58,16 +58,16 @@ public class Crow : MonoBehaviour {
 
 	void PositionRandom()
 	{
-		int numberE = 0;
+		int offsetX = 0;
 		// The target is 60 to 79 units left or right on x, 15 to 34 up, and within -60 to 59 on z,
 		// because integer Range excludes the maximum.
 		if (UnityEngine.Random.Range (0, 2) == 1) {
-			numberE = UnityEngine.Random.Range (-80, -60);
+			offsetX = UnityEngine.Random.Range (-80, -60);
 		} else {
-			numberE = UnityEngine.Random.Range (60, 80);
+			offsetX = UnityEngine.Random.Range (60, 80);
 		}
 
-		position_random = new Vector3(gameObject.transform.position.x + numberE,  gameObject.transform.position.y + UnityEngine.Random.Range (15, 35),  
+		position_random = new Vector3(gameObject.transform.position.x + offsetX,  gameObject.transform.position.y + UnityEngine.Random.Range (15, 35),  
 			gameObject.transform.position.z + UnityEngine.Random.Range (-60,60));
 	}
 }
