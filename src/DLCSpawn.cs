@@ -33,8 +33,8 @@ public class DLCSpawn : MonoBehaviour {
             int i = Random.Range(0,enemies.Length);
             // Spawn points cycle starting from index 1: with 3 points the order is 1,2,0,1.
             // posToSpawn needs at least quanityToSpawn entries, and 0 divides by zero.
-            GameObject spawner = Instantiate(enemies[i], posToSpawn[count % quanityToSpawn].position, Quaternion.identity) as GameObject;
-            spawner.transform.parent = transform;
+            GameObject enemy = Instantiate(enemies[i], posToSpawn[count % quanityToSpawn].position, Quaternion.identity) as GameObject;
+            enemy.transform.parent = transform;
         }
         else
         {
