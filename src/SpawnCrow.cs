@@ -28,6 +28,6 @@ public class SpawnCrow : MonoBehaviour
 
 	void Spawn()
 	{
-		GameObject en = Instantiate (crow, gameObject.transform.position, Quaternion.Euler(0, Random.Range(0,180), 0)) as GameObject;
+		Instantiate (crow, gameObject.transform.position, Quaternion.Euler(0, Random.Range(0,180), 0));
 	}
 }
