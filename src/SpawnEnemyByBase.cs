@@ -36,12 +36,12 @@ public class SpawnEnemyByBase : MonoBehaviour
         panelAnoument.SetActive(true);
         Invoke("ClosePanel", 5);
         int ran = Random.Range(0, listTranform.Length);
-        Vector3 position = Vector3.zero;
+        Vector3 offset = Vector3.zero;
         // The offset for x and z is -3 to 2 each, chosen separately.
-        position.x += Random.Range(-3, 3);
-        position.z += Random.Range(-3, 3);
+        offset.x += Random.Range(-3, 3);
+        offset.z += Random.Range(-3, 3);
         int ranPre = Random.Range(0, enemies.Length);
-        Instantiate(enemies[ranPre], listTranform[ran].position + position, Quaternion.identity);
+        Instantiate(enemies[ranPre], listTranform[ran].position + offset, Quaternion.identity);
 
         Announce(enemies[ranPre].name, listTranform[ran].name);
     }
