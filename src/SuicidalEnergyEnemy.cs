@@ -8,20 +8,20 @@ public class SuicidalEnergyEnemy : MonoBehaviour
 {
     private float change_direction;
 
-    private GameObject player;
+    private GameObject parent;
 
     void Start()
     {
         // The parent must exist; its x scale is the one being watched.
-        player = transform.gameObject.transform.parent.gameObject;
-        change_direction = player.transform.localScale.x;
+        parent = transform.gameObject.transform.parent.gameObject;
+        change_direction = parent.transform.localScale.x;
     }
 
     void Update()
     {
-        if (change_direction != player.transform.localScale.x)
+        if (change_direction != parent.transform.localScale.x)
         {
-            change_direction = player.transform.localScale.x;
+            change_direction = parent.transform.localScale.x;
             gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x * -1, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
         }
     }
