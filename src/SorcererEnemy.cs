@@ -290,10 +290,10 @@ public class SorcererEnemy : MonoBehaviour
     private void ComparePositon()
     {
         float distance1, distance2;
-        Vector3 a = new Vector3(player.position.x + 9, player.position.y, player.position.z);
-        Vector3 b = new Vector3(player.position.x - 9, player.position.y, player.position.z);
-        distance1 = Vector3.Distance(a, gameObject.transform.position);
-        distance2 = Vector3.Distance(b, gameObject.transform.position);
+        Vector3 player_right = new Vector3(player.position.x + 9, player.position.y, player.position.z);
+        Vector3 player_left = new Vector3(player.position.x - 9, player.position.y, player.position.z);
+        distance1 = Vector3.Distance(player_right, gameObject.transform.position);
+        distance2 = Vector3.Distance(player_left, gameObject.transform.position);
         if (distance1 < distance2)
         {
             player_shoot = new Vector3(player.position.x + 9, player.position.y, player.position.z);
