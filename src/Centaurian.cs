@@ -513,27 +513,27 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
 
     void SelectTarget()
     {
-        GameObject[] go;
+        GameObject[] targets;
         if (!isAttackDefense)
         {
 
-            go = GameObject.FindGameObjectsWithTag(targetTagType);
+            targets = GameObject.FindGameObjectsWithTag(targetTagType);
         }
         else
         {
-            go = GameObject.FindGameObjectsWithTag(targetTagType);
+            targets = GameObject.FindGameObjectsWithTag(targetTagType);
             // If nothing carries the current tag in defense mode, it falls back to the nearest
             // "Player".
-            if (go.Length < 1)
+            if (targets.Length < 1)
             {
-                go = GameObject.FindGameObjectsWithTag("Player");
+                targets = GameObject.FindGameObjectsWithTag("Player");
             }
         }
 
         // If no object matches, the previous target is kept.
-        if (go.Length > 0)
+        if (targets.Length > 0)
         {
-            target = (isConfuse ? Utils.NearestEnemy(transform, go) : Utils.NearestPlayer(transform, go)).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, targets) : Utils.NearestPlayer(transform, targets)).transform;
             isSelectTarget = true;
         }
     }
