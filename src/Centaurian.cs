@@ -228,11 +228,11 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
 
                         if (distance > 5)
                         {
-                            Vector3 dirToPlayer = Vector3.Normalize(transform.position - target.position);
-                            // dirToPlayer points from the target toward this creature, so pos lies
+                            Vector3 dirFromTarget = Vector3.Normalize(transform.position - target.position);
+                            // dirFromTarget points from the target toward this creature, so pos lies
                             // 30 units past the target on its far side. For example, with the
                             // creature at x=0 and the target at x=10, pos is at x=40.
-                            Vector3 pos = target.position - dirToPlayer * 30;
+                            Vector3 pos = target.position - dirFromTarget * 30;
                             changeState(STATE_WALK);
                             MoveToDestination(pos);
                         }
@@ -513,27 +513,27 @@ public class Centaurian : MonoBehaviour, InterfaceAI.AIStateInterface
 
     void SelectTarget()
     {
-        GameObject[] go;
+        GameObject[] targets;
         if (!isAttackDefense)
         {
 
-            go = GameObject.FindGameObjectsWithTag(targetTagType);
+            targets = GameObject.FindGameObjectsWithTag(targetTagType);
         }
         else
         {
-            go = GameObject.FindGameObjectsWithTag(targetTagType);
+            targets = GameObject.FindGameObjectsWithTag(targetTagType);
             // If nothing carries the current tag in defense mode, it falls back to the nearest
             // "Player".
-            if (go.Length < 1)
+            if (targets.Length < 1)
             {
-                go = GameObject.FindGameObjectsWithTag("Player");
+                targets = GameObject.FindGameObjectsWithTag("Player");
             }
         }
 
         // If no object matches, the previous target is kept.
-        if (go.Length > 0)
+        if (targets.Length > 0)
         {
-            target = (isConfuse ? Utils.NearestEnemy(transform, go) : Utils.NearestPlayer(transform, go)).transform;
+            target = (isConfuse ? Utils.NearestEnemy(transform, targets) : Utils.NearestPlayer(transform, targets)).transform;
             isSelectTarget = true;
         }
     }

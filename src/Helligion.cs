@@ -229,7 +229,7 @@ public class Helligion : MonoBehaviour
 		}
 		if (!_is_stun)
 		{
-			if ((bool)player)
+			if (player)
 			{
 				timer += Time.deltaTime;
 				_distance = Vector3.Distance(base.transform.position, player.position);
@@ -283,7 +283,7 @@ public class Helligion : MonoBehaviour
 				}
 				if (isHurt)
 				{
-					changeState(2);
+					changeState(STATE_HURT);
 					isHurt = false;
 				}
 				if (is_skill)
@@ -292,7 +292,7 @@ public class Helligion : MonoBehaviour
 					// the request is cleared.
 					if (_distance < 30f && _distance > 3f)
 					{
-						changeState(6);
+						changeState(STATE_SKILL);
 					}
 					is_skill = false;
 				}
@@ -310,12 +310,12 @@ public class Helligion : MonoBehaviour
 		// so they override walk or attack this frame.
 		if (is_stun)
 		{
-			changeState(3);
+			changeState(STATE_STUN);
 			is_stun = false;
 		}
 		if (is_down)
 		{
-			changeState(-1);
+			changeState(STATE_DOWN);
 			is_down = false;
 		}
 	}
@@ -374,19 +374,19 @@ public class Helligion : MonoBehaviour
 		{
 			switch (state)
 			{
-			case 1:
+			case STATE_WALK:
 				animator.SetInteger("state", 1);
 				break;
-			case 0:
+			case STATE_IDLE:
 				animator.SetInteger("state", 0);
 				break;
-			case 3:
+			case STATE_STUN:
 				animator.SetInteger("state", 3);
 				break;
-			case 5:
+			case STATE_ATTACK:
 				animator.SetInteger("state", 5);
 				break;
-			case 6:
+			case STATE_SKILL:
 				// Skills rotate over three uses: the first sets "state" 6, the second sets 7, and
 				// the third leaves the Animator value unchanged.
 				if (dem % 3 == 0)
@@ -404,13 +404,13 @@ public class Helligion : MonoBehaviour
 					dem++;
 				}
 				break;
-			case 4:
+			case STATE_DIE:
 				animator.SetInteger("state", 4);
 				break;
-			case 2:
+			case STATE_HURT:
 				animator.SetInteger("state", 2);
 				break;
-			case -1:
+			case STATE_DOWN:
 				animator.SetInteger("state", -1);
 				break;
 			}
@@ -445,9 +445,9 @@ public class Helligion : MonoBehaviour
 			else
 			{
 				agent.SetDestination(awayPosition);
-				float num = Vector3.Distance(base.transform.position, awayPosition);
+				float awayDistance = Vector3.Distance(base.transform.position, awayPosition);
 				// Once the flee point is within stoppingDistance + 1, normal pursuit resumes.
-				if (num < agent.stoppingDistance + 1f)
+				if (awayDistance < agent.stoppingDistance + 1f)
 				{
 					is_run_away = false;
 				}
@@ -458,29 +458,29 @@ public class Helligion : MonoBehaviour
 		// continue while fleeing.
 		if (_distance > agent.stoppingDistance)
 		{
-			changeState(1);
+			changeState(STATE_WALK);
 		}
 		else
 		{
-			changeState(0);
+			changeState(STATE_IDLE);
 		}
 	}
 
-	private void FollowTarget(Vector3 vector3)
+	private void FollowTarget(Vector3 target)
 	{
 		if (is_follow && agent.isActiveAndEnabled)
 		{
-			agent.SetDestination(vector3);
+			agent.SetDestination(target);
 		}
-		Flip(vector3);
-		float num = Vector3.Distance(base.transform.position, vector3);
-		if (num > agent.stoppingDistance)
+		Flip(target);
+		float distance = Vector3.Distance(base.transform.position, target);
+		if (distance > agent.stoppingDistance)
 		{
-			changeState(1);
+			changeState(STATE_WALK);
 		}
 		else
 		{
-			changeState(0);
+			changeState(STATE_IDLE);
 		}
 	}
 
@@ -527,16 +527,16 @@ public class Helligion : MonoBehaviour
 		{
 			if (UnityEngine.Random.Range(0, 2) == 1)
 			{
-				changeState(5);
+				changeState(STATE_ATTACK);
 			}
 			else
 			{
-				changeState(6);
+				changeState(STATE_SKILL);
 			}
 		}
 		else
 		{
-			changeState(5);
+			changeState(STATE_ATTACK);
 		}
 	}
 
@@ -548,15 +548,15 @@ public class Helligion : MonoBehaviour
 		Utils.UnlockStory(10);
 		DataQuestConver.instance.ProcessQuest(20, 1);
 		is_dead = true;
-		changeState(4);
+		changeState(STATE_DIE);
 		LevelCharacter.instance.AddExp(exp);
 		m_handle = FindObjectOfType<HandleArchievement>();
-		if ((bool)m_handle)
+		if (m_handle)
 		{
 			m_handle.OnGameStateChange(EClientGameState.NEW_ACHIEVEMENT_1_9);
 		}
 		DropItem();
-		if ((bool)itemBoss)
+		if (itemBoss)
 		{
 			UnityEngine.Object.Instantiate(itemBoss, base.transform.position, Quaternion.identity);
 		}
@@ -661,7 +661,7 @@ public class Helligion : MonoBehaviour
 			{
 				// A single hit larger than health_down knocks the enemy down, but only if it
 				// survives the hit.
-				if (damage > (float)health_down && is_down_character)
+				if (damage > health_down && is_down_character)
 				{
 					is_down = true;
 				}
@@ -676,13 +676,13 @@ public class Helligion : MonoBehaviour
 
 	private void DropItem()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(objDrop, base.transform.position, Quaternion.identity) as GameObject;
-		CreateItem component = gameObject.GetComponent<CreateItem>();
+		GameObject drop = UnityEngine.Object.Instantiate(objDrop, base.transform.position, Quaternion.identity) as GameObject;
+		CreateItem item = drop.GetComponent<CreateItem>();
 		// One id is picked at random from id; the array needs at least one entry. A drop is always
 		// 3 of that item.
-		component.id = id[UnityEngine.Random.Range(0, id.Length)];
-		component.amount = 3;
-		gameObject.SetActive(value: true);
+		item.id = id[UnityEngine.Random.Range(0, id.Length)];
+		item.amount = 3;
+		drop.SetActive(value: true);
 	}
 
 	public void NavStop()
@@ -715,8 +715,8 @@ public class Helligion : MonoBehaviour
 			StartCoroutine(Instantiate_Skill());
 			return;
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate(skill_stomping, base.gameObject.transform.position + new Vector3(0f, 2.1f, 0f), Quaternion.Euler(90f, 90f, 0f)) as GameObject;
-		gameObject.transform.parent = base.gameObject.transform;
+		GameObject stomping = UnityEngine.Object.Instantiate(skill_stomping, base.gameObject.transform.position + new Vector3(0f, 2.1f, 0f), Quaternion.Euler(90f, 90f, 0f)) as GameObject;
+		stomping.transform.parent = base.gameObject.transform;
 	}
 
 	private IEnumerator Instantiate_Skill()
@@ -725,12 +725,12 @@ public class Helligion : MonoBehaviour
 		// The target is sampled twice 0.5 s apart and the strike lands where it would be after
 		// another 0.5 s at the same velocity, e.g. samples at x = 4 and then x = 6 give x = 8.
 		position_2 = new Vector3(player.position.x, 0f, player.position.z);
-		Vector3 vector = default(Vector3);
-		vector.x = 2f * position_2.x - position_1.x;
-		vector.z = 2f * position_2.z - position_1.z;
-		skill_position.x = vector.x;
+		Vector3 predicted = default(Vector3);
+		predicted.x = 2f * position_2.x - position_1.x;
+		predicted.z = 2f * position_2.z - position_1.z;
+		skill_position.x = predicted.x;
 		skill_position.y = 0f;
-		skill_position.z = vector.z;
+		skill_position.z = predicted.z;
 		UnityEngine.Object.Instantiate(skill_stomping, skill_position, Quaternion.FromToRotation(Vector3.up, Vector3.zero));
 	}
 
@@ -753,16 +753,16 @@ public class Helligion : MonoBehaviour
 	{
 		// The target is picked once, at Start. If none is found, player stays null and Update
 		// removes the enemy.
-		GameObject[] array = GameObject.FindGameObjectsWithTag(targetTagType);
-		if (array.Length > 0)
+		GameObject[] targets = GameObject.FindGameObjectsWithTag(targetTagType);
+		if (targets.Length > 0)
 		{
 			if (targetTagType == "Player")
 			{
-				player = Utils.NearestPlayer(transform, array).transform;
+				player = Utils.NearestPlayer(transform, targets).transform;
 			}
 			else
 			{
-				player = Utils.NearestEnemy(transform, array).transform;
+				player = Utils.NearestEnemy(transform, targets).transform;
 			}
 		}
 	}
@@ -777,9 +777,9 @@ public class Helligion : MonoBehaviour
 
 	private void InsSkillLava()
 	{
-		if ((bool)lava_skill)
+		if (lava_skill)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(lava_skill, player.transform.position, Quaternion.Euler(0f, 45f, 0f)) as GameObject;
+			UnityEngine.Object.Instantiate(lava_skill, player.transform.position, Quaternion.Euler(0f, 45f, 0f));
 		}
 		RunAway(is_left);
 	}
@@ -788,8 +788,8 @@ public class Helligion : MonoBehaviour
 	{
 		// Child index 2 is the anchor for the damage number. The damage value is passed through
 		// the z scale for the popup to read.
-		GameObject gameObject = UnityEngine.Object.Instantiate(point_health, base.gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0f, 0f, 0f)) as GameObject;
-		gameObject.transform.localScale = new Vector3(1f, 1f, health);
+		GameObject point = UnityEngine.Object.Instantiate(point_health, base.gameObject.transform.GetChild(2).gameObject.transform.position, Quaternion.Euler(0f, 0f, 0f)) as GameObject;
+		point.transform.localScale = new Vector3(1f, 1f, health);
 	}
 
 	private void BloodHurt()

@@ -258,8 +258,6 @@ public class SorcererEnemy : MonoBehaviour
         if (is_follow && agent.isActiveAndEnabled)
         {
             agent.SetDestination(player1);
-
-            float distance = Vector3.Distance(transform.position, player1);
             FlipLocal(player1);
         }
 
@@ -269,16 +267,16 @@ public class SorcererEnemy : MonoBehaviour
         }
     }
 
-    void FollowTarget(Vector3 vector3)
+    void FollowTarget(Vector3 target)
     {
 
         if (is_follow && agent.isActiveAndEnabled)
         {
-            agent.SetDestination(vector3);
+            agent.SetDestination(target);
         }
-        FlipLocal(vector3);
+        FlipLocal(target);
 
-        float distace = Vector3.Distance(transform.position, vector3);
+        float distace = Vector3.Distance(transform.position, target);
         if (distace > agent.stoppingDistance + 0.5f)
         {
             changeState(STATE_WALK);
@@ -292,10 +290,10 @@ public class SorcererEnemy : MonoBehaviour
     private void ComparePositon()
     {
         float distance1, distance2;
-        Vector3 a = new Vector3(player.position.x + 9, player.position.y, player.position.z);
-        Vector3 b = new Vector3(player.position.x - 9, player.position.y, player.position.z);
-        distance1 = Vector3.Distance(a, gameObject.transform.position);
-        distance2 = Vector3.Distance(b, gameObject.transform.position);
+        Vector3 player_right = new Vector3(player.position.x + 9, player.position.y, player.position.z);
+        Vector3 player_left = new Vector3(player.position.x - 9, player.position.y, player.position.z);
+        distance1 = Vector3.Distance(player_right, gameObject.transform.position);
+        distance2 = Vector3.Distance(player_left, gameObject.transform.position);
         if (distance1 < distance2)
         {
             player_shoot = new Vector3(player.position.x + 9, player.position.y, player.position.z);
